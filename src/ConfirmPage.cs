@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ConfirmPage : DialogPage
+{
+	public Text message;
+	public Button btnCancel;
+	public Button btnSubmit;
+
+	/// <summary>
+	/// Records which button closed the page. ConfirmDialog reads it after the page pops.
+	/// </summary>
+	public bool Submit {get; private set;}
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		btnCancel.onClick.AddListener(OnCancel);
+		btnSubmit.onClick.AddListener(OnSubmit);
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+	}
+
+	public void Initialize(string message_text, string submit_text, string cancel_text = "Cancel")
+	{
+		message.text = message_text;
+		SetButtonText(btnCancel, cancel_text);
+		SetButtonText(btnSubmit, submit_text);
+	}
+
+	private void OnCancel()
+	{
+		Submit = false;
+		// Null pops this page, which closes the dialog when it is the only page.
+		NextPage(null);
+	}
+
+	private void OnSubmit()
+	{
+		Submit = true;
+		NextPage(null);
+	}
+}

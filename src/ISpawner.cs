@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public interface ISpawner
+{
+    /// <summary>
+    /// Lets callers separate enemy spawners from the rest without checking concrete types.
+    /// </summary>
+    bool ItIsEnemySpawner { get; }
+
+    void Initialize(Room room);
+
+    void Spawn(Room room, Transform transform);
+
+    void Unspawn();
+
+    ISpawner Clone();
+}

@@ -1,0 +1,58 @@
+public enum TileType : byte
+{
+    NONE,
+    WALL,
+    FLOOR,
+    PATH,
+    ROOM_CONNECTION,
+    SHOP,
+    SHOP_ENTRY,
+    INDESTRUCTIBLE,
+    DESTRUCTIBLE,
+    BLOCKED,
+    HAZARD,
+    PLAYER_SPAWN,
+    BUILDING,
+    DOOR_CLOSED,
+    DOOR_OPEN,
+    BOMB,
+    DETAIL,
+    WALL_SECRET,
+    BORDER,
+    FLOOR_TILE_1,
+    FLOOR_TILE_2,
+    FLOOR_TILE_3,
+    FLOOR_TILE_4,
+    FLOOR_TILE_5,
+    FLOOR_TILE_WATER,
+    FLOOR_TRANSITION_SW,
+    FLOOR_TRANSITION_NE,
+    FLOOR_TRANSITION_NW,
+    FLOOR_TRANSITION_SE,
+    FLOOR_CORNER_SW,
+    FLOOR_CORNER_NE,
+    FLOOR_CORNER_NW,
+    FLOOR_CORNER_SE,
+    FLOOR_TRANSITION_WEST,
+    FLOOR_TRANSITION_NORTH,
+    FLOOR_TRANSITION_EAST,
+    FLOOR_TRANSITION_SOUTH,
+    BRIDGE,
+    BLOCKS_ENEMY,
+    DETAIL_EXPLOSION_DEFAULT,
+    DETAIL_EXPLOSION_MOLOTOV,
+    LEVEL_EXIT,
+    /// <summary>
+    /// Chests start at 64, so CHEST_COMMON to CAMOUFLAGE are 64 to 69; 42 to 63 are unused.
+    /// </summary>
+    CHEST_COMMON = 64,
+    CHEST_RARE,
+    CHEST_SPECIAL,
+    FLOOR_BRIDGE,
+    PLANE,
+    CAMOUFLAGE,
+    /// <summary>
+    /// PICKUP_SPAWN is 128, the top bit of the byte; no other member has that bit set.
+    /// </summary>
+    PICKUP_SPAWN = 128
+}
