@@ -161,7 +161,7 @@ public class Area
         {
             case TileType.FLOOR:
 
-                if (tile == TileType.UNASIGNED || tile == TileType.WALL)
+                if (tile == TileType.NONE || tile == TileType.WALL)
                 {
                     tile_table[index] = TileType.FLOOR;
                 }
@@ -170,7 +170,7 @@ public class Area
 
             case TileType.WALL:
 
-                if (tile == TileType.UNASIGNED)
+                if (tile == TileType.NONE)
                 {
                     tile_table[index] = TileType.WALL;
                 }

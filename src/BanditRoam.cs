@@ -22,7 +22,7 @@ public class BanditRoam : EnemyState<Bandit>
             this.ChangeState( new BanditShoot() );
         }
 		else 
-		if( Context.Movement == Movement.Idle )
+		if( Context.Movement == Enemy.MovementType.None )
 		{
 			// Once stopped, the bandit idles when the walk budget is spent or no new route starts.
 			if( ((Bandit)this.Context).tilesToWalk <= 0 || !Context.RoamRandomly( "Walk" ) )

@@ -1,5 +1,5 @@
 /// <summary>
-/// Blocks its tile while spawned: explosive barrels mark it EXPLOSIVE_BARREL, and any other prefab
+/// Blocks its tile while spawned: explosive barrels mark it DESTRUCTIBLE, and any other prefab
 /// marks it INDESTRUCTIBLE.
 /// </summary>
 public class BarrelSpawner : SpawnSingle
@@ -16,7 +16,7 @@ public class BarrelSpawner : SpawnSingle
         if (tile_behaviour is ExplosiveBarrel)
         {
             (tile_behaviour as ExplosiveBarrel).Initialize(null, this.Tile, this.flamePower);
-            room.SetTileType(this.Tile.x, this.Tile.y, TileType.EXPLOSIVE_BARREL);
+            room.SetTileType(this.Tile.x, this.Tile.y, TileType.DESTRUCTIBLE);
         }
         else
         {

@@ -134,7 +134,7 @@ public class Bomb : Explosive {
                 this.bombDetonationTechnique.Dispose();
             }
             if (ItWasSpawnedByPlayer) {
-                AdventureData.Instance.GetPlayerData(this.PlayerId).IncreaseValue(PropertyType.BOMB_AVAILABLE, 1f);
+                AdventureData.Instance.GetPlayerData(this.PlayerId).IncreaseValue(PropertyType.BOMB_AVAILABLE, 1);
             }
         }
         base.OnDestroy();

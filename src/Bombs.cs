@@ -1,6 +1,5 @@
 using UnityEngine;
 using Utility.Audio;
-using Utility.Animator;
 
 public class Bombs : ActiveItem
 {

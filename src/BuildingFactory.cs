@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Utility.Coroutines;
 using Utility.IO;
 using Utility.JSON;
 
@@ -40,7 +39,7 @@ public class BuildingFactory
     path = PathHelper.GetRelativePath(path);
 
     JSONReader json_reader = new JSONReader();
-    StoreyedBuilding storeyed_building = json_reader.Deserialize<StoreyedBuilding>(FileHelper.ReadBuildingText());
+    StoreyedBuilding storeyed_building = json_reader.Deserialize<StoreyedBuilding>(FileHelper.ReadBuildingText(path));
     storeyed_building.Path = path;
 
     return storeyed_building;

@@ -72,11 +72,11 @@ public class Camouflage : SpecialItem
     {
         switch (player.MovementDirection)
         {
-            case PlayerMovement.Directions.Left:
+            case Location.LEFT:
                 return new Point(-1, 0);
-            case PlayerMovement.Directions.Up:
+            case Location.TOP:
                 return new Point(0, 1);
-            case PlayerMovement.Directions.Down:
+            case Location.BOTTOM:
                 return new Point(0, -1);
             default:
                 break;

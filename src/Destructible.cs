@@ -88,7 +88,7 @@ public class Destructible : TileGridBehaviour
             if ((debris_ground_prefab = debrisPrefabTable[UnityEngine.Random.Range(0, debrisPrefabTable.Length)]) != null)
             {
                 Room room = LevelManager.Instance.CurrentRoom;
-                SpawnSingle debris_ground = new SpawnSingle(SpawnableType.DEBRIS_GROUND, tile);
+                SpawnSingle debris_ground = new SpawnSingle(SpawnableType.DETAIL, tile);
 
                 debris_ground.Initialize(room, debris_ground_prefab);
                 debris_ground.Spawn(room, null);

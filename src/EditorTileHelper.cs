@@ -36,14 +36,14 @@ public static class EditorTileHelper
             {
                 case TileType.NONE:
                 case TileType.WALL:
-                    // Empty or wall cells become UNDETERMINED when any neighbour is something
+                    // Empty or wall cells become WALL when any neighbour is something
                     // else. Otherwise they become NONE.
                     TileType[,] tileNeighborhood = tile_grid.GetTileNeighborhood(x, y);
                     foreach (TileType tileType in tileNeighborhood)
                     {
                         if (tileType != TileType.NONE && tileType != TileType.WALL)
                         {
-                            tile_grid.SetTileType(x, y, TileType.UNDETERMINED, false, false);
+                            tile_grid.SetTileType(x, y, TileType.WALL, false, false);
                             return;
                         }
                     }
@@ -59,12 +59,12 @@ public static class EditorTileHelper
                         {
                             if (x % 2 == 1 && y % 2 == 1)
                             {
-                                tile_grid.SetTileType(x, y, TileType.INDESTRUCTABLE, false, false);
+                                tile_grid.SetTileType(x, y, TileType.INDESTRUCTIBLE, false, false);
                             }
                         }
                         else if (x % 2 == 0 && y % 2 == 0)
                         {
-                            tile_grid.SetTileType(x, y, TileType.INDESTRUCTABLE, false, false);
+                            tile_grid.SetTileType(x, y, TileType.INDESTRUCTIBLE, false, false);
                         }
                     }
                     break;

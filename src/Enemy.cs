@@ -299,7 +299,7 @@ public abstract class Enemy : RoomBehaviour
 		// destroyed by the scene skips onDispose.
 		if (!isAlive && !ItIsDisposed)
 		{
-			onDispose(this);
+			Dispose();
 		}
 
 		base.OnDestroy();
@@ -622,7 +622,7 @@ public abstract class Enemy : RoomBehaviour
 			SpawnSingle corpse_spawner = null;
 			if (corpsePrefab != null)
 			{
-				corpse_spawner = new SpawnSingle(SpawnableType.ENEMY_CORPSE, Tile);
+				corpse_spawner = new SpawnSingle(SpawnableType.DETAIL, Tile);
 				corpse_spawner.Initialize(Room, corpsePrefab);
 				Room.AddDetailSpawner(corpse_spawner);
 			}
@@ -672,7 +672,7 @@ public abstract class Enemy : RoomBehaviour
 	{
 		if (itIsBoss)
 		{
-			PickupSpawner spawner = new PickupSpawner(ItemType.HEALTH, tile);
+			PickupSpawner spawner = new PickupSpawner(ItemType.HEALTH_RESTORE, tile);
 			spawner.Initialize(Room);
 			spawner.Spawn(Room, null);
 			Room.AddSpawner(spawner);

@@ -69,7 +69,7 @@ public class EvilGoatCharge : EnemyState<EvilGoat>
         {
             currentAnimationTime = currentAnimationTime + Time.deltaTime;
             // Shake only once, on the first frame the movement has come to rest.
-            if (Context.Movement == PlayerMovement.STILL && !has_hit)
+            if (Context.Movement == Enemy.MovementType.None && !has_hit)
             {
                 Context.cameraShake.Shake(0.1f);
                 has_hit = true;

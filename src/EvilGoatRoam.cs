@@ -38,7 +38,7 @@ public class EvilGoatRoam : EnemyState<EvilGoat>
         else
         {
             // New steps are chosen only after the previous one has finished.
-            if (Context.Movement == PlayerMovement.STILL)
+            if (Context.Movement == Enemy.MovementType.None)
             {
                 if (Context.tilesToWalk > 0)
                 {

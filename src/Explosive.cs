@@ -763,10 +763,10 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
         switch (this.explosionDetail)
         {
             case ExplosionDetailType.Default:
-                explosive_mark_prefab = LevelManager.Instance.Tileset.GetTilePrefab(TileType.EXPLODED_MARK);
+                explosive_mark_prefab = LevelManager.Instance.Tileset.GetTilePrefab(TileType.DETAIL_EXPLOSION_DEFAULT);
                 break;
             case ExplosionDetailType.Molotov:
-                explosive_mark_prefab = LevelManager.Instance.Tileset.GetTilePrefab(TileType.EXPLODED_WHEAT_MARK);
+                explosive_mark_prefab = LevelManager.Instance.Tileset.GetTilePrefab(TileType.DETAIL_EXPLOSION_MOLOTOV);
                 break;
         }
         TileBehaviour explosive_mark = (explosive_mark_prefab == null) ? null : explosive_mark_prefab.GetComponent<TileBehaviour>();
@@ -775,7 +775,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
         {
             Room room = LevelManager.Instance.CurrentRoom;
             // Registered as a room detail spawner.
-            SpawnSingle spawner = new SpawnSingle(SpawnableType.EXPLOSION_MARK, tile);
+            SpawnSingle spawner = new SpawnSingle(SpawnableType.DETAIL, tile);
             spawner.Initialize(room, explosive_mark);
             spawner.Spawn(room);
             LevelManager.Instance.CurrentRoom.AddDetailSpawner(spawner);

@@ -8,7 +8,7 @@ public static class ExtensionMethods
 	/// Every object in the graph must be [Serializable], or BinaryFormatter throws. A null input
 	/// returns default(T) without serializing.
 	/// </summary>
-	public static T DeepClone<T>(T obj)
+	public static T DeepClone<T>(this T obj)
 	{
 		if (obj == null)
 			return default(T);

@@ -41,7 +41,7 @@ public class FarmerFollow : EnemyState<Farmer>
             {
                 Context.MoveToTile(LevelManager.Instance.Player.Tile, Context.speed, "Walk");
             }
-            else if (Context.Movement == PlayerMovement.STILL)
+            else if (Context.Movement == Enemy.MovementType.None)
             {
                 ChangeState(new FarmerIdle());
             }

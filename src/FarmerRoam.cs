@@ -21,7 +21,7 @@ public class FarmerRoam : EnemyState<Farmer>
         Vector2 player = new Vector2(Context.Player.Tile.x, Context.Player.Tile.y);
 
         // Decisions are made only between steps, when movement is still.
-        if (Context.Movement == PlayerMovement.STILL)
+        if (Context.Movement == Enemy.MovementType.None)
         {
             if (Context.CanMoveToTile(LevelManager.Instance.Player.Tile) && Vector2.Distance(tile, player) <= Context.viewRange)
             {

@@ -41,7 +41,8 @@ public enum ExplosiveType : byte
     Nothing = 1,
     POWER = 2,
     NITRO = 4,
-    EXPLOSIVE = 8
+    EXPLOSIVE = 8,
+    MOLOTOV = 16
 }
 
 public enum EditorTileType
@@ -98,7 +99,7 @@ public enum SpawnableType : byte
     //and also for deserialization so that we don't break backwards compatilbility
     DESTRUCTIBLE = 200,
     /// <summary>
-    /// Counts on from 200: DETAIL is 201, up to BARREL_EXPLOSIVE_POWER_NITRO at 206, and byte caps
+    /// Counts on from 200: DETAIL is 201, up to LEVEL_EXIT at 207, and byte caps
     /// the range at 255.
     /// </summary>
     DETAIL,
@@ -106,7 +107,8 @@ public enum SpawnableType : byte
     BARREL_EXPLOSIVE,
     BARREL_EXPLOSIVE_POWER,
     BARREL_EXPLOSIVE_NITRO,
-    BARREL_EXPLOSIVE_POWER_NITRO
+    BARREL_EXPLOSIVE_POWER_NITRO,
+    LEVEL_EXIT
 }
 
 public enum WallType
@@ -151,12 +153,14 @@ public enum LevelEnum
 public enum TileEventType
 {
     BOSS_MOVE_TILE,
-    BOMB_DETONATION
+    BOMB_DETONATION,
+    TILE_UNLOADED
 }
 
 public enum PlayerEventType
 {
     MOVE,
     DEATH,
-    DETONATE
+    DETONATE,
+    DROPPED_BOMB
 }

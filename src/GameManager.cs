@@ -238,7 +238,7 @@ public class GameManager
     /// The game type manager can veto an event by returning false, and then GameEvent listeners
     /// never hear it.
     /// </summary>
-    public void HandleGameEvent(GameEventType evt, GameEventMessage msg)
+    public void HandleGameEvent(GameEventType evt, GameEventMessage msg = null)
     {
         if (internalManager != null && !internalManager.HandleGameEvent(evt, msg))
         {

@@ -20,7 +20,7 @@ public class GatlingBigGuyRoam : EnemyState<GatlingBigGuy>
     {
 		// Checked before movement, so seeing the player interrupts a roam mid-step.
 		if (Context.IsVisible(Context.Player.Tile, Context.MovementDirection, Context.viewRange)) ChangeState(new GatlingBigGuyShoot());
-		else if (Context.Movement == Movement.IDLE)
+		else if (Context.Movement == Enemy.MovementType.None)
         {
             // A spent tile count short-circuits, so RoamRandomly is not tried once tilesToWalk
             // reaches zero.

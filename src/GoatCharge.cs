@@ -23,7 +23,7 @@ public class GoatCharge : EnemyState<Goat>
     public override void Update()
     {
         // No footsteps while still, both during the spot delay and after impact.
-        if (Context.Movement == PlayerMovement.STILL)
+        if (Context.Movement == Enemy.MovementType.None)
         {
             return;
         }
@@ -66,7 +66,7 @@ public class GoatCharge : EnemyState<Goat>
         {
             time += Time.deltaTime;
             // Shake only once, on the first frame the movement has stopped.
-            if (it_has_not_hit && Context.Movement == PlayerMovement.STILL)
+            if (it_has_not_hit && Context.Movement == Enemy.MovementType.None)
             {
                 Context.cameraShake.Shake(0.1f);
                 it_has_not_hit = false;

@@ -29,7 +29,7 @@ public class GoatRoam : EnemyState<Goat>
         else
         {
             // New steps are chosen only after the previous one has finished.
-            if (Context.Movement == PlayerMovement.STILL)
+            if (Context.Movement == Enemy.MovementType.None)
             {
                 if (Context.tilesToWalk > 0)
                 {

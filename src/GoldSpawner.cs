@@ -84,7 +84,7 @@ public class GoldSpawner : ISpawner
         }
     }
 
-    public void Spawn(Room room, Transform transform)
+    public void Spawn(Room room, Transform transform = null)
     {
         spawnedGold = new List<Pickup>();
 

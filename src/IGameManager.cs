@@ -6,7 +6,7 @@ public interface IGameManager
 
     void End();
 
-    bool HandleGameEvent(GameEventType type, GameEventMessage sender);
+    bool HandleGameEvent(GameEventType type, GameEventMessage sender = null);
 
     /// <summary>
     /// Try pattern: check the result before using value.

@@ -9,7 +9,7 @@ public interface ISpawner
 
     void Initialize(Room room);
 
-    void Spawn(Room room, Transform transform);
+    void Spawn(Room room, Transform transform = null);
 
     void Unspawn();
 

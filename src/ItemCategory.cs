@@ -4,6 +4,8 @@ public enum ItemCategory : byte
     Bronze = 1,
     Silver = 2,
     Gold = 3,
+    Spell = 4,
+    Potion = 5,
     Upgrade = 8,
     CrateDrop = 9,
 
@@ -13,5 +15,6 @@ public enum ItemCategory : byte
     Equipable = 64,
     EquipableBomb = 65,
     EquipableSpecial = 66,
-    EquipableAbility = 67
+    EquipableAbility = 67,
+    EquipableArmor = 68
 }

@@ -140,6 +140,10 @@ public enum ItemType : byte
     SPECIAL_MEDKIT = 73,
     SPECIAL_WATERMELON = 74,
     SPECIAL_NITRO_SEEKER_BOMB = 75,
+    ARMOR = 76,
+    JETPACK = 77,
+    SPECIAL_BOMB_REMOTE = 78,
+    RISING_BOMB = 79,
 
     //indexes for GameManger passive item tables and specials
     META_SPECIAL = 200, //200

@@ -128,20 +128,20 @@ public class ItemManager
 					// maximum under 2 gives a bowl 25%.
 					if (player.Data.HealthProperties.Health.Value < 2 && UnityEngine.Random.Range(0, 100) < 50)
 					{
-						item = this.GetItem(ItemType.Heart);
+						item = this.GetItem(ItemType.HEALTH_RESTORE);
 						return true;
 					}
 
 
 					if (player.Data.Bomb.FlameCount < 2 && UnityEngine.Random.Range(0, 100) < 25)
 					{
-						item = this.GetItem(ItemType.Fire);
+						item = this.GetItem(ItemType.FLAME_UP);
 						return true;
 					}
 
 					if (player.Data.Bomb.BombMaximum < 2 && UnityEngine.Random.Range(0, 100) < 25)
 					{
-						item = this.GetItem(ItemType.Bowl);
+						item = this.GetItem(ItemType.BOMB_UP);
 						return true;
 					}
 				}
@@ -152,11 +152,11 @@ public class ItemManager
 				{
 					if(UnityEngine.Random.Range(0, 100) < 50)
 					{
-						item = this.GetItem(ItemType.Mana);
+						item = this.GetItem(ItemType.MANA);
 					}
 					else
 					{
-						item = this.GetItem(ItemType.Fairy);
+						item = this.GetItem(ItemType.HEALTH_REFILL);
 					}
 
 					return true;

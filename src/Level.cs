@@ -90,9 +90,9 @@ public class Level : ICustomSerializer {
 			else if(r.ItIsBossRoom && boss_room_tileset != null) r.Initialize(boss_room_tileset);
 			else r.Initialize(tileset);
 		}
-		// Only the LORD_OF_BOMBS game type gets crates and chests, and they always use the main
+		// Only the Adventure game type gets crates and chests, and they always use the main
 		// tileset, not the intro or boss tileset.
-		if(GameManager.Instance.GameType == GameType.LORD_OF_BOMBS) 
+		if(GameManager.Instance.GameType == GameType.Adventure) 
 			DistributeItemContainers(tileset);
 
 		

@@ -83,7 +83,7 @@ public class ManaSpawner : ISpawner
         }
     }
 
-    public void Spawn(Room room, Transform transform)
+    public void Spawn(Room room, Transform transform = null)
     {
         spawnedMana = new List<Pickup>();
 

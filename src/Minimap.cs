@@ -74,7 +74,7 @@ public class Minimap : MonoBehaviour {
             Room room = room_data.Key;
 
             if (!it_holds_map) {
-                if (room.State == RoomState.Unknown || room.ItIsSecretRoom) {
+                if (room.State == RoomState.Undiscovered || room.ItIsSecretRoom) {
                     continue;
                 }
             }

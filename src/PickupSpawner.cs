@@ -27,7 +27,7 @@ public class PickupSpawner : ISpawner
     /// <summary>
     /// Initialize must run first, because OnDisposePickup uses the stored room.
     /// </summary>
-    public void Spawn(Room room, Transform parent)
+    public void Spawn(Room room, Transform parent = null)
     {
         this.Instance = ItemManager.Instance.GetItemPickup(this.itemType, true);
         this.Instance.Initialize(room, this.tile);

@@ -2,14 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Utility.Serialization;
 
-public interface IPropertyEventDispatcher
-{
-
-	void OnPropertyChanged( PropertyType type, int original_value, int current_value );
-	void OnItemChanged( Item item, int amount );
-
-}
-
 /// <summary>
 /// Per-player stats. Every change made through this object passes the passive items first, and they
 /// may alter the amount or refuse the change.
@@ -246,7 +238,7 @@ public class PlayerData : PropertyGroup, IPropertyEventDispatcher
 
 		// Only Story mode applies the saved loadout. An entry that is neither equipable nor a
 		// PropertyModifier throws.
-		if( GameManager.Instance.GameType == GameType.Story )
+		if( GameManager.Instance.GameType == GameType.Adventure )
 		{
 
 			foreach( var item_type in Utility.Persistence.PersistenceManager.Profile.Loadout )

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Player message used to send information about the sender (Player) and murderer (TileBehaviour).
 /// </summary>
 public class PlayerEventMessage : GameEventMessage {
-    public PlayerEventMessage(Player sender, TileBehaviour murderer) : base(sender.gameObject) {
+    public PlayerEventMessage(Player sender, TileBehaviour murderer = null) : base(sender.gameObject) {
         Sender = sender;
         Murderer = murderer;
     }

@@ -31,6 +31,8 @@ public struct Point
 	public int x;
 	public int y;
 
+	public static readonly Point Zero = new Point(0, 0);
+
 	/// <summary>
 	/// Reduces each axis to its sign: (-5, 3) becomes (-1, 1) and (0, 7) becomes (0, 1).
 	/// </summary>

@@ -10,7 +10,7 @@ public class ReflectionHelper
 	/// Returns null, not an empty list, when the type fails IsSerializable or no field qualifies.
 	/// GetFields does not return private fields declared in base classes.
 	/// </summary>
-	public static List<FieldInfo> GetSerializableFields(Type type, bool inherit)
+	public static List<FieldInfo> GetSerializableFields(Type type, bool inherit = true)
 	{
 		if (IsSerializable(type, inherit))
 		{
@@ -76,8 +76,8 @@ public class ReflectionHelper
 	// @INFO: READ THIS; https://msdn.microsoft.com/en-us/library/z2hh1a3w(v=vs.110).aspx
 	public static bool IsSerializable(Type type, bool inherit)
 	{
-		// True for any value type, interface, abstract type or UnityEngine.Object subclass; any
-		// other type needs [Serializable].
-		return (type.IsValueType || type.IsInterface || type.IsAbstract || typeof(UnityEngine.Object).IsAssignableFrom(type) || HasAttribute(type.GetCustomAttributes(inherit), typeof(SerializableAttribute)));
+		// True for any value type, interface, abstract type, array or UnityEngine.Object subclass;
+		// any other type needs [Serializable] (.NET lists no attribute on an array type).
+		return (type.IsValueType || type.IsInterface || type.IsAbstract || type.IsArray || typeof(UnityEngine.Object).IsAssignableFrom(type) || HasAttribute(type.GetCustomAttributes(inherit), typeof(SerializableAttribute)));
 	}
 }

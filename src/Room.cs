@@ -329,7 +329,7 @@ public class Room
                     // 100 chance of a detail.
                     if (UnityEngine.Random.Range(0, 100) < 33)
                     {
-                        var prefab = tileset.GetTilePrefab(TileType.FLOOR_DETAIL, this.floorGrid, column, row);
+                        var prefab = tileset.GetTilePrefab(TileType.DETAIL, this.floorGrid, column, row);
                         TileBehaviour detail_behaviour = (prefab == null) ? null : prefab.GetComponent<TileBehaviour>();
 
                         if (detail_behaviour != null)
@@ -389,7 +389,7 @@ public class Room
         }
     }
 
-    public void ClearGeneration(bool destroy)
+    public void ClearGeneration(bool destroy = false)
     {
         this.mainGrid.ClearGeneration(destroy);
         this.floorGrid.ClearGeneration(destroy);

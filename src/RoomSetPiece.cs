@@ -19,7 +19,7 @@ public class RoomSetPiece : RoomTechnique, ICustomSerializer
     {
     }
 
-    public RoomSetPiece(Room room, GridGenerator grid_generator)
+    public RoomSetPiece(Room room, GridGenerator grid_generator = null)
     {
         this.room = room;
         this.gridGenerator = grid_generator;

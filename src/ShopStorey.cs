@@ -36,7 +36,7 @@ public class ShopStorey : Storey
 
     // A weapon, an armor piece and a special item sit on the third row from the back: with Width
     // 10 and Height 8, at tiles (6,5), (7,5) and (8,5).
-    shopItemInstanceTable.Add(new ShopItem(ItemManager.Instance.GetItem(ItemCategory.EquipableWeapon, true, null), new Point(Width - 4, Height - 3)));
+    shopItemInstanceTable.Add(new ShopItem(ItemManager.Instance.GetItem(ItemCategory.EquipableBomb, true, null), new Point(Width - 4, Height - 3)));
     shopItemInstanceTable.Add(new ShopItem(ItemManager.Instance.GetItem(ItemCategory.EquipableArmor, true, null), new Point(Width - 3, Height - 3)));
     shopItemInstanceTable.Add(new ShopItem(ItemManager.Instance.GetItem(ItemCategory.EquipableSpecial, true, null), new Point(Width - 2, Height - 3)));
   }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Utility.Audio;
-using Utility.Animator;
 
 /// <summary>
 /// Same timing as the colt. A destructible tile directly in front is cleared instead of firing a

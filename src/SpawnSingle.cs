@@ -67,7 +67,7 @@ public class SpawnSingle : ISpawner
             room.SetTileType(this.tile.x, this.tile.y, TileType.FLOOR);
     }
 
-    public void Spawn(Room room, Transform parent)
+    public void Spawn(Room room, Transform parent = null)
     {
         if (LevelManager.Instance.IsRuntime)
             this.SpawnRuntime(room, parent);

@@ -36,7 +36,7 @@ public class SpawnableManager
             case SpawnableType.BOMB_UP:
                     return ItemManager.Instance.GetItemPickup(ItemType.BOMB, true);
             case SpawnableType.FLAME_UP:
-                    return ItemManager.Instance.GetItemPickup(ItemType.FLAME, true);
+                    return ItemManager.Instance.GetItemPickup(ItemType.FLAME_UP, true);
             default:
                 break;
         }

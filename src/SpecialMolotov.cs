@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Utility.Audio;
-using Utility.Animator;
 
 /// <summary>
 /// Special-slot version of the molotov throw. Aiming follows the special button instead of the bomb

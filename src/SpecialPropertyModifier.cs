@@ -25,7 +25,7 @@ public class SpecialPropertyModifier : SpecialItem
             }
             AudioManager.Instance.Play(audioTrigger);
         } 
-        else if(GameManager.Instance.GameType == GameType.COMPETITIVE)
+        else if(GameManager.Instance.GameType == GameType.Battle)
         {
             GameObject.FindGameObjectWithTag("GameController").GetComponent<FeedbackManager>().SpawnFeedbackText("FULL!", player.transform.position, player.gameObject, false);
         }

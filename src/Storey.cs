@@ -44,7 +44,7 @@ public class Storey
 
   public Storey(TileType[] tile_table, int width, int height)
   {
-    tileGrid = new TileGrid(tile_table, width, height);
+    tileGrid = new TileGrid(tile_table, width, height, RoomHelper.CalculatePadding(tile_table, width, height));
   }
 
   public StoreyState State

@@ -424,9 +424,9 @@ public class TileGrid {
 			int center_x = (int) ( play_area.xMin + play_area.width / 2 );
 			int center_z = (int) ( play_area.yMin + play_area.height / 2 );
 
-			GameObject prefab = tileset.GetTilePrefab( TileType.GROUND );
+			GameObject prefab = tileset.GetTilePrefab( TileType.PLANE );
 			if( prefab == null ) {
-				// Tiles are already spawned at this point; a missing GROUND prefab skips only the
+				// Tiles are already spawned at this point; a missing PLANE prefab skips only the
 				// plane.
 				return;
 			}

@@ -30,13 +30,13 @@ public class TileHelper
 		// empty side decides. Both sides empty, or neither, falls through to NONE.
 		case LocationFlags.RIGHT|LocationFlags.LEFT:			if(y == 0) return WallType.BOTTOM;
 																if(y == grid_height-1) return WallType.TOP;
-																if(neighborhood_table[1, 0] == TileType.EMPTY)
+																if(neighborhood_table[1, 0] == TileType.NONE)
 																{
-																	if(neighborhood_table[1, 2] != TileType.EMPTY)
+																	if(neighborhood_table[1, 2] != TileType.NONE)
 																		return WallType.BOTTOM;
 																}
 																else
-																if(neighborhood_table[1, 2] == TileType.EMPTY)
+																if(neighborhood_table[1, 2] == TileType.NONE)
 																{
 																	return WallType.TOP;
 																}
@@ -44,23 +44,23 @@ public class TileHelper
 		// Same rule for a vertical run, using the left and right grid columns and the empty side.
 		case LocationFlags.TOP|LocationFlags.BOTTOM:			if(x == 0) return WallType.LEFT;
 																if(x == grid_width-1) return WallType.RIGHT;
-																if(neighborhood_table[0, 1] == TileType.EMPTY)
+																if(neighborhood_table[0, 1] == TileType.NONE)
 																{
-																	if(neighborhood_table[2, 1] != TileType.EMPTY)
+																	if(neighborhood_table[2, 1] != TileType.NONE)
 																		return WallType.LEFT;
 																}
 																else
-																if(neighborhood_table[2, 1] == TileType.EMPTY)
+																if(neighborhood_table[2, 1] == TileType.NONE)
 																{
 																	return WallType.RIGHT;
 																}
 																break;
 		// For corners, a non-empty diagonal cell gives the outer piece and an empty one gives the
 		// inner piece.
-		case LocationFlags.RIGHT|LocationFlags.BOTTOM:			return (neighborhood_table[2, 2] != TileType.EMPTY) ? WallType.BOTTOM_RIGHT_OUTER : WallType.TOP_LEFT_INNER;
-		case LocationFlags.BOTTOM|LocationFlags.LEFT:			return (neighborhood_table[0, 2] != TileType.EMPTY) ? WallType.BOTTOM_LEFT_OUTER : WallType.TOP_RIGHT_INNER;
-		case LocationFlags.TOP|LocationFlags.RIGHT:				return (neighborhood_table[2, 0] != TileType.EMPTY) ? WallType.TOP_RIGHT_OUTER : WallType.BOTTOM_LEFT_INNER;
-		case LocationFlags.TOP|LocationFlags.LEFT:				return (neighborhood_table[0, 0] != TileType.EMPTY) ? WallType.TOP_LEFT_OUTER : WallType.BOTTOM_RIGHT_INNER;
+		case LocationFlags.RIGHT|LocationFlags.BOTTOM:			return (neighborhood_table[2, 2] != TileType.NONE) ? WallType.BOTTOM_RIGHT_OUTER : WallType.TOP_LEFT_INNER;
+		case LocationFlags.BOTTOM|LocationFlags.LEFT:			return (neighborhood_table[0, 2] != TileType.NONE) ? WallType.BOTTOM_LEFT_OUTER : WallType.TOP_RIGHT_INNER;
+		case LocationFlags.TOP|LocationFlags.RIGHT:				return (neighborhood_table[2, 0] != TileType.NONE) ? WallType.TOP_RIGHT_OUTER : WallType.BOTTOM_LEFT_INNER;
+		case LocationFlags.TOP|LocationFlags.LEFT:				return (neighborhood_table[0, 0] != TileType.NONE) ? WallType.TOP_LEFT_OUTER : WallType.BOTTOM_RIGHT_INNER;
 		}
 
 		return WallType.NONE;

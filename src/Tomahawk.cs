@@ -29,7 +29,7 @@ public class Tomahawk : TileGridBehaviour
 
     private void AnimateTomahawk(string animation_name)
     {
-        Utility.Animator.SimpleAnimatorController animator_controller = gameObject.GetComponentInChildren<Utility.Animator.SimpleAnimatorController>();
+        SimpleAnimatorController animator_controller = gameObject.GetComponentInChildren<SimpleAnimatorController>();
 
         // An x of -1 or 1 plays the horizontal clip, and every other direction plays the vertical
         // one. A negative sign plays the clip at negative speed.

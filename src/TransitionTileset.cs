@@ -64,9 +64,9 @@ public class TransitionTileset : SubTileset
 				for(int y = 0; y < neighbourhood.GetLength(1); ++y)
 				{
 					TileType t = neighbourhood[x,y];
-					// EMPTY cells count as the current type, so empty cells around the tile do not
+					// NONE (empty) cells count as the current type, so empty cells around the tile do not
 					// force a transition piece.
-					if(t == cur || t == TileType.EMPTY)
+					if(t == cur || t == TileType.NONE)
 						count_cur++;
 					else
 					if(t == other)
@@ -125,10 +125,10 @@ public class TransitionTileset : SubTileset
 				// "from" cells above or below and to the left pick an outer corner.
 				if(diff_horizontal && diff_vertical)
 				{
-					if(neighbourhood[1,2] == TileType.EMPTY || neighbourhood[1,0] == TileType.EMPTY)
+					if(neighbourhood[1,2] == TileType.NONE || neighbourhood[1,0] == TileType.NONE)
 						prefab = (neighbourhood[0,1]==to) ? east : west;
 					else
-					if(neighbourhood[0,1] == TileType.EMPTY || neighbourhood[2,1] == TileType.EMPTY)
+					if(neighbourhood[0,1] == TileType.NONE || neighbourhood[2,1] == TileType.NONE)
 						prefab = (neighbourhood[1,0]==to) ? north : south;
 					else
 					if(neighbourhood[1,2] == from)		prefab = (neighbourhood[0,1]==from) ? NW : NE;

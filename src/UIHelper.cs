@@ -38,7 +38,7 @@ public static class UIHelper
 
     }
 
-    public static void AddVerticalLayoutElement ( GameObject game_object )
+    public static void AddVerticalLayoutElement ( this GameObject game_object )
     {
         LayoutElement layout = game_object.AddComponent<LayoutElement>();
         // Keeps the current height as the minimum, so a vertical layout group cannot shrink the

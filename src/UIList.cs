@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(RectTransform), typeof(LayoutElement))]

@@ -37,7 +37,7 @@ public class WolfDash : EnemyState<Wolf> {
                 } else {
                     ChangeState(new WolfIdle());
                 }
-            } else if (Context.Movement == Movement.NONE) {
+            } else if (Context.Movement == Enemy.MovementType.None) {
                 // When stopped mid-dash, the chase continues with a range of 20 instead of
                 // viewRange.
                 if (Context.IsVisible(Context.Player.Tile, 20)) {

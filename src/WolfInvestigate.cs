@@ -23,7 +23,7 @@ public class WolfInvestigate : EnemyState<Wolf> {
             ChangeState(new WolfDash());
         }
 
-        if (Context.Movement == Movement.NONE) {
+        if (Context.Movement == Enemy.MovementType.None) {
             // A single remaining path entry equal to the wolf's tile counts as arrival.
             if (Context.pathToInvestigate.Count == 1 && Context.pathToInvestigate[0] == Context.Tile) {
                 ChangeState(new WolfIdle());

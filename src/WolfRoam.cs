@@ -17,7 +17,7 @@ public class WolfRoam : EnemyState<Wolf> {
         if (Context.IsVisible(Context.Player.Tile, Context.MovementDirection, Context.viewRange)) {
             ChangeState(new WolfDash());
         }
-        if (Context.Movement == Movement.NONE) {
+        if (Context.Movement == Enemy.MovementType.None) {
             if (Context.tilesToWalk <= 0) {
                 ChangeState(new WolfIdle());
             }

@@ -1,0 +1,53 @@
+// Stands in for the handler interfaces of UnityEngine.EventSystems: components implement them to
+// receive UI events on their GameObject.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface ISubmitHandler : IEventSystemHandler
+	{
+		void OnSubmit(BaseEventData eventData);
+	}
+
+	public interface ICancelHandler : IEventSystemHandler
+	{
+		void OnCancel(BaseEventData eventData);
+	}
+
+	public interface ISelectHandler : IEventSystemHandler
+	{
+		void OnSelect(BaseEventData eventData);
+	}
+
+	public interface IDeselectHandler : IEventSystemHandler
+	{
+		void OnDeselect(BaseEventData eventData);
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IPointerEnterHandler : IEventSystemHandler
+	{
+		void OnPointerEnter(PointerEventData eventData);
+	}
+
+	public interface IPointerExitHandler : IEventSystemHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+}
