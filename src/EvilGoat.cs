@@ -18,6 +18,8 @@ public class EvilGoat : Enemy
     {
         base.Start();
 
+        // The Evil Goat of a boss room is that room's boss.
+        itIsBoss = Room.ItIsBossRoom;
         stateContext = GetComponent<EvilGoatStateContext>();
         ItHeadButtedBomb = false;
 

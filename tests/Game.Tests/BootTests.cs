@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Utility.Audio;
+using Utility.Persistence;
+using Xunit;
+
+// F1: boot from the first scene through the update notes to the main menu, on the host's scene table.
+public class BootTests
+{
+	/// <summary>A fresh start of the game: the engine and the game's singletons cleared.</summary>
+	public static void Boot(string persistent_path)
+	{
+		StandIn.Reset();
+		foreach (Type type in new[] { typeof(PersistenceManager), typeof(AudioManager), typeof(InControlSingleton), typeof(LevelManager), typeof(GameManager), typeof(Utility.Setting.SettingManager) })
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+		}
+		StandIn.PersistentDataPath = persistent_path;
+		StandIn.SceneBuilder = Scenes.Build;
+		SceneManager.LoadScene(Scenes.First);
+	}
+
+	public static void Run(float seconds)
+	{
+		for (float time = 0f; time < seconds; time += 1f / 60f)
+		{
+			StandIn.Step();
+		}
+	}
+
+	public static void Press(KeyCode key)
+	{
+		StandIn.Press(key);
+		StandIn.Step();
+		StandIn.Release(key);
+	}
+
+	/// <summary>Boot, the update notes after the splash, Submit, the title, any key opens the menu.</summary>
+	private static void BootToMenu(string persistent_path)
+	{
+		Boot(persistent_path);
+		Run(5f);
+		Assert.Equal("EarlyAccessUpdatesScreen", SceneManager.GetActiveScene().name);
+		Run(1f);
+		Press(KeyCode.Space);
+		Run(2f);
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.True(GameObject.Find("PressStart").activeSelf);
+		Press(KeyCode.Return);
+		Run(1f);
+		Assert.False(GameObject.Find("PressStart").activeSelf);
+		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenuPage>().isActiveAndEnabled);
+		Assert.Equal("ADVENTURE", EventSystem.current.currentSelectedGameObject.name);
+	}
+
+	[Fact]
+	public void BootsToTheMainMenuCreatingTheSettingsFileThenReadingIt()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		string settings_file = Path.Combine(folder, "bombslinger.settings");
+		try
+		{
+			BootToMenu(folder);
+			Assert.True(File.Exists(settings_file));
+			Assert.Equal(0.75f, PersistenceManager.Settings.MusicVolume);
+			Assert.True(AudioManager.Instance.ItIsInitialized);
+			PersistenceManager.Settings.MusicVolume = 0.5f;
+			PersistenceManager.SaveSettings();
+
+			// The next start reads the file and applies its volume to the mixer (0.5 → -40 dB).
+			BootToMenu(folder);
+			Assert.Equal(0.5f, PersistenceManager.Settings.MusicVolume);
+			Assert.Equal(-40f, AudioManager.Instance.GetVolume(AudioChannelID.Music));
+		}
+		finally
+		{
+			StandIn.Reset();
+			Directory.Delete(folder, true);
+		}
+	}
+}
