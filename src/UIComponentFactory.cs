@@ -105,16 +105,7 @@ public class UIComponentFactory
 	/// </summary>
 	public Button InstantiateButton(string text, Transform parent)
 	{
-		RectTransform button_transform = CreateObject("Button", parent, new Vector2(160.0f, 30.0f));
-		Image image = button_transform.gameObject.AddComponent<Image>();
-		image.sprite = GetBuiltinSprite("UISprite");
-
-		Button button = button_transform.gameObject.AddComponent<Button>();
-		button.targetGraphic = image;
-
-		Text label = InstantiateText(text, button_transform, TextAnchor.MiddleCenter);
-		Stretch(label.rectTransform, UIComponentStretch.HorizontalAndVertical);
-		return button;
+		return InstantiateButton(text, parent, TextAnchor.MiddleCenter);
 	}
 
 	/// <summary>
@@ -122,13 +113,26 @@ public class UIComponentFactory
 	/// </summary>
 	public Button InstantiateItem(string text, Transform parent)
 	{
-		Button item = InstantiateButton(text, parent);
+		Button item = InstantiateButton(text, parent, TextAnchor.MiddleLeft);
 		item.name = "Item";
 		((RectTransform)item.transform).sizeDelta = new Vector2(160.0f, 20.0f);
 		item.GetComponent<Image>().sprite = null;
 		item.colors = GetSelectableColorBlock();
-		item.GetComponentInChildren<Text>().alignment = TextAnchor.MiddleLeft;
 		return item;
+	}
+
+	private Button InstantiateButton(string text, Transform parent, TextAnchor anchor)
+	{
+		RectTransform button_transform = CreateObject("Button", parent, new Vector2(160.0f, 30.0f));
+		Image image = button_transform.gameObject.AddComponent<Image>();
+		image.sprite = GetBuiltinSprite("UISprite");
+
+		Button button = button_transform.gameObject.AddComponent<Button>();
+		button.targetGraphic = image;
+
+		Text label = InstantiateText(text, button_transform, anchor);
+		Stretch(label.rectTransform, UIComponentStretch.HorizontalAndVertical);
+		return button;
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -27,7 +28,15 @@ public class BootTests
 		}
 		StandIn.PersistentDataPath = persistent_path;
 		StandIn.SceneBuilder = Scenes.Build;
+		StandIn.LogHandler = (type, message) => System.IO.File.AppendAllText("/tmp/boot-log.txt", type + ": " + message + "\n");
+		// The shipped assets, also when the build output lies outside the source tree.
+		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
 		SceneManager.LoadScene(Scenes.First);
+	}
+
+	private static string SourceFolder([CallerFilePath] string path = "")
+	{
+		return Path.GetDirectoryName(path);
 	}
 
 	public static void Run(float seconds)
@@ -55,10 +64,11 @@ public class BootTests
 		Press(KeyCode.Space);
 		Run(2f);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-		Assert.True(GameObject.Find("PressStart").activeSelf);
+		GameObject press_start = GameObject.Find("PressStart");
+		Assert.NotNull(press_start);
 		Press(KeyCode.Return);
 		Run(1f);
-		Assert.False(GameObject.Find("PressStart").activeSelf);
+		Assert.False(press_start.activeSelf);
 		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenuPage>().isActiveAndEnabled);
 		Assert.Equal("ADVENTURE", EventSystem.current.currentSelectedGameObject.name);
 	}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Utility.Audio;
+using Utility.Persistence;
 using Xunit;
 
 // P9/P10: one enemy of each family on the engine stand-in, in a floor room with the player: the
@@ -12,7 +13,9 @@ public class EnemyTests
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 	private Player player;
+	private Profile profile = new Profile();
 	private bool roomCleared;
+	private List<string> errors = new List<string>();
 
 	// The game keeps its managers in lazy statics and sets some members only on paths a test does
 	// not take (level loading, player spawning), so those are written here.
@@ -25,6 +28,16 @@ public class EnemyTests
 			field.SetValue(owner, value);
 		else
 			type.GetProperty(name, Any).SetValue(owner, value);
+	}
+
+	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
+	{
+		return System.IO.Path.GetDirectoryName(path);
+	}
+
+	private static Item Item(ItemType type)
+	{
+		return new PropertyModifier { itemType = new StringSerializedItemType { Value = type } };
 	}
 
 	private static object StateOf(MonoBehaviour enemy)
@@ -45,10 +58,24 @@ public class EnemyTests
 	private void SetUp(int width, int height, Point player_tile, bool boss_room = false)
 	{
 		StandIn.Reset();
-		foreach (Type manager in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager) })
-			Set(manager, "instance", null);
+		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
+		StandIn.PersistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+		StandIn.ResourcesRoot = System.IO.Path.GetFullPath(System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
+		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager), typeof(PersistenceManager) })
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+				if (!field.IsInitOnly)
+					field.SetValue(null, null);
+		Set(this.profile, "loadout", new List<ItemType>());
+		Set(typeof(PersistenceManager), "profile", this.profile);
 		AudioManager.Instance.Initialize();
 		Set(GameManager.Instance, "GameEvent", new GameEvent());
+		// The adventure's own manager, but in a boss room: its GAME_FINISHED opens the end screen.
+		if (!boss_room)
+			Set(GameManager.Instance, "internalManager", new AdventureManager());
+		// The items these tests use: the boss's heart and achievement.
+		ItemManager items = (ItemManager)Activator.CreateInstance(typeof(ItemManager), true);
+		Set(items, "itemTable", new Item[] { Item(ItemType.HEALTH_RESTORE), Item(ItemType.AMMO_POUCH) });
+		Set(typeof(ItemManager), "instance", items);
 
 		LevelManager level = LevelManager.Instance;
 		level.Initialize();
@@ -110,6 +137,7 @@ public class EnemyTests
 		Until(() => enemy == null);
 		Assert.Equal(0, LevelManager.Instance.LivingEnemyCount);
 		Assert.True(this.roomCleared);
+		Assert.Empty(this.errors);
 	}
 
 	private int PlayerHealth { get { return this.player.Data.HealthProperties.Health.Value; } }
@@ -176,14 +204,8 @@ public class EnemyTests
 	public void TurretBossFallsWhenItsPillarsBurnAndUnlocksItsAchievement()
 	{
 		SetUp(9, 9, new Point(4, 0), true);
-		Item ammo_pouch = new PropertyModifier { itemType = new StringSerializedItemType { Value = ItemType.AMMO_POUCH } };
-		Item heart = new PropertyModifier { itemType = new StringSerializedItemType { Value = ItemType.HEALTH_RESTORE } };
-		ItemManager items = (ItemManager)Activator.CreateInstance(typeof(ItemManager), true);
-		Set(items, "itemTable", new[] { ammo_pouch, heart });
-		Set(typeof(ItemManager), "instance", items);
 		Set(LevelManager.Instance, "PlayerLevel", 1);
-		Profile profile = new Profile();
-		new DefeatBoss(profile, "Play with fire...", "Defeat the Flaming Rancher", ItemType.AMMO_POUCH, 1);
+		new DefeatBoss(this.profile, "Play with fire...", "Defeat the Flaming Rancher", ItemType.AMMO_POUCH, 1);
 		bool boss_defeated = false;
 		GameManager.Instance.GameEvent.AddListener((evt, msg) => boss_defeated |= evt == GameEventType.BOSS_DEFEATED);
 
@@ -212,8 +234,9 @@ public class EnemyTests
 		}
 		Until(() => boss == null);
 		Assert.True(boss_defeated);
-		Assert.True(profile.IsInLoadoutInventory(ItemType.AMMO_POUCH));
+		Assert.True(this.profile.IsInLoadoutInventory(ItemType.AMMO_POUCH));
 		Assert.Equal(0, LevelManager.Instance.LivingEnemyCount);
 		Assert.True(this.roomCleared);
+		Assert.Empty(this.errors);
 	}
 }

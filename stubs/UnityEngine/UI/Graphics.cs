@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	[RequireComponent(typeof(CanvasRenderer))]
+	[RequireComponent(typeof(RectTransform), typeof(CanvasRenderer))]
 	public abstract class Graphic : UIBehaviour
 	{
 		private static Material defaultMaterial;
