@@ -72,9 +72,11 @@ public class BattleJoinActionSet : PlayerActionSet
 
 	private bool AttachDeviceInternal(InputDevice input_device)
 	{
-		if (input_device.IsAttached && Device == null)
+		// The keyboard (null) is always there. It takes InputDevice.Null, the device of P1's
+		// keyboard actions, so the set no longer counts as free.
+		if ((input_device == null || input_device.IsAttached) && Device == null)
 		{
-			Device = input_device;
+			Device = input_device ?? InputDevice.Null;
 			return true;
 		}
 

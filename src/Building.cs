@@ -56,9 +56,9 @@ public abstract class Building : IBuilding
         {
             for (int col = 0; col < Width; col++)
             {
-                // The whole footprint is blocked in the room. Movement inside uses the building's
-                // own tileGrid.
-                room.SetTileType(Position.x + col, Position.y + row, TileType.BLOCKED);
+                // The whole footprint is marked BUILDING in the room, so Room.GetTileType hands
+                // these tiles to the building's own tileGrid.
+                room.SetTileType(Position.x + col, Position.y + row, TileType.BUILDING);
             }
         }
 

@@ -5,9 +5,9 @@ using Utility.JSON;
 public class LevelHandMade : LevelTechnique {
 	
 	public LevelHandMade(string path) {
-		// Only single files are accepted. A directory throws NotSupportedException, and the seed
-		// is not used when loading.
-		if((File.GetAttributes(path) & FileAttributes.Directory) == FileAttributes.Directory) throw new NotSupportedException();
+		// Only single files are accepted: on disk, a directory throws NotSupportedException. The
+		// seed is not used when loading.
+		if(!FileHelper.ItReadsFromResources && (File.GetAttributes(FileHelper.GetFullPath(path)) & FileAttributes.Directory) == FileAttributes.Directory) throw new NotSupportedException();
 		this.Path = path;
 
     }

@@ -15,14 +15,7 @@ public abstract class ShootingEnemy : Enemy
 	public float shotCooldown;
 	public string shootAnimation;
 
-	public bool CanShoot { get; set; }
-
-	protected override void Awake()
-	{
-		base.Awake();
-
-		this.CanShoot = true;
-	}
+	public bool CanShoot { get; set; } = true;
 
 	protected override void OnBulletHit(List<GameObject> message_data)
 	{

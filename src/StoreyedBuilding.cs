@@ -94,12 +94,12 @@ public class StoreyedBuilding : IBuilding
       Bounds = new Rect(index.x, index.y, CurrentStorey.Width, CurrentStorey.Height);
     }
 
-    // Marks the building's whole footprint as BLOCKED in the room.
+    // Marks the building's whole footprint as BUILDING in the room, read through the storey.
     for (int y = 0; y < CurrentStorey.Height; y++)
     {
       for (int x = 0; x < CurrentStorey.Width; x++)
       {
-        room.SetTileType(IndexOffset.x + x, IndexOffset.y + y, TileType.BLOCKED);
+        room.SetTileType(IndexOffset.x + x, IndexOffset.y + y, TileType.BUILDING);
       }
     }
   }

@@ -1,31 +1,39 @@
 // Stand-in for the engine's player executable: sets the data folders, loads the first scene, runs the
-// frame loop at 60 frames a second and presses the keys typed on standard input. Each line is one
-// frame's keys (KeyCode names, e.g. "UpArrow Space"; other words are Input Manager buttons), or
-// "wait N" (N seconds pass), or "quit". Ends when the game quits or the input ends.
+// frame loop at 60 frames a second and presses the keys typed on standard input. Each line holds its
+// keys for a frame (KeyCode names, e.g. "UpArrow Space"; "pad1:Action1" a control of the first pad;
+// other words are Input Manager buttons), or "wait N" (N seconds pass), "pad" (a pad is plugged in),
+// or "quit". Ends when the game quits or the input ends. Arguments: the
+// persistent data folder (default ./persistent), then optionally the scene to start in.
+// Prints the log, each scene load and each change of the selected UI element.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using InControl;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public static class Program
 {
 	private const float FrameTime = 1f / 60f;
+	private static GameObject selected;
+	private static readonly List<InputDevice> pads = new List<InputDevice>();
 
 	public static void Main(string[] args)
 	{
 		string persistent_path = Path.GetFullPath(args.Length > 0 ? args[0] : "persistent");
 		Directory.CreateDirectory(persistent_path);
 		StandIn.PersistentDataPath = persistent_path;
-		// As the project's Assets folder: the folder that holds Resources.
-		StandIn.DataPath = Path.GetDirectoryName(StandIn.ResourcesRoot);
+		// Data files are read from disk by the same paths as from Resources.
+		StandIn.DataPath = StandIn.ResourcesRoot;
 		StandIn.SceneBuilder = scene_name =>
 		{
 			Console.WriteLine("[scene] " + scene_name);
 			Scenes.Build(scene_name);
 		};
-		SceneManager.LoadScene(Scenes.First);
-		StandIn.Step(FrameTime);
+		SceneManager.LoadScene(args.Length > 1 ? args[1] : Scenes.First);
+		Frame();
 
 		string line;
 		while (!StandIn.QuitRequested && (line = Console.ReadLine()) != null)
@@ -35,21 +43,40 @@ public static class Program
 			{
 				break;
 			}
+			if (word_table.Length == 1 && word_table[0] == "pad")
+			{
+				pads.Add(new UnityInputDevice(pads.Count + 1));
+				InputManager.AttachDevice(pads[pads.Count - 1]);
+				continue;
+			}
 			if (word_table.Length > 1 && word_table[0] == "wait")
 			{
 				for (float time = 0f; time < float.Parse(word_table[1], CultureInfo.InvariantCulture) && !StandIn.QuitRequested; time += FrameTime)
 				{
-					StandIn.Step(FrameTime);
+					Frame();
 				}
 				continue;
 			}
+			// Held for one frame, then released for one, so the next line is a new press.
 			Press(word_table, true);
-			StandIn.Step(FrameTime);
+			Frame();
 			Press(word_table, false);
+			Frame();
 		}
 		if (StandIn.QuitRequested)
 		{
 			Console.WriteLine("[quit]");
+		}
+	}
+
+	private static void Frame()
+	{
+		StandIn.Step(FrameTime);
+		GameObject now = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+		if (now != selected)
+		{
+			selected = now;
+			if (now != null) Console.WriteLine("[selected] " + now.name);
 		}
 	}
 
@@ -61,7 +88,12 @@ public static class Program
 	{
 		foreach (string word in word_table)
 		{
-			if (Enum.TryParse(word, true, out KeyCode key))
+			string[] pad_control = word.Split(':');
+			if (pad_control.Length == 2 && pad_control[0].StartsWith("pad") && int.TryParse(pad_control[0].Substring(3), out int pad) && pad >= 1 && pad <= pads.Count)
+			{
+				pads[pad - 1].SetControl(Enum.Parse<InputControlType>(pad_control[1], true), down);
+			}
+			else if (Enum.TryParse(word, true, out KeyCode key))
 			{
 				if (down) StandIn.Press(key); else StandIn.Release(key);
 				string button = key == KeyCode.Return || key == KeyCode.KeypadEnter ? "Submit" : key == KeyCode.Escape ? "Cancel" : null;

@@ -58,6 +58,22 @@ public static class Scenes
 				EventSystem();
 				Add<DemoEndScreen>("DemoEndScreen", null);
 				break;
+			case "Game":
+				EventSystem();
+				Game();
+				break;
+			case "Battle":
+				EventSystem();
+				Battle();
+				break;
+			case "Editor":
+				// The editor's canvas (RuntimeEditor) is kept from the scene that opened the editor.
+				Add<Grid>("Grid", null);
+				GameObject editor_camera = Make("EditorCamera", null, false);
+				editor_camera.AddComponent<Camera>();
+				editor_camera.AddComponent<EditorCamera>();
+				editor_camera.SetActive(true);
+				break;
 			case "UpgradeScreen":
 				EventSystem();
 				UpgradeScreenManager upgrade_screen = Add<UpgradeScreenManager>("UpgradeScreen", null);
@@ -79,8 +95,8 @@ public static class Scenes
 		root.AddComponent<AudioSource>();
 		LevelInformation level_information = root.AddComponent<LevelInformation>();
 		level_information.loadFromResources = true;
-		level_information.adventureLevelTable = new[] { Level(LevelInfo.LevelType.Procedural, "Levels/Ranch", "Ranch", "THE RANCH", 1) };
-		level_information.battleLevelTable = new[] { Level(LevelInfo.LevelType.Room, "Levels/Battle/arena", "Ranch", "ARENA", 1) };
+		level_information.adventureLevelTable = AdventureLevels();
+		level_information.battleLevelTable = BattleLevels();
 		GameMenu game_menu = root.AddComponent<GameMenu>();
 		game_menu.tileset = Resources.Load<Tileset>("Tileset/RanchTileset");
 		game_menu.introTileset = game_menu.tileset;
@@ -107,13 +123,7 @@ public static class Scenes
 		dialog.gameObject.SetActive(false);
 		dialog.GetComponent<RectTransform>().sizeDelta = new Vector2(904f, 904f);
 		Transform pages = dialog.transform;
-		ConfirmDialog confirm_dialog = Add<ConfirmDialog>("ConfirmDialog", root.transform);
-		ConfirmPage confirm_page = Page<ConfirmPage>("ConfirmPage", confirm_dialog.transform, null);
-		confirm_page.message = Add<Text>("Message", confirm_page.transform);
-		confirm_page.btnSubmit = Button("SUBMIT", confirm_page.transform);
-		confirm_page.btnCancel = Button("CANCEL", confirm_page.transform);
-		confirm_page.firstSelected = confirm_page.btnCancel.gameObject;
-		confirm_dialog.initialPage = confirm_page;
+		ConfirmDialog confirm_dialog = Confirm(root.transform);
 
 		MainMenuPage main_page = Page<MainMenuPage>("MainMenuPage", pages, confirm_dialog);
 		main_page.btnAdventure = Button("ADVENTURE", main_page.transform);
@@ -123,28 +133,7 @@ public static class Scenes
 		dialog.initialPage = game_menu.mainMenuPage = game_menu.multiplayerInitialPage = main_page;
 		main_page.controlsPage = Page<ControlsPage>("ControlsPage", pages, null);
 
-		SettingsPage settings_page = Page<SettingsPage>("SettingsPage", pages, confirm_dialog);
-		settings_page.resolution = Pager("RESOLUTION", settings_page.transform);
-		settings_page.screenMode = Pager("SCREEN MODE", settings_page.transform);
-		settings_page.brightness = Add<Scrollbar>("Brightness", settings_page.transform);
-		settings_page.music = Add<Scrollbar>("Music", settings_page.transform);
-		settings_page.ambience = Add<Scrollbar>("Ambience", settings_page.transform);
-		settings_page.sfx = Add<Scrollbar>("SFX", settings_page.transform);
-		settings_page.configureControls = Button("CONFIGURE CONTROLS", settings_page.transform);
-		settings_page.clearProfile = Button("CLEAR PROFILE", settings_page.transform);
-		settings_page.back = Button("BACK", settings_page.transform);
-		settings_page.firstSelected = settings_page.resolution.gameObject;
-		main_page.settingsPage = settings_page;
-
-		ConfigureControlsPage controls_page = Page<ConfigureControlsPage>("ConfigureControlsPage", pages, null);
-		controls_page.movementField = KeyField("MOVEMENT", controls_page.transform, "UP", "LEFT", "DOWN", "RIGHT");
-		controls_page.bombField = KeyField("BOMB", controls_page.transform, "BOMB");
-		controls_page.specialField = KeyField("SPECIAL", controls_page.transform, "SPECIAL");
-		controls_page.abilityField = KeyField("ABILITY", controls_page.transform, "ABILITY");
-		controls_page.timerField = KeyField("TIMER", controls_page.transform, "INCREASE", "DECREASE");
-		controls_page.backButton = Button("BACK", controls_page.transform);
-		controls_page.firstSelected = controls_page.movementField.gameObject;
-		settings_page.configureControlsPage = controls_page;
+		main_page.settingsPage = Settings(pages, confirm_dialog);
 
 		BattleSettingsPage battle_settings_page = Page<BattleSettingsPage>("BattleSettingsPage", pages, null);
 		battle_settings_page.gameModePager = Pager("MODE", battle_settings_page.transform);
@@ -163,7 +152,7 @@ public static class Scenes
 		{
 			BattleJoinPlayer player = Add<BattleJoinPlayer>("Player" + (i + 1), join_page.transform);
 			player.gameObject.AddComponent<Image>();
-			player.id = (Player.ID)i;
+			player.id = (Player.ID)(i + 1);
 			player.playerColor = Color.white;
 			player.portrait = Add<Image>("Portrait", player.transform);
 			player.joinButton = Add<Image>("JoinButton", player.transform);
@@ -175,6 +164,211 @@ public static class Scenes
 
 		game_menu.menuDialog = dialog;
 		root.SetActive(true);
+	}
+
+	private static ConfirmDialog Confirm(Transform parent)
+	{
+		ConfirmDialog confirm_dialog = Add<ConfirmDialog>("ConfirmDialog", parent);
+		ConfirmPage confirm_page = Page<ConfirmPage>("ConfirmPage", confirm_dialog.transform, null);
+		confirm_page.message = Add<Text>("Message", confirm_page.transform);
+		confirm_page.btnSubmit = Button("SUBMIT", confirm_page.transform);
+		confirm_page.btnCancel = Button("CANCEL", confirm_page.transform);
+		confirm_page.firstSelected = confirm_page.btnCancel.gameObject;
+		confirm_dialog.initialPage = confirm_page;
+		return confirm_dialog;
+	}
+
+	/// <summary>The settings page and the controls page it opens.</summary>
+	private static SettingsPage Settings(Transform pages, ConfirmDialog confirm_dialog)
+	{
+		SettingsPage settings_page = Page<SettingsPage>("SettingsPage", pages, confirm_dialog);
+		settings_page.resolution = Pager("RESOLUTION", settings_page.transform);
+		settings_page.screenMode = Pager("SCREEN MODE", settings_page.transform);
+		settings_page.brightness = Add<Scrollbar>("Brightness", settings_page.transform);
+		settings_page.music = Add<Scrollbar>("Music", settings_page.transform);
+		settings_page.ambience = Add<Scrollbar>("Ambience", settings_page.transform);
+		settings_page.sfx = Add<Scrollbar>("SFX", settings_page.transform);
+		settings_page.configureControls = Button("CONFIGURE CONTROLS", settings_page.transform);
+		settings_page.clearProfile = Button("CLEAR PROFILE", settings_page.transform);
+		settings_page.back = Button("BACK", settings_page.transform);
+		settings_page.firstSelected = settings_page.resolution.gameObject;
+
+		ConfigureControlsPage controls_page = Page<ConfigureControlsPage>("ConfigureControlsPage", pages, null);
+		controls_page.movementField = KeyField("MOVEMENT", controls_page.transform, "UP", "LEFT", "DOWN", "RIGHT");
+		controls_page.bombField = KeyField("BOMB", controls_page.transform, "BOMB");
+		controls_page.specialField = KeyField("SPECIAL", controls_page.transform, "SPECIAL");
+		controls_page.abilityField = KeyField("ABILITY", controls_page.transform, "ABILITY");
+		controls_page.timerField = KeyField("TIMER", controls_page.transform, "INCREASE", "DECREASE");
+		controls_page.backButton = Button("BACK", controls_page.transform);
+		controls_page.firstSelected = controls_page.movementField.gameObject;
+		settings_page.configureControlsPage = controls_page;
+
+		return settings_page;
+	}
+
+	private static void Game()
+	{
+		CameraRig();
+		AdventureUI ui = Hud<AdventureUI>("AdventureUI");
+		PlayerDataUI player_ui = Add<PlayerDataUI>("PlayerData", ui.playerUIContainer.transform);
+		player_ui.healthBar = Bar("Health", player_ui.transform);
+		player_ui.bombBar = Bar("Bombs", player_ui.transform);
+		player_ui.bombSlot = Field("Bomb", player_ui.transform);
+		player_ui.specialSlot = Field("Special", player_ui.transform);
+		player_ui.goldField = Field("Gold", player_ui.transform);
+		player_ui.keyField = Field("Keys", player_ui.transform);
+		FuseField fuse = Add<FuseField>("Fuse", player_ui.transform);
+		fuse.gameObject.AddComponent<Image>();
+		fuse.timerDialMinute = Add<Image>("Minute", fuse.transform);
+		fuse.timerDialHour = Add<Image>("Hour", fuse.transform);
+		fuse.timerDialTable = new Sprite[8];
+		for (int i = 0; i < fuse.timerDialTable.Length; i++)
+		{
+			fuse.timerDialTable[i] = Resources.Load<Sprite>("UI/Ingame/timer_dial_" + i);
+		}
+		player_ui.fuseSlot = fuse;
+		player_ui.abilityStack = Add<HorizontalLayoutGroup>("Abilities", player_ui.transform).GetComponent<RectTransform>();
+		player_ui.passiveStack = Add<HorizontalLayoutGroup>("Passives", player_ui.transform).GetComponent<RectTransform>();
+		player_ui.abilityButton = Make("AbilityButton", player_ui.transform);
+		player_ui.specialManaBar = Add<ProgressBar>("Mana", player_ui.transform);
+		player_ui.specialManaBar.fill = Make("Fill", player_ui.specialManaBar.transform).GetComponent<RectTransform>();
+		ui.playerDataUI = player_ui;
+		Minimap minimap = Add<Minimap>("Minimap", Make("MinimapContainer", ui.transform).transform);
+		minimap.roomMap = Add<Image>("RoomMap", minimap.transform);
+		minimap.levelMap = Add<Image>("LevelMap", minimap.transform);
+		minimap.roomContainer = Make("Rooms", minimap.levelMap.transform).transform;
+		minimap.connectionContainer = Make("Connections", minimap.levelMap.transform).transform;
+		minimap.iconContainer = Make("Icons", minimap.levelMap.transform).transform;
+		minimap.roomSprites = new[] { Resources.Load<Sprite>("UI/Minimap/room") };
+		minimap.connectionHorizontalSprites = new[] { Resources.Load<Sprite>("UI/Minimap/connection_horizontal") };
+		minimap.connectionVerticalSprites = new[] { Resources.Load<Sprite>("UI/Minimap/connection_vertical") };
+		ui.minimap = minimap;
+		LockedDoor locked_door = Add<LockedDoor>("LockedDoor", ui.transform);
+		locked_door.hasKey = Make("HasKey", locked_door.transform);
+		locked_door.hasNoKey = Make("HasNoKey", locked_door.transform);
+		locked_door.bossDoor = Make("BossDoor", locked_door.transform);
+		locked_door.button = Add<UIButton>("Button", locked_door.hasKey.transform);
+		locked_door.buttonBos = Add<UIButton>("Button", locked_door.bossDoor.transform);
+		ui.lockedDoor = locked_door;
+		BuyItem buy_item = Add<BuyItem>("BuyItem", ui.transform);
+		buy_item.gameObject.SetActive(false);
+		buy_item.itemName = Add<Text>("Name", buy_item.transform);
+		buy_item.itemDescription = Add<Text>("Description", buy_item.transform);
+		buy_item.itemPrice = Add<Text>("Price", buy_item.transform);
+		buy_item.buyText = Add<Text>("Buy", buy_item.transform);
+		buy_item.button = Add<UIButton>("Button", buy_item.transform);
+		ui.shopUI = buy_item;
+		SimpleAnimatorController boss_intro = Animated(Make("BossIntro", ui.transform), "BossEncounter");
+		boss_intro.gameObject.AddComponent<BossIntro>().bossPortrait = Add<Image>("Portrait", boss_intro.transform);
+
+		AdventureSceneManager manager = Make("SceneManager", null, false).AddComponent<AdventureSceneManager>();
+		manager.defaultLevelInfo = AdventureLevels()[0];
+		manager.introTileset = manager.defaultLevelInfo.tileset;
+		manager.loadFromResources = true;
+		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
+		manager.introPrefab = Resources.Load<GameObject>("Prefab/Intro");
+		manager.introAnimationController = boss_intro;
+		manager.gameObject.SetActive(true);
+	}
+
+	private static void Battle()
+	{
+		CameraRig();
+		UIBattle ui = Hud<UIBattle>("BattleUI");
+		ui.gameObject.AddComponent<DeathMatchUIManager>().overlay = ui.overlay;
+		UIBattlePlayerData player_ui = Add<UIBattlePlayerData>("PlayerData", ui.transform);
+		player_ui.gameObject.SetActive(false);
+		player_ui.idText = Add<Text>("Id", player_ui.transform);
+		player_ui.detail = Add<Image>("Detail", player_ui.transform);
+		player_ui.specialField = Field("Special", player_ui.transform);
+		player_ui.healthBar = Bar("Health", player_ui.transform);
+		player_ui.playerScore = Add<UIBattleHUDPlayerScore>("Score", player_ui.transform);
+		ui.playerUIPrefab = player_ui;
+		UIBattleLastManStanding last_man_standing = Add<UIBattleLastManStanding>("LastManStanding", ui.transform);
+		last_man_standing.background = Add<Image>("Background", last_man_standing.transform);
+		last_man_standing.lineText = Add<Text>("Line", last_man_standing.transform);
+		last_man_standing.punksText = Add<Text>("Punks", last_man_standing.transform);
+		last_man_standing.winnerText = Add<Text>("Winner", last_man_standing.transform);
+		last_man_standing.starLeft = Add<UIBattleStar>("StarLeft", last_man_standing.transform);
+		last_man_standing.starRight = Add<UIBattleStar>("StarRight", last_man_standing.transform);
+		last_man_standing.btnContinue = Button("CONTINUE", last_man_standing.transform);
+		ui.lastManStanding = last_man_standing;
+		ui.battleDialog = Add<Dialog>("BattleDialog", ui.transform);
+		ui.battleDialog.gameObject.SetActive(false);
+		ui.battleDialog.setInitialPage = false;
+		UIBattleScore score = Page<UIBattleScore>("Score", ui.battleDialog.transform, null);
+		UIBattlePlayerScore player_score = Add<UIBattlePlayerScore>("PlayerScore", score.transform);
+		player_score.gameObject.SetActive(false);
+		player_score.playerText = Add<Text>("Player", player_score.transform);
+		player_score.starPrefab = Add<UIBattleStar>("Star", player_score.transform);
+		player_score.starContainerPrefab = Make("Stars", player_score.transform).transform;
+		score.playerScorePrefab = player_score;
+		score.playerScoreContainer = Make("Players", score.transform).transform;
+		score.buttonContinue = Button("CONTINUE", score.transform);
+		ui.battleScore = score;
+		UIBattleWinner winner = Add<UIBattleWinner>("Winner", ui.transform);
+		winner.playerText = Add<Text>("Player", winner.transform);
+		winner.playerImage = Add<Image>("Image", winner.transform);
+		ui.battleWinner = winner;
+
+		BattleSceneManager manager = Make("SceneManager", null, false).AddComponent<BattleSceneManager>();
+		manager.defaultBattleSettings = new BattleSettings { gameType = BattleMode.DeathMatch, levelInfo = BattleLevels()[0], count = 3, health = 1 };
+		manager.defaultLevelInfo = manager.defaultBattleSettings.levelInfo;
+		manager.loadFromResources = true;
+		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
+		manager.gameObject.SetActive(true);
+	}
+
+	/// <summary>The gameplay camera rig: tracking on the root, the camera and its shake below.</summary>
+	private static void CameraRig()
+	{
+		GameObject rig = new GameObject("CameraRig");
+		rig.AddComponent<CameraTracking>();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.SetParent(rig.transform, false);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CameraShake>();
+	}
+
+	/// <summary>The in-game HUD root with the parts every IngameUI reads: player panel, pause dialog, overlay, countdown, continue prompt.</summary>
+	private static T Hud<T>(string name) where T : IngameUI
+	{
+		GameObject root = Make(name, null, false);
+		T ui = root.AddComponent<T>();
+		ui.playerUIContainer = Make("Players", root.transform);
+		ui.pauseDialog = Add<Dialog>("PauseDialog", root.transform);
+		PausePage pause_page = Page<PausePage>("PausePage", ui.pauseDialog.transform, Confirm(root.transform));
+		pause_page.btnResume = Button("RESUME", pause_page.transform);
+		pause_page.btnRestart = Button("RESTART", pause_page.transform);
+		pause_page.btnSettings = Button("SETTINGS", pause_page.transform);
+		pause_page.btnMainMenu = Button("MAIN MENU", pause_page.transform);
+		pause_page.btnQuit = Button("QUIT", pause_page.transform);
+		pause_page.settingsPage = Settings(ui.pauseDialog.transform, pause_page.confirmDialog);
+		ui.pauseDialog.initialPage = pause_page;
+		ui.overlay = Add<Image>("Overlay", root.transform);
+		ui.countdown = Add<Text>("Countdown", root.transform).gameObject.AddComponent<Countdown>();
+		ui.pressToContinue = Add<UIContinue>("PressToContinue", root.transform);
+		root.SetActive(true);
+		return ui;
+	}
+
+	private static Field Field(string name, Transform parent)
+	{
+		Field field = Add<Field>(name, parent);
+		field.iconContainer = Add<Image>("Icon", field.transform);
+		field.textField = Add<Text>("Text", field.transform);
+		return field;
+	}
+
+	private static HealthBar Bar(string name, Transform parent)
+	{
+		HealthBar bar = Add<HorizontalLayoutGroup>(name, parent).gameObject.AddComponent<HealthBar>();
+		HealthBarSlot slot = Add<HealthBarSlot>("Slot", bar.transform);
+		slot.gameObject.SetActive(false);
+		slot.filled_icon = Add<Image>("Filled", slot.transform).gameObject;
+		bar.slotPrefab = slot;
+		return bar;
 	}
 
 	private static void Loadout()
@@ -253,6 +447,18 @@ public static class Scenes
 		T page = Make(name, dialog, false).AddComponent<T>();
 		page.confirmDialog = confirm_dialog;
 		return page;
+	}
+
+	/// <summary>The adventure's chapters.</summary>
+	public static LevelInfo[] AdventureLevels()
+	{
+		return new[] { Level(LevelInfo.LevelType.Procedural, "Levels/Ranch", "Ranch", "THE RANCH", 1) };
+	}
+
+	/// <summary>The battle arenas.</summary>
+	public static LevelInfo[] BattleLevels()
+	{
+		return new[] { Level(LevelInfo.LevelType.Room, "Levels/Battle/arena.json", "Ranch", "ARENA", 1) };
 	}
 
 	private static LevelInfo Level(LevelInfo.LevelType type, string path, string tileset, string title, int chapter)

@@ -35,7 +35,7 @@ namespace InControl
 				right.AddDefaultBinding(Key.RightArrow);
 				down.AddDefaultBinding(Key.DownArrow);
 				up.AddDefaultBinding(Key.UpArrow);
-				this.Move = CreateTwoAxisPlayerAction(left, right, down, up);
+				this.Move = CreateTwoAxisPlayerAction(left, right, up, down);
 			}
 		}
 

@@ -128,9 +128,12 @@ namespace InControl
 			return action;
 		}
 
-		protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction negativeAction, PlayerAction positiveAction, PlayerAction negativeYAction, PlayerAction positiveYAction)
+		/// <summary>
+		/// The game passes left, right, up, down; up makes Y positive (its callers read y == 1 as up).
+		/// </summary>
+		protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction left, PlayerAction right, PlayerAction up, PlayerAction down)
 		{
-			PlayerTwoAxisAction action = new PlayerTwoAxisAction(negativeAction, positiveAction, negativeYAction, positiveYAction);
+			PlayerTwoAxisAction action = new PlayerTwoAxisAction(left, right, down, up);
 			this.twoAxisActions.Add(action);
 			return action;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -12,10 +13,14 @@ using Xunit;
 // F1: boot from the first scene through the update notes to the main menu, on the host's scene table.
 public class BootTests
 {
+	/// <summary>Errors and exceptions logged since the last Boot.</summary>
+	public static readonly List<string> Errors = new List<string>();
+
 	/// <summary>A fresh start of the game: the engine and the game's singletons cleared.</summary>
 	public static void Boot(string persistent_path)
 	{
 		StandIn.Reset();
+		Errors.Clear();
 		foreach (Type type in new[] { typeof(PersistenceManager), typeof(AudioManager), typeof(InControlSingleton), typeof(LevelManager), typeof(GameManager), typeof(Utility.Setting.SettingManager) })
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -28,7 +33,10 @@ public class BootTests
 		}
 		StandIn.PersistentDataPath = persistent_path;
 		StandIn.SceneBuilder = Scenes.Build;
-		StandIn.LogHandler = (type, message) => System.IO.File.AppendAllText("/tmp/boot-log.txt", type + ": " + message + "\n");
+		StandIn.LogHandler = (type, message) =>
+		{
+			if (type == LogType.Error || type == LogType.Exception) Errors.Add(message);
+		};
 		// The shipped assets, also when the build output lies outside the source tree.
 		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
 		SceneManager.LoadScene(Scenes.First);
@@ -71,6 +79,8 @@ public class BootTests
 		Assert.False(press_start.activeSelf);
 		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenuPage>().isActiveAndEnabled);
 		Assert.Equal("ADVENTURE", EventSystem.current.currentSelectedGameObject.name);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.isPlaying && source.clip != null && source.clip.name == "music_menu");
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -81,6 +91,7 @@ public class BootTests
 		string settings_file = Path.Combine(folder, "bombslinger.settings");
 		try
 		{
+			Assert.False(File.Exists(settings_file));
 			BootToMenu(folder);
 			Assert.True(File.Exists(settings_file));
 			Assert.Equal(0.75f, PersistenceManager.Settings.MusicVolume);

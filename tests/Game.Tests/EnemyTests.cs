@@ -13,7 +13,7 @@ public class EnemyTests
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 	private Player player;
-	private Profile profile = new Profile();
+	private Profile profile;
 	private bool roomCleared;
 	private List<string> errors = new List<string>();
 
@@ -59,22 +59,23 @@ public class EnemyTests
 	{
 		StandIn.Reset();
 		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
-		StandIn.PersistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
+		StandIn.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EnemyTests");
 		StandIn.ResourcesRoot = System.IO.Path.GetFullPath(System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
 		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager), typeof(PersistenceManager) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 				if (!field.IsInitOnly)
 					field.SetValue(null, null);
-		Set(this.profile, "loadout", new List<ItemType>());
-		Set(typeof(PersistenceManager), "profile", this.profile);
+		PersistenceManager.LoadProfile(true);
+		this.profile = PersistenceManager.Profile;
+		this.profile.SetLoadout(new List<ItemType>());
 		AudioManager.Instance.Initialize();
 		Set(GameManager.Instance, "GameEvent", new GameEvent());
 		// The adventure's own manager, but in a boss room: its GAME_FINISHED opens the end screen.
 		if (!boss_room)
 			Set(GameManager.Instance, "internalManager", new AdventureManager());
-		// The items these tests use: the boss's heart and achievement.
+		// The items these tests use: the boss's heart and the achievements'.
 		ItemManager items = (ItemManager)Activator.CreateInstance(typeof(ItemManager), true);
-		Set(items, "itemTable", new Item[] { Item(ItemType.HEALTH_RESTORE), Item(ItemType.AMMO_POUCH) });
+		Set(items, "itemTable", new Item[] { Item(ItemType.HEALTH_RESTORE), Item(ItemType.AMMO_POUCH), Item(ItemType.SPURS) });
 		Set(typeof(ItemManager), "instance", items);
 
 		LevelManager level = LevelManager.Instance;
@@ -134,10 +135,25 @@ public class EnemyTests
 	{
 		Assert.Equal(1, LevelManager.Instance.LivingEnemyCount);
 		enemy.GetDamage(this.player, enemy.maxHealth);
+		CheckCounted(enemy);
+	}
+
+	private void CheckCounted(Enemy enemy)
+	{
 		Until(() => enemy == null);
 		Assert.Equal(0, LevelManager.Instance.LivingEnemyCount);
 		Assert.True(this.roomCleared);
 		Assert.Empty(this.errors);
+	}
+
+	// True once BOSS_DEFEATED was raised and the level's DefeatBoss achievement unlocked its item.
+	private Func<bool> ExpectBoss(int level, ItemType item)
+	{
+		Set(LevelManager.Instance, "PlayerLevel", level);
+		new DefeatBoss(this.profile, "", "", item, level);
+		bool boss_defeated = false;
+		GameManager.Instance.GameEvent.AddListener((evt, msg) => boss_defeated |= evt == GameEventType.BOSS_DEFEATED);
+		return () => boss_defeated && this.profile.IsInLoadoutInventory(item);
 	}
 
 	private int PlayerHealth { get { return this.player.Data.HealthProperties.Health.Value; } }
@@ -204,10 +220,7 @@ public class EnemyTests
 	public void TurretBossFallsWhenItsPillarsBurnAndUnlocksItsAchievement()
 	{
 		SetUp(9, 9, new Point(4, 0), true);
-		Set(LevelManager.Instance, "PlayerLevel", 1);
-		new DefeatBoss(this.profile, "Play with fire...", "Defeat the Flaming Rancher", ItemType.AMMO_POUCH, 1);
-		bool boss_defeated = false;
-		GameManager.Instance.GameEvent.AddListener((evt, msg) => boss_defeated |= evt == GameEventType.BOSS_DEFEATED);
+		Func<bool> defeated = ExpectBoss(1, ItemType.AMMO_POUCH);
 
 		TurretBoss boss = Build<TurretBoss>(new Point(4, 6), "Idle", "Die");
 		GameObject pillars = new GameObject("Base");
@@ -232,11 +245,19 @@ public class EnemyTests
 			flame.AddComponent<BoxCollider>();
 			flame.transform.position = new Vector3(x, 0, 6);
 		}
-		Until(() => boss == null);
-		Assert.True(boss_defeated);
-		Assert.True(this.profile.IsInLoadoutInventory(ItemType.AMMO_POUCH));
-		Assert.Equal(0, LevelManager.Instance.LivingEnemyCount);
-		Assert.True(this.roomCleared);
-		Assert.Empty(this.errors);
+		CheckCounted(boss);
+		Assert.True(defeated());
+	}
+
+	[Fact]
+	public void EvilGoatOfABossRoomIsItsBoss()
+	{
+		SetUp(9, 9, new Point(4, 0), true);
+		Func<bool> defeated = ExpectBoss(0, ItemType.SPURS);
+		EvilGoat goat = Build<EvilGoat>(new Point(4, 6), "Idle", "Walk", "Charge", "Headbutt", "Die");
+		goat.gameObject.SetActive(true);
+		StandIn.Step();
+		KillAndCheckCounted(goat);
+		Assert.True(defeated());
 	}
 }

@@ -1,0 +1,262 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UI.Dialog;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// A10: paint a set piece in the runtime editor, save it as JSON, open it again; SerializableObjectUI.
+public class EditorTests
+{
+	private static UIComponentFactory Factory
+	{
+		get { return UIComponentFactory.Instance; }
+	}
+
+	/// <summary>A fresh engine and editor singletons, the shipped assets, an empty data folder.</summary>
+	private static string Fresh()
+	{
+		StandIn.Reset();
+		foreach (Type type in new[] { typeof(RuntimeEditorManager), typeof(LevelManager), typeof(GameManager), typeof(SpawnableManager), typeof(ItemManager), typeof(Utility.Persistence.PersistenceManager), typeof(Utility.Audio.AudioManager) })
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+		}
+		string folder = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		StandIn.PersistentDataPath = folder;
+		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
+		if (Environment.GetEnvironmentVariable("EDTESTS_RES") != null) StandIn.ResourcesRoot = Environment.GetEnvironmentVariable("EDTESTS_RES"); // DIAG
+		StandIn.LogHandler = (type, message) => File.AppendAllText(Path.Combine(folder, "log.txt"), type + ": " + message + "\n");
+		return folder;
+	}
+
+	private static string SourceFolder([CallerFilePath] string path = "")
+	{
+		return Path.GetDirectoryName(path);
+	}
+
+	/// <summary>The "Editor" scene: the top-down orthographic camera and the grid.</summary>
+	private static Grid EditorScene()
+	{
+		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+		camera.tag = "MainCamera";
+		camera.orthographic = true;
+		camera.orthographicSize = 10;
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		return new GameObject("Grid").AddComponent<Grid>();
+	}
+
+	/// <summary>The canvas, the event system and the world selector with its coordinate texts.</summary>
+	private static Canvas EditorCanvas()
+	{
+		Canvas canvas = new GameObject("Canvas").AddComponent<Canvas>();
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		WorldSelector selector = new GameObject("Selector").AddComponent<WorldSelector>();
+		selector.transform.SetParent(canvas.transform, false);
+		selector.bottomLeftCoordinate = Factory.InstantiateText("", canvas.transform);
+		selector.topRightCoordinate = Factory.InstantiateText("", canvas.transform);
+		return canvas;
+	}
+
+	private static T Child<T>(UIComponentType type, Transform parent) where T : Component
+	{
+		GameObject control = Factory.Instantiate(type);
+		control.transform.SetParent(parent, false);
+		return control.GetComponent<T>();
+	}
+
+	/// <summary>A set piece editor, inactive, with every inspector field filled.</summary>
+	private static SetPieceEditor SetPieceEditor(Transform parent)
+	{
+		GameObject view = new GameObject("SetPieceEditor");
+		view.SetActive(false);
+		view.transform.SetParent(parent, false);
+		SetPieceEditor editor = view.AddComponent<SetPieceEditor>();
+		Func<InputField> input = () => Child<InputField>(UIComponentType.BuiltinInputField, parent);
+		Func<Toggle> toggle = () => Child<Toggle>(UIComponentType.BuiltinToggle, parent);
+		Func<string, Button> button = text => Factory.InstantiateButton(text, parent);
+		Func<GameObject> panel = () => Factory.InstantiatePanel(parent).gameObject;
+		editor.inputWidth = input(); editor.inputHeight = input(); editor.inputPadding = input();
+		editor.panelTile1 = panel(); editor.panelTile2 = panel(); editor.panelTile3 = panel(); editor.panelTile4 = panel(); editor.floorPanel = panel();
+		editor.preGenerateIndestructibles = toggle(); editor.preGenerateDestructibles = toggle(); editor.itLocks = toggle(); editor.itIsBossRoom = toggle();
+		editor.generateDestructibles = toggle(); editor.itIsSecret = toggle(); editor.itIsIntro = toggle();
+		editor.buttonGenerate = button("Generate"); editor.buttonRemoveSpawnable = button("Remove"); editor.buttonAddBuilding = button("Add Building");
+		editor.buttonClearDetail = button("Clear Detail"); editor.buttonFloorPanel = button("Edit Floor"); editor.buttonSearch = button("Search"); editor.buttonReset = button("Reset");
+		editor.buttonFill1 = button("Fill 1"); editor.buttonFill2 = button("Fill 2"); editor.buttonFill3 = button("Fill 3"); editor.buttonFill4 = button("Fill 4");
+		editor.buttonTile1 = button("Tile 1"); editor.buttonTile2 = button("Tile 2"); editor.buttonTile3 = button("Tile 3"); editor.buttonTile4 = button("Tile 4");
+		editor.comboBoxTileType = Factory.InstantiateComboBox(parent); editor.comboBoxSpawnableType = Factory.InstantiateComboBox(parent);
+		editor.destructibleSpawnChanceRange = Child<UIRange>(UIComponentType.Range, parent);
+		return editor;
+	}
+
+	/// <summary>Edit Floor, brush 2, one mouse press over the room's centre tile.</summary>
+	private static void PaintCentre(SetPieceEditor editor, Room room)
+	{
+		editor.buttonFloorPanel.onClick.Invoke();
+		editor.buttonTile2.onClick.Invoke();
+		StandIn.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(room.Width / 2, 0, room.Height / 2)));
+		StandIn.SetMouseButton(0, true);
+		StandIn.Step();
+		StandIn.SetMouseButton(0, false);
+		StandIn.Step();
+	}
+
+	private static int Count(Room room, TileType type)
+	{
+		return room.FloorGrid.TileTable.Count(tile => tile == type);
+	}
+
+	private static void AssertSameRoom(Room expected, Room actual)
+	{
+		Assert.Equal(expected.Width, actual.Width);
+		Assert.Equal(expected.Height, actual.Height);
+		Assert.Equal(expected.MainGrid.TileTable, actual.MainGrid.TileTable);
+		Assert.Equal(expected.FloorGrid.TileTable, actual.FloorGrid.TileTable);
+	}
+
+	[Fact]
+	public void SetPieceEditorPaintsTheFloorSavesItAsJsonAndOpensTheSameRoom()
+	{
+		string folder = Fresh();
+		Grid grid = EditorScene();
+		SetPieceEditor editor = SetPieceEditor(EditorCanvas().transform);
+		editor.LoadState();
+		editor.gameObject.SetActive(true);
+		StandIn.Step();
+		editor.Activate(grid);
+		editor.buttonGenerate.onClick.Invoke();
+		StandIn.Step();
+		Room room = editor.GetRoomInstance();
+		Assert.Equal(0, Count(room, TileType.FLOOR_TILE_2));
+
+		PaintCentre(editor, room);
+		Room painted = editor.GetRoomInstance();
+		Assert.Equal(9, Count(painted, TileType.FLOOR_TILE_2));
+
+		string path = Path.Combine(folder, "room.json");
+		File.WriteAllText(path, editor.Serialize());
+		editor.buttonFill1.onClick.Invoke();
+		Assert.Equal(0, Count(editor.GetRoomInstance(), TileType.FLOOR_TILE_2));
+		editor.Deserialize(File.ReadAllText(path));
+		AssertSameRoom(painted, editor.GetRoomInstance());
+	}
+
+	/// <summary>The editor's UI as the game joins it: the runtime editor with its menu bar, its one view and the file dialog.</summary>
+	private static RuntimeEditor RuntimeEditor(Canvas canvas, SetPieceEditor view)
+	{
+		FileDialog dialog = Factory.InstantiatePanel(canvas.transform).gameObject.AddComponent<FileDialog>();
+		dialog.title = Factory.InstantiateText("", dialog.transform);
+		dialog.btnDirectoryUp = Factory.InstantiateButton("Up", dialog.transform);
+		dialog.btnDirectoryNew = Factory.InstantiateButton("New", dialog.transform);
+		dialog.btnOk = Factory.InstantiateButton("Ok", dialog.transform);
+		dialog.btnCancel = Factory.InstantiateButton("Cancel", dialog.transform);
+		dialog.fieldCurrentDirectory = Child<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
+		dialog.fieldFileName = Child<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
+		dialog.directoryView = Factory.InstantiatePanel(dialog.transform).gameObject.AddComponent<GridLayoutGroup>();
+
+		RuntimeEditor editor = Factory.InstantiatePanel(canvas.transform).gameObject.AddComponent<RuntimeEditor>();
+		editor.viewPort = Factory.InstantiatePanel(canvas.transform);
+		editor.SceneView = Factory.InstantiatePanel(canvas.transform);
+		editor.viewTable = new EditorView[] { view };
+		editor.tilesetTable = new[] { RuntimeEditorManager.Instance.Tileset };
+		editor.fileDialog = dialog;
+		return editor;
+	}
+
+	private static void Click(string text)
+	{
+		UnityEngine.Object.FindObjectsOfType<Button>().Single(button => button.GetComponentInChildren<Text>().text == text).onClick.Invoke();
+		StandIn.Step();
+	}
+
+	/// <summary>File, the menu item, then in the dialog the file name (typed, or clicked in the listing) and OK.</summary>
+	private static void FileMenu(RuntimeEditor editor, string item, string file_name, bool type_name)
+	{
+		Click("File");
+		Click(item);
+		FileDialog dialog = UnityEngine.Object.FindObjectsOfType<FileDialog>().Single(found => found != editor.fileDialog);
+		if (type_name)
+		{
+			dialog.fieldFileName.text = file_name;
+		}
+		else
+		{
+			Click(file_name);
+		}
+		dialog.btnOk.onClick.Invoke();
+		StandIn.Step();
+	}
+
+	[Fact]
+	public void RuntimeEditorSavesThePaintedSetPieceOpensItAgainAndPlayTestsIt()
+	{
+		string folder = Fresh();
+		StandIn.SceneBuilder = scene_name => { Scenes.Build(scene_name); if (scene_name == "Editor") Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0); }; // DIAG
+		Canvas canvas = EditorCanvas();
+		SetPieceEditor view = SetPieceEditor(canvas.transform);
+		RuntimeEditor editor = RuntimeEditor(canvas, view);
+		StandIn.Step();
+		StandIn.Step();
+		Assert.Equal("Editor", SceneManager.GetActiveScene().name);
+		Assert.True(view.isActiveAndEnabled);
+
+		view.buttonGenerate.onClick.Invoke();
+		StandIn.Step();
+		Camera c = Camera.main; File.AppendAllText(Path.Combine(folder, "log.txt"), "DIAG " + c.name + " " + c.rect + " " + c.orthographicSize + " " + c.transform.position + " sv " + editor.SceneView.rect + " " + editor.SceneView.transform.position + " screen " + Screen.width + "x" + Screen.height + " canvas " + ((RectTransform)canvas.transform).rect + "\n"); // DIAG
+		PaintCentre(view, view.GetRoomInstance());
+		Room painted = view.GetRoomInstance();
+		Assert.Equal(9, Count(painted, TileType.FLOOR_TILE_2));
+
+		view.SetSavePath(folder, null);
+		view.SetOpenDirectory(folder);
+		FileMenu(editor, "Save As...", "room.json", true);
+		Assert.True(File.Exists(Path.Combine(folder, "room.json")));
+		view.buttonFill1.onClick.Invoke();
+		FileMenu(editor, "Open", "room.json", false);
+		AssertSameRoom(painted, view.GetRoomInstance());
+
+		// F5 plays the room in "Game"; Escape comes back to the editor.
+		StandIn.Press(KeyCode.F5);
+		StandIn.Step();
+		StandIn.Release(KeyCode.F5);
+		StandIn.Step();
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		AssertSameRoom(painted, LevelManager.Instance.CurrentRoom);
+	}
+
+	[Fact]
+	public void SerializableObjectUIBuildsAControlPerFieldAndWritesBackAnEditedValue()
+	{
+		Fresh();
+		SerializableObjectUI ui = new GameObject("AreaGenerator").AddComponent<SerializableObjectUI>();
+		Assert.True(ui.Populate(typeof(AreaGenerator)));
+		Assert.Equal(new[] { "amountToGenerate", "minimumWidth", "maximumWidth", "minimumHeight", "maximumHeight", "containsShop" }, ui.FieldTable.Select(field => field.fieldInfo.Name));
+		Assert.Equal(6, ui.GetComponentsInChildren<UIField>().Length);
+
+		ui.FieldTable[0].uiField.SetValue(4);
+		ui.FieldTable[5].uiField.SetValue(true);
+		AreaGenerator generator = ui.CreateInstance<AreaGenerator>();
+		Assert.Equal(4, generator.AmountToGenerate);
+		Assert.True(generator.ContainsShop);
+
+		// Nested: the room generator's own fields and its grid generator's.
+		ui.PopulateFromInstance(new RoomGenerator());
+		ui.FieldTable.First(field => field.fieldInfo.Name == "roomPadding").uiField.SetValue(3);
+		SerializableObjectUI grid_ui = ui.FieldTable.First(field => field.fieldInfo.Name == "gridGenerator").field.GetComponent<SerializableObjectUI>();
+		grid_ui.FieldTable.First(field => field.fieldInfo.Name == "generateDestructibles").uiField.SetValue(true);
+		RoomGenerator room_generator = ui.CreateInstance<RoomGenerator>();
+		Assert.Equal(3, room_generator.RoomPadding);
+		Assert.True(((GridGenerator)typeof(RoomGenerator).GetField("gridGenerator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(room_generator)).GenerateDestructibles);
+	}
+}
