@@ -167,7 +167,10 @@ public class EditorTests
 
 		RuntimeEditor editor = Factory.InstantiatePanel(canvas.transform).gameObject.AddComponent<RuntimeEditor>();
 		editor.viewPort = Factory.InstantiatePanel(canvas.transform);
+		// The scene view covers the screen: the editor camera renders into it.
 		editor.SceneView = Factory.InstantiatePanel(canvas.transform);
+		editor.SceneView.anchorMax = editor.SceneView.pivot = Vector2.zero;
+		editor.SceneView.sizeDelta = new Vector2(Screen.width, Screen.height);
 		editor.viewTable = new EditorView[] { view };
 		editor.tilesetTable = new[] { RuntimeEditorManager.Instance.Tileset };
 		editor.fileDialog = dialog;
@@ -202,7 +205,7 @@ public class EditorTests
 	public void RuntimeEditorSavesThePaintedSetPieceOpensItAgainAndPlayTestsIt()
 	{
 		string folder = Fresh();
-		StandIn.SceneBuilder = scene_name => { Scenes.Build(scene_name); if (scene_name == "Editor") Camera.main.transform.rotation = Quaternion.Euler(90, 0, 0); }; // DIAG
+		StandIn.SceneBuilder = Scenes.Build;
 		Canvas canvas = EditorCanvas();
 		SetPieceEditor view = SetPieceEditor(canvas.transform);
 		RuntimeEditor editor = RuntimeEditor(canvas, view);
@@ -213,7 +216,7 @@ public class EditorTests
 
 		view.buttonGenerate.onClick.Invoke();
 		StandIn.Step();
-		Camera c = Camera.main; File.AppendAllText(Path.Combine(folder, "log.txt"), "DIAG " + c.name + " " + c.rect + " " + c.orthographicSize + " " + c.transform.position + " sv " + editor.SceneView.rect + " " + editor.SceneView.transform.position + " screen " + Screen.width + "x" + Screen.height + " canvas " + ((RectTransform)canvas.transform).rect + "\n"); // DIAG
+		Camera c = Camera.main; File.AppendAllText(Path.Combine(folder, "log.txt"), "DIAG " + c.name + " " + c.rect + " " + c.orthographicSize + " " + c.transform.position + " sv " + editor.SceneView.rect + " " + editor.SceneView.transform.position + " screen " + Screen.width + "x" + Screen.height + "\n"); // DIAG
 		PaintCentre(view, view.GetRoomInstance());
 		Room painted = view.GetRoomInstance();
 		Assert.Equal(9, Count(painted, TileType.FLOOR_TILE_2));
