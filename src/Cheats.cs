@@ -219,7 +219,7 @@ public class Cheats : MonoBehaviour
 
 		// Stats
 		this.shortcutTable[0, 1] = new Shortcut("Add Gold", () => { AdventureData.Instance.IncreaseValue(PropertyType.GOLD, 100); });
-		this.shortcutTable[0, 2] = new Shortcut("Add Key", () => { this.playerData.IncreaseValue(PropertyType.KEYS, 1); });
+		this.shortcutTable[0, 2] = new Shortcut("Add Key", () => { AdventureData.Instance.IncreaseValue(PropertyType.KEYS, 1); });
 		this.shortcutTable[0, 3] = new Shortcut("Bomb Up", () => { this.playerData.IncreaseValue(PropertyType.BOMB_MAXIMUM, 1); });
 		this.shortcutTable[0, 4] = new Shortcut("Flame Up", () => { this.playerData.IncreaseValue(PropertyType.BOMB_FLAME_COUNT, 1); });
 		this.shortcutTable[0, 5] = new Shortcut("Health Up", () => { this.playerData.IncreaseValue(PropertyType.HEALTH_MAXIMUM, 1); });

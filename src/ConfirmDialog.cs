@@ -52,17 +52,18 @@ public class ConfirmDialog : Dialog
 		if (disabledSelectableTable == null) disabledSelectableTable = new List<Selectable>();
 		foreach(Selectable selectable in owner.GetComponentsInChildren<Selectable>())
 		{
+			// Read before the control is disabled, which takes the selection away from it.
+			if (selectable.gameObject == EventSystem.current.currentSelectedGameObject)
+			{
+				selected = selectable.gameObject;
+			}
+
 			// Only controls that were interactable are recorded, so ones already disabled stay
 			// disabled afterwards.
 			if (selectable.interactable)
 			{
 				selectable.interactable = false;
 				disabledSelectableTable.Add(selectable);
-			}
-
-			if (selectable.gameObject == EventSystem.current.currentSelectedGameObject)
-			{
-				selected = selectable.gameObject;
 			}
 		}
 

@@ -109,6 +109,8 @@ public abstract class DialogPage : UIBehaviour
 	{
 		confirmDialog.Enable(this, message_text, submit_text, cancel_text);
 		confirmDialog.OnSubmit.AddListener(on_submit_action);
+		// The dialog holding this page ignores cancel until the confirmation closes.
+		OnConfirmDialog.Invoke(confirmDialog);
 	}
 
 	private IEnumerator SetFirstSelected()

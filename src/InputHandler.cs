@@ -98,7 +98,8 @@ public class InputHandler : Selectable, ISubmitHandler
   {
     inputIndex = 0;
     inputField.text = inputLabels[0];
-    itIsWaitingForInput = true;
+    // The capture starts a frame later, so the submit key itself is not recorded.
+    StartCoroutine(WaitForInput());
 
     // Navigation is off during a capture so arrow keys are recorded instead of moving the
     // selection.
@@ -137,6 +138,12 @@ public class InputHandler : Selectable, ISubmitHandler
 
       default: return key_info.Name;
     }
+  }
+
+  IEnumerator WaitForInput()
+  {
+    yield return null;
+    itIsWaitingForInput = true;
   }
 
   IEnumerator ReactivateNavigationEvents()

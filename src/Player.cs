@@ -128,6 +128,7 @@ public class Player : RoomBehaviour
 
 		this.spawnTile = this.Tile;
 		this.ChangeAnimationState("Idle", this.facingDirection);
+		this.EquipDefaultBomb();
 
 		// A scene without a HUD, such as an editor test, has no IngameUI.
 		if (IngameUI.Instance != null)
@@ -306,6 +307,7 @@ public class Player : RoomBehaviour
 	public void Respawn()
 	{
 		this.Data.Reset();
+		this.EquipDefaultBomb();
 		this.Initialize(this.Room, this.spawnTile);
 		this.IsAlive = true;
 		this.ReactivateMovement(InputFlags.All);
@@ -335,6 +337,17 @@ public class Player : RoomBehaviour
 		PlayerEventMessage message = new PlayerEventMessage(this, inflictor);
 		GameManager.Instance.HandleGameEvent(GameEventType.PLAYER_KILLED, message);
 		GameManager.Instance.HandleGameEvent(GameEventType.PLAYER_DEATH, message);
+	}
+
+	/// <summary>
+	/// The plain bomb is every player's own: an empty bomb slot, as after a data reset, gets it.
+	/// </summary>
+	private void EquipDefaultBomb()
+	{
+		if (this.Data.Bomb.IsEmpty)
+		{
+			this.Data.EquipItem(ItemManager.Instance.GetItem(ItemType.BOMB) as EquipableItem, 1);
+		}
 	}
 
 	private bool IsActionEnabled(InputFlags flag)

@@ -236,7 +236,7 @@ public class PlayerData : PropertyGroup, IPropertyEventDispatcher
 	public void SetLoadout()
 	{
 
-		// Only Story mode applies the saved loadout. An entry that is neither equipable nor a
+		// Only the adventure applies the saved loadout. An entry that is neither equipable nor a
 		// PropertyModifier throws.
 		if( GameManager.Instance.GameType == GameType.Adventure )
 		{

@@ -193,6 +193,8 @@ public class SettingsPage : DialogPage
     private void OnConfirmClearProfile()
     {
         PersistenceManager.LoadProfile(true);
+        // Written at once, so the cleared progress does not come back at the next start.
+        PersistenceManager.SaveProfile();
     }
     #endregion
 

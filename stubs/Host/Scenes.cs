@@ -70,6 +70,8 @@ public static class Scenes
 				// The editor's canvas (RuntimeEditor) is kept from the scene that opened the editor.
 				Add<Grid>("Grid", null);
 				GameObject editor_camera = Make("EditorCamera", null, false);
+				editor_camera.tag = "MainCamera";
+				editor_camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 				editor_camera.AddComponent<Camera>();
 				editor_camera.AddComponent<EditorCamera>();
 				editor_camera.SetActive(true);
@@ -209,6 +211,7 @@ public static class Scenes
 	private static void Game()
 	{
 		CameraRig();
+		new GameObject("WorldLight").AddComponent<Light>();
 		AdventureUI ui = Hud<AdventureUI>("AdventureUI");
 		PlayerDataUI player_ui = Add<PlayerDataUI>("PlayerData", ui.playerUIContainer.transform);
 		player_ui.healthBar = Bar("Health", player_ui.transform);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator, AnimatorStateInfo, AnimationClip and RuntimeAnimatorController
 // (the engine's animation system). Nothing is animated: the current state only keeps its time, which
-// advances each frame by deltaTime * speed / clip length, so code that waits on normalizedTime runs.
+// advances each frame by deltaTime * speed / clip length, so code that waits on normalizedTime runs;
+// the clip's events are sent (SendMessage) to the animator's object when its time passes theirs.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,14 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds; placeholder clips last 1 s.</summary>
 		public float length { get; set; } = 1f;
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+	}
+
+	public class AnimationEvent
+	{
+		/// <summary>Seconds into the clip.</summary>
+		public float time { get; set; }
+		public string functionName { get; set; }
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -118,14 +127,20 @@ namespace UnityEngine
 
 		private float CurrentClipLength()
 		{
+			AnimationClip clip = this.CurrentClip();
+			return clip != null && clip.length > 0f ? clip.length : 1f;
+		}
+
+		private AnimationClip CurrentClip()
+		{
 			if (this.m_Controller != null && this.m_Controller.animationClips != null)
 			{
 				foreach (AnimationClip clip in this.m_Controller.animationClips)
 				{
-					if (clip != null && StringToHash(clip.name) == this.stateHash && clip.length > 0f) return clip.length;
+					if (clip != null && StringToHash(clip.name) == this.stateHash) return clip;
 				}
 			}
-			return 1f;
+			return null;
 		}
 
 		/// <summary>At the end of each frame (StandIn.FrameEnd): every enabled animator on an active object advances.</summary>
@@ -135,7 +150,18 @@ namespace UnityEngine
 			{
 				if (!animator.enabled || animator.isStopped) continue;
 				animator.EnsureState();
+				float before = animator.normalizedTime;
 				animator.normalizedTime += Time.deltaTime * animator.speed / animator.CurrentClipLength();
+				AnimationClip clip = animator.CurrentClip();
+				if (clip == null || clip.events == null) continue;
+				foreach (AnimationEvent animation_event in clip.events)
+				{
+					float at = animation_event.time / animator.CurrentClipLength();
+					if (System.MathF.Floor(before - at) < System.MathF.Floor(animator.normalizedTime - at))
+					{
+						animator.gameObject.SendMessage(animation_event.functionName, SendMessageOptions.DontRequireReceiver);
+					}
+				}
 			}
 		}
 	}

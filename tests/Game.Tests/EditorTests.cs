@@ -36,8 +36,6 @@ public class EditorTests
 		Directory.CreateDirectory(folder);
 		StandIn.PersistentDataPath = folder;
 		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
-		if (Environment.GetEnvironmentVariable("EDTESTS_RES") != null) StandIn.ResourcesRoot = Environment.GetEnvironmentVariable("EDTESTS_RES"); // DIAG
-		StandIn.LogHandler = (type, message) => File.AppendAllText(Path.Combine(folder, "log.txt"), type + ": " + message + "\n");
 		return folder;
 	}
 
@@ -177,6 +175,14 @@ public class EditorTests
 		return editor;
 	}
 
+	private static void Press(KeyCode key)
+	{
+		StandIn.Press(key);
+		StandIn.Step();
+		StandIn.Release(key);
+		StandIn.Step();
+	}
+
 	private static void Click(string text)
 	{
 		UnityEngine.Object.FindObjectsOfType<Button>().Single(button => button.GetComponentInChildren<Text>().text == text).onClick.Invoke();
@@ -216,7 +222,6 @@ public class EditorTests
 
 		view.buttonGenerate.onClick.Invoke();
 		StandIn.Step();
-		Camera c = Camera.main; File.AppendAllText(Path.Combine(folder, "log.txt"), "DIAG " + c.name + " " + c.rect + " " + c.orthographicSize + " " + c.transform.position + " sv " + editor.SceneView.rect + " " + editor.SceneView.transform.position + " screen " + Screen.width + "x" + Screen.height + "\n"); // DIAG
 		PaintCentre(view, view.GetRoomInstance());
 		Room painted = view.GetRoomInstance();
 		Assert.Equal(9, Count(painted, TileType.FLOOR_TILE_2));
@@ -230,12 +235,17 @@ public class EditorTests
 		AssertSameRoom(painted, view.GetRoomInstance());
 
 		// F5 plays the room in "Game"; Escape comes back to the editor.
-		StandIn.Press(KeyCode.F5);
-		StandIn.Step();
-		StandIn.Release(KeyCode.F5);
-		StandIn.Step();
+		Press(KeyCode.F5);
 		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.True(LevelManager.Instance.IsRuntime);
 		AssertSameRoom(painted, LevelManager.Instance.CurrentRoom);
+		StandIn.Step();
+		Assert.NotNull(LevelManager.Instance.Player);
+		Press(KeyCode.Escape);
+		Assert.Equal("Editor", SceneManager.GetActiveScene().name);
+		Assert.False(LevelManager.Instance.IsRuntime);
+		Assert.True(editor.viewPort.gameObject.activeSelf);
+		AssertSameRoom(painted, view.GetRoomInstance());
 	}
 
 	[Fact]

@@ -10,6 +10,8 @@ using Xunit;
 // A1-A9: levels, rooms, buildings and the shop from the shipped data under src/Resources.
 public class WorldTests
 {
+	private static List<string> errors = new List<string>();
+
 	private static string SourceFolder([CallerFilePath] string path = "")
 	{
 		return Path.GetDirectoryName(path);
@@ -19,7 +21,9 @@ public class WorldTests
 	private static void Reset()
 	{
 		StandIn.Reset();
-		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(SpawnableManager), typeof(BuildingFactory), typeof(ItemManager), typeof(AdventureData), typeof(RoomTechnique), typeof(LevelTechnique), typeof(Utility.Audio.AudioManager), typeof(Utility.Persistence.PersistenceManager) })
+		errors.Clear();
+		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
+		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(SpawnableManager), typeof(BuildingFactory), typeof(ItemManager), typeof(AdventureData), typeof(RoomTechnique), typeof(LevelTechnique), typeof(Utility.Audio.AudioManager), typeof(Utility.Persistence.PersistenceManager), typeof(InControlSingleton) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (!field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
 					field.SetValue(null, null);
@@ -30,9 +34,67 @@ public class WorldTests
 		SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");
 	}
 
-	private static LevelInfo Info(LevelInfo.LevelType type, string path, int seed = 0)
+	private static void Until(Func<bool> condition, float seconds = 10f)
 	{
-		return new LevelInfo { type = type, path = path, seed = seed, tileset = Resources.Load<Tileset>("Tileset/RanchTileset") };
+		for (float time = 0f; !condition(); time += 1f / 60f)
+		{
+			Assert.True(time < seconds, "timed out");
+			StandIn.Step();
+		}
+	}
+
+	/// <summary>Holds the key until the player stands on the tile, then lets go.</summary>
+	private static void Walk(Player player, KeyCode key, int x, int y)
+	{
+		StandIn.Press(key);
+		Until(() => player.Tile == new Point(x, y));
+		StandIn.Release(key);
+		StandIn.Step();
+	}
+
+	private static void Press(KeyCode key)
+	{
+		StandIn.Press(key);
+		StandIn.Step();
+		StandIn.Release(key);
+		StandIn.Step();
+	}
+
+	/// <summary>
+	/// Walks onto the room's doorway on that side and on out of the camera's view; the camera reports
+	/// the exit and "Game" loads the next room. (The rooms are smaller than the view, so the last step
+	/// out is made by hand.)
+	/// </summary>
+	private static Player ExitThroughDoorway(Player player, Location side, KeyCode key)
+	{
+		Point doorway = LevelManager.Instance.CurrentRoom.ConnectionTable.Single(connection => connection.Value.location == side).Key;
+		Walk(player, key, doorway.x, doorway.y);
+		player.transform.position = new Vector3(doorway.x, 0, -100);
+		Until(() => LevelManager.Instance.Player != null && LevelManager.Instance.Player != player);
+		StandIn.Step();
+		return LevelManager.Instance.Player;
+	}
+
+	/// <summary>An adventure over these levels, started as the menu starts it, on the host's scene table.</summary>
+	private static Player StartGame(params string[] levels)
+	{
+		Reset();
+		StandIn.SceneBuilder = Scenes.Build;
+		Utility.Audio.AudioManager.Instance.Initialize();
+		Utility.Persistence.PersistenceManager.Initialize();
+		GameManager.Instance.Initialize(GameType.Adventure, new AdventureManager());
+		LevelManager.Instance.Initialize(levels.Select(Info).ToArray());
+		GameManager.Instance.Start();
+		Until(() => LevelManager.Instance.Player != null);
+		StandIn.Step();
+		return LevelManager.Instance.Player;
+	}
+
+	/// <summary>A chapter as the menu's table lists it: a room file, a hand-made level file or a procedural level folder.</summary>
+	private static LevelInfo Info(string path)
+	{
+		LevelInfo.LevelType type = path.Contains("/rooms/") ? LevelInfo.LevelType.Room : path.EndsWith(".json") ? LevelInfo.LevelType.HandMade : LevelInfo.LevelType.Procedural;
+		return new LevelInfo { type = type, path = path, seed = 7, tileset = Resources.Load<Tileset>("Tileset/RanchTileset") };
 	}
 
 	/// <summary>Rooms reachable from the first room, by fewest doorways.</summary>
@@ -57,7 +119,7 @@ public class WorldTests
 	public void A1_SeededLevelHasAStartAPathToTheBossAndEveryRoomFromItsPool()
 	{
 		Reset();
-		LevelManager.Instance.Initialize(Info(LevelInfo.LevelType.Procedural, "Levels/Ranch", 7));
+		LevelManager.Instance.Initialize(Info("Levels/Ranch"));
 		Assert.True(LevelManager.Instance.NextLevel());
 		Level level = LevelManager.Instance.CurrentLevel;
 
@@ -88,7 +150,7 @@ public class WorldTests
 	public void A2_HandMadeLevelAndSingleRoomLoadFromTheirFiles()
 	{
 		Reset();
-		LevelManager.Instance.Initialize(Info(LevelInfo.LevelType.HandMade, "Levels/Outpost.json"), Info(LevelInfo.LevelType.Room, "Levels/Ranch/rooms/start/start.json"));
+		LevelManager.Instance.Initialize(Info("Levels/Outpost.json"), Info("Levels/Ranch/rooms/start/start.json"));
 		LevelManager.Instance.NextLevel();
 		List<Room> rooms = LevelManager.Instance.CurrentLevel.RoomTable;
 		Assert.Equal(3, rooms.Count);
@@ -136,5 +198,91 @@ public class WorldTests
 		}
 		Assert.Equal(floor.Count, reached.Count);
 		Assert.Single(room.SpawnerTable);
+	}
+
+	[Fact]
+	public void A4_GameSceneBuildsTheRoomAndSpawnsThePlayer()
+	{
+		Player player = StartGame("Levels/Ranch");
+		Room room = LevelManager.Instance.CurrentRoom;
+
+		Assert.Equal(RoomType.Start, room.TypeOfRoom);
+		Assert.Equal(new Vector3(5, 0, 3), player.transform.position);
+		Assert.Same(room, player.Room);
+		Assert.Equal("[3, 5] Block(Clone)", room.GetTileInstance(3, 5).name);
+		Assert.NotNull(room.GetTileInstance(1, 1));
+		Assert.NotNull(room.FloorGrid.GetTileSpawner(5, 3).Instance);
+		Assert.Same(player.transform, UnityEngine.Object.FindObjectOfType<Minimap>().Player);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A7_AKeyOpensTheLockedDoorOfTheHouse()
+	{
+		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
+		Room room = LevelManager.Instance.CurrentRoom;
+		AdventureData.Instance.Keys.Value = 1;
+
+		Walk(player, KeyCode.RightArrow, 13, 2);
+		Assert.Equal(TileType.DOOR_CLOSED, room.GetTileType(13, 3));
+		Press(KeyCode.D);
+		Assert.Equal(0, (int)AdventureData.Instance.Keys);
+		Until(() => room.GetTileType(13, 3) == TileType.DOOR_OPEN);
+
+		Walk(player, KeyCode.UpArrow, 13, 4);
+		Assert.Equal(Storey.StoreyState.ACTIVATED, ((StoreyedBuilding)room.buildingTable[1]).CurrentStorey.State);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A8_BuyingInTheShopSpendsGoldAndEquipsTheItem()
+	{
+		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
+		AdventureData.Instance.Gold.Value = 500;
+
+		Walk(player, KeyCode.LeftArrow, 6, 2);
+		Walk(player, KeyCode.UpArrow, 6, 6);
+		Assert.True(player.IsInShop);
+		BuyItem offer = UnityEngine.Object.FindObjectsOfType<BuyItem>().Single(buy_item => buy_item.Item != null);
+		Item item = offer.Item;
+		int price = offer.Price;
+		Press(KeyCode.Space);
+
+		Assert.True(price > 0);
+		Assert.Equal(500 - price, (int)AdventureData.Instance.Gold);
+		Assert.Equal(item.Type, player.Data.Special.Item.Type);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A5_LeavingThroughADoorwayLoadsTheNeighbourAtTheMatchingEntrance()
+	{
+		Player player = StartGame("Levels/Ranch");
+		Room start = LevelManager.Instance.CurrentRoom;
+		Room below = start.ConnectedRoomTable[Location.BOTTOM];
+
+		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
+		Assert.Same(below, LevelManager.Instance.CurrentRoom);
+		Assert.Same(start, LevelManager.Instance.PreviousRoom);
+		Room.Connection entrance = below.ConnectionTable[player.Tile];
+		Assert.Equal(Location.TOP, entrance.location);
+		Assert.Same(start, entrance.room);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A9_MinimapMarksTheVisitedRooms()
+	{
+		Player player = StartGame("Levels/Ranch");
+		Room start = LevelManager.Instance.CurrentRoom;
+		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
+		Minimap minimap = UnityEngine.Object.FindObjectOfType<Minimap>();
+		List<Room> rooms = LevelManager.Instance.CurrentLevel.RoomTable;
+
+		Assert.Equal(RoomState.Explored, start.State);
+		Assert.Equal(rooms.Count(room => room.State != RoomState.Undiscovered), minimap.roomContainer.childCount);
+		Assert.Equal(rooms.Count(room => room.State == RoomState.Discovered && room != LevelManager.Instance.CurrentRoom), minimap.iconContainer.childCount);
+		Assert.Equal(new Vector2(16, 16) * minimap.scale, minimap.roomMap.rectTransform.sizeDelta);
+		Assert.Empty(errors);
 	}
 }
