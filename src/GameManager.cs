@@ -176,11 +176,13 @@ public class GameManager
 
 
     /// <summary>
-    /// Resets LevelManager to level index -1, then returns to the loadout scene.
+    /// Resets LevelManager to level index -1, then returns to the loadout scene. The achievements
+    /// are built again, because InternalEnd removed their listeners.
     /// </summary>
     public void Restart()
     {
         InternalEnd();
+        Initialize(GameType, internalManager);
         LevelManager.Instance.Reset();
         PersistentUI.Instance.LoadMenuScene("Loadout");
     }

@@ -83,6 +83,6 @@ public class MostWantedManager : BattleManager
             }
         }
         
-        battleUI.pressToContinue.AddListener(NextRound);
+        battleUI.pressToContinue.AddListener(GameManager.Instance.Start);
     }
 }

@@ -27,6 +27,9 @@ public class PausePage : DialogPage
         }
 
         base.OnEnable();
+        // The player's pause button closes this page; on the keyboard it is also the cancel key,
+        // whose close would let the same press pause again.
+        this.IgnoreCancelAction = true;
 
         this.AddButtonOnClick(btnResume, OnResume);
         this.AddButtonOnClick(btnRestart, OnRestart);

@@ -60,10 +60,12 @@ public static class Scenes
 				break;
 			case "Game":
 				EventSystem();
+				Object.Instantiate(Resources.Load<GameObject>("Prefab/FeedbackManager"));
 				Game();
 				break;
 			case "Battle":
 				EventSystem();
+				Object.Instantiate(Resources.Load<GameObject>("Prefab/FeedbackManager"));
 				Battle();
 				break;
 			case "Editor":
@@ -271,6 +273,9 @@ public static class Scenes
 		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
 		manager.introPrefab = Resources.Load<GameObject>("Prefab/Intro");
 		manager.introAnimationController = boss_intro;
+		LevelAudioManager level_audio = manager.GetComponent<LevelAudioManager>();
+		level_audio.minRandomSoundsTime = 5f;
+		level_audio.maxRandomSoundsTime = 15f;
 		manager.gameObject.SetActive(true);
 	}
 
@@ -285,16 +290,17 @@ public static class Scenes
 		player_ui.detail = Add<Image>("Detail", player_ui.transform);
 		player_ui.specialField = Field("Special", player_ui.transform);
 		player_ui.healthBar = Bar("Health", player_ui.transform);
-		player_ui.playerScore = Add<UIBattleHUDPlayerScore>("Score", player_ui.transform);
+		player_ui.playerScore = Part<UIBattleHUDPlayerScore>("Battle/HUDScore", player_ui.transform);
 		ui.playerUIPrefab = player_ui;
 		UIBattleLastManStanding last_man_standing = Add<UIBattleLastManStanding>("LastManStanding", ui.transform);
 		last_man_standing.background = Add<Image>("Background", last_man_standing.transform);
 		last_man_standing.lineText = Add<Text>("Line", last_man_standing.transform);
 		last_man_standing.punksText = Add<Text>("Punks", last_man_standing.transform);
 		last_man_standing.winnerText = Add<Text>("Winner", last_man_standing.transform);
-		last_man_standing.starLeft = Add<UIBattleStar>("StarLeft", last_man_standing.transform);
-		last_man_standing.starRight = Add<UIBattleStar>("StarRight", last_man_standing.transform);
+		last_man_standing.starLeft = Part<UIBattleStar>("Battle/Star", last_man_standing.transform);
+		last_man_standing.starRight = Part<UIBattleStar>("Battle/Star", last_man_standing.transform);
 		last_man_standing.btnContinue = Button("CONTINUE", last_man_standing.transform);
+		last_man_standing.btnContinue.gameObject.SetActive(false);
 		ui.lastManStanding = last_man_standing;
 		ui.battleDialog = Add<Dialog>("BattleDialog", ui.transform);
 		ui.battleDialog.gameObject.SetActive(false);
@@ -303,11 +309,12 @@ public static class Scenes
 		UIBattlePlayerScore player_score = Add<UIBattlePlayerScore>("PlayerScore", score.transform);
 		player_score.gameObject.SetActive(false);
 		player_score.playerText = Add<Text>("Player", player_score.transform);
-		player_score.starPrefab = Add<UIBattleStar>("Star", player_score.transform);
-		player_score.starContainerPrefab = Make("Stars", player_score.transform).transform;
+		player_score.starPrefab = Part<UIBattleStar>("Battle/Star", player_score.transform);
+		player_score.starContainerPrefab = Add<HorizontalLayoutGroup>("Stars", player_score.transform).transform;
 		score.playerScorePrefab = player_score;
 		score.playerScoreContainer = Make("Players", score.transform).transform;
 		score.buttonContinue = Button("CONTINUE", score.transform);
+		score.buttonContinue.gameObject.SetActive(false);
 		ui.battleScore = score;
 		UIBattleWinner winner = Add<UIBattleWinner>("Winner", ui.transform);
 		winner.playerText = Add<Text>("Player", winner.transform);
@@ -320,6 +327,14 @@ public static class Scenes
 		manager.loadFromResources = true;
 		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
 		manager.gameObject.SetActive(true);
+	}
+
+	/// <summary>A part instantiated from its prefab under a parent.</summary>
+	private static T Part<T>(string prefab, Transform parent) where T : Component
+	{
+		GameObject part = Object.Instantiate(Resources.Load<GameObject>(prefab));
+		part.transform.SetParent(parent, false);
+		return part.GetComponent<T>();
 	}
 
 	/// <summary>The gameplay camera rig: tracking on the root, the camera and its shake below.</summary>
@@ -347,7 +362,10 @@ public static class Scenes
 		pause_page.btnSettings = Button("SETTINGS", pause_page.transform);
 		pause_page.btnMainMenu = Button("MAIN MENU", pause_page.transform);
 		pause_page.btnQuit = Button("QUIT", pause_page.transform);
-		pause_page.settingsPage = Settings(ui.pauseDialog.transform, pause_page.confirmDialog);
+		SettingsPage settings_page = Settings(ui.pauseDialog.transform, pause_page.confirmDialog);
+		// Keys are rebound from the main menu only: P1's actions in play were built with the old ones.
+		settings_page.configureControls.gameObject.SetActive(false);
+		pause_page.settingsPage = settings_page;
 		ui.pauseDialog.initialPage = pause_page;
 		ui.overlay = Add<Image>("Overlay", root.transform);
 		ui.countdown = Add<Text>("Countdown", root.transform).gameObject.AddComponent<Countdown>();
@@ -455,13 +473,13 @@ public static class Scenes
 	/// <summary>The adventure's chapters.</summary>
 	public static LevelInfo[] AdventureLevels()
 	{
-		return new[] { Level(LevelInfo.LevelType.Procedural, "Levels/Ranch", "Ranch", "THE RANCH", 1) };
+		return new[] { Level(LevelInfo.LevelType.Procedural, "Levels/Ranch", "Tileset/RanchTileset", "THE RANCH", 1), Level(LevelInfo.LevelType.HandMade, "Levels/Outpost.json", "Tileset/RanchTileset", "THE OUTPOST", 2) };
 	}
 
 	/// <summary>The battle arenas.</summary>
 	public static LevelInfo[] BattleLevels()
 	{
-		return new[] { Level(LevelInfo.LevelType.Room, "Levels/Battle/arena.json", "Ranch", "ARENA", 1) };
+		return new[] { Level(LevelInfo.LevelType.Room, "Levels/Battle/arena.json", "Battle/BattleTileset", "ARENA", 1) };
 	}
 
 	private static LevelInfo Level(LevelInfo.LevelType type, string path, string tileset, string title, int chapter)
@@ -470,7 +488,7 @@ public static class Scenes
 		{
 			type = type,
 			path = path,
-			tileset = Resources.Load<Tileset>("Tileset/" + tileset + "Tileset"),
+			tileset = Resources.Load<Tileset>(tileset),
 			chapterTitle = title,
 			chapterNumber = chapter
 		};

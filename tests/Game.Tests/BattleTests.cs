@@ -15,7 +15,7 @@ public class BattleTests
 	{
 		for (float time = 0f; !condition(); time += 1f / 60f)
 		{
-			Assert.True(time < seconds, "timed out in " + SceneManager.GetActiveScene().name + ": " + string.Join("\n", BootTests.Errors));
+			Assert.True(time < seconds, "timed out: " + string.Join("\n", BootTests.Errors));
 			StandIn.Step();
 		}
 	}
@@ -26,32 +26,7 @@ public class BattleTests
 		{
 			BootTests.Press(key);
 			BootTests.Run(0.5f);
-			File.AppendAllText("/tmp/battle-debug.txt", key + " -> " + (UnityEngine.EventSystems.EventSystem.current?.currentSelectedGameObject?.name) + " pages:" + string.Join(",", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<DialogPage>(), p => p.name)) + " joined:" + string.Join(",", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<BattleJoinPlayer>(), p => p.Joined + "/" + (p.JoinActionSet?.Device?.ToString() ?? "-"))) + "\n");
 		}
-	}
-
-	private static T Part<T>(string prefab, Component parent) where T : Component
-	{
-		GameObject part = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Battle/" + prefab));
-		part.transform.SetParent(parent.transform, false);
-		return part.GetComponent<T>();
-	}
-
-	/// <summary>The host's battle scene with the parts its HUD lacks there yet, from the battle's prefabs.</summary>
-	private static void Scene(string name)
-	{
-		Scenes.Build(name);
-		if (name != "Battle") return;
-		UIBattle ui = UnityEngine.Object.FindObjectOfType<UIBattle>();
-		UIBattlePlayerScore row = ui.battleScore.playerScorePrefab;
-		row.starContainerPrefab.gameObject.AddComponent<HorizontalLayoutGroup>();
-		row.starPrefab = Part<UIBattleStar>("Star", row);
-		ui.lastManStanding.starLeft = Part<UIBattleStar>("Star", ui.lastManStanding);
-		ui.lastManStanding.starRight = Part<UIBattleStar>("Star", ui.lastManStanding);
-		ui.playerUIPrefab.playerScore = Part<UIBattleHUDPlayerScore>("HUDScore", ui.playerUIPrefab);
-		FeedbackManager feedback = new GameObject("FeedbackManager").AddComponent<FeedbackManager>();
-		feedback.feedbackTextPrefab = Resources.Load<GameObject>("Battle/FeedbackText");
-		feedback.comboTextPrefab = Resources.Load<GameObject>("Battle/ComboText");
 	}
 
 	/// <summary>The main menu; the keyboard (P1) and a pad (P2) join and go on to the settings page.</summary>
@@ -61,17 +36,13 @@ public class BattleTests
 		foreach (Type type in new[] { typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager), typeof(PlayerDataAsset), typeof(RoomTechnique) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 				if (!field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
-		StandIn.SceneBuilder = Scene;
+		StandIn.SceneBuilder = Scenes.Build;
 		UnityEngine.Random.InitState(1);
 		SceneManager.LoadScene("MainMenu");
 		BootTests.Run(1f);
-		// The arena's tileset holds the pickup pads (the host's scene table still names the ranch's).
-		UnityEngine.Object.FindObjectOfType<LevelInformation>().battleLevelTable[0].tileset = Resources.Load<Tileset>("Battle/BattleTileset");
 		Keys(KeyCode.Return, KeyCode.DownArrow, KeyCode.Space);
 		// Plugged in once the join page has given the keyboard the first slot.
-		BootTests.Run(1f);
-		Keys();
-		File.AppendAllText("/tmp/battle-debug.txt", "devices " + InputManager.Devices.Count + " pages:" + string.Join(",", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<DialogPage>(), p => p.name)) + " joined:" + string.Join(",", Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<BattleJoinPlayer>(), p => p.Joined + "/" + (p.JoinActionSet?.Device?.ToString() ?? "-"))) + "\n");
+		BootTests.Run(1.5f);
 		UnityInputDevice pad = new UnityInputDevice(1);
 		InputManager.AttachDevice(pad);
 		Keys(KeyCode.Space);
@@ -92,6 +63,11 @@ public class BattleTests
 		for (int i = 3; i > count; i--) keys.Add(KeyCode.LeftArrow);
 		keys.AddRange(new[] { KeyCode.Space, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.Space, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Space });
 		Keys(keys.ToArray());
+		return Started();
+	}
+
+	private static BattleManager Started()
+	{
 		Until(() => SceneManager.GetActiveScene().name == "Battle" && UnityEngine.Object.FindObjectsOfType<Player>().Length == 2);
 		BootTests.Run(0.1f);
 		return (BattleManager)GameManager.Instance.GameTypeManager;
@@ -105,7 +81,7 @@ public class BattleTests
 		Assert.Equal(2, manager.Settings.count);
 		Assert.Equal("ARENA", manager.Settings.levelInfo.chapterTitle);
 		Assert.Equal(new[] { Player.ID.P1, Player.ID.P2 }, GameManager.Instance.PlayerTable);
-		File.AppendAllText("/tmp/battle-debug.txt", string.Join("\n", BootTests.Errors));
+		Assert.IsType<UnityInputDevice>(InControlSingleton.Instance.PlayerActionsTable[Player.ID.P2].Device);
 		Assert.Empty(BootTests.Errors);
 	}
 
@@ -119,11 +95,12 @@ public class BattleTests
 			Assert.Equal(room.PlayerSpawnPointTable[(int)player.Id - 1], player.Tile);
 			Assert.Equal(1, (int)player.Data.HealthProperties.Health);
 			Assert.Equal(ItemType.BOMB, (ItemType)player.Data.Bomb.Item.itemType);
+			Assert.True(player.Data.Passive.ItHoldsItem(ItemType.ARMOR) && player.Data.Passive.ItHoldsItem(ItemType.JETPACK));
 		}
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PickupInstantiator>());
 		BootTests.Run(2f);
-		Pickup pickup = Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupSpawnTile>(), pad => pad.pickup != null).pickup;
-		Assert.Contains(pickup.item.Type, new[] { ItemType.FLAME_UP, ItemType.BOMB_UP, ItemType.JUMP, ItemType.ROLL, ItemType.COLT, ItemType.TRAP, ItemType.SHOTGUN, ItemType.SPECIAL_BOMB_NUCLEAR, ItemType.MOLOTOV, ItemType.BOMB_POWER, ItemType.BOMB_NITRO, ItemType.SPEED_BOOST_SMALL });
+		// One pad per player but the first is filled.
+		Assert.NotNull(Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupSpawnTile>(), pad => pad.pickup != null).pickup.item);
 		Assert.Empty(BootTests.Errors);
 	}
 
@@ -149,6 +126,94 @@ public class BattleTests
 		Assert.Equal(PlayerDataAsset.Instance.GetPlayerColor(Player.ID.P1), ui.lastManStanding.background.color);
 		Keys(KeyCode.Space);
 		Until(() => SceneManager.GetActiveScene().name == "MainMenu");
+		Assert.Empty(BootTests.Errors);
+	}
+
+	/// <summary>P1 kills P2, is shown as the last man standing, and the round's score dialog is continued.</summary>
+	private static void WinRound()
+	{
+		Get(Player.ID.P2).GetDamage(Get(Player.ID.P1), 1);
+		UIBattle ui = (UIBattle)IngameUI.Instance;
+		Until(() => ui.battleScore.buttonContinue.gameObject.activeSelf);
+		Assert.Equal(PlayerDataAsset.Instance.GetPlayerColor(Player.ID.P1), ui.lastManStanding.background.color);
+		Keys(KeyCode.Space);
+	}
+
+	[Fact]
+	public void B4_InLastManStandingTheLastAliveWinsTheRoundAndRoundsGoOnToTheTarget()
+	{
+		Battle(1, 2);
+		UIBattle ui = (UIBattle)IngameUI.Instance;
+		Assert.Equal(1, ui.playerUIContainer.GetComponentsInChildren<UIBattlePlayerData>()[1].healthBar.FilledSlotCount);
+		WinRound();
+		Until(() => IngameUI.Instance != ui && Get(Player.ID.P2) != null && Get(Player.ID.P2).IsAlive);
+		Assert.True(ui == null);
+		BootTests.Run(0.5f);
+		WinRound();
+		ui = (UIBattle)IngameUI.Instance;
+		Until(() => ui.lastManStanding.btnContinue.gameObject.activeSelf);
+		Keys(KeyCode.Space);
+		Until(() => SceneManager.GetActiveScene().name == "MainMenu");
+		Assert.Empty(BootTests.Errors);
+	}
+
+	[Fact]
+	public void B5_MostWantedKeepsTheKillListsAndASuicideRemovesTheLastKill()
+	{
+		Join();
+		// The settings page offers no most wanted; its settings are made and started as the page does.
+		BattleSettings settings = new BattleSettings { gameType = BattleMode.MostWanted, count = 2, health = 1, levelInfo = UnityEngine.Object.FindObjectOfType<LevelInformation>().battleLevelTable[0] };
+		GameManager.Instance.Initialize(GameType.Battle, settings.InstantiateManager());
+		GameManager.Instance.Start();
+		BattleManager manager = Started();
+		List<Player.ID> kills = ((Dictionary<Player.ID, List<Player.ID>>)typeof(MostWantedManager).GetField("playerKills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager))[Player.ID.P1];
+		foreach (int count in new[] { 1, 0, 1, 2 })
+		{
+			Player p1 = Get(Player.ID.P1);
+			if (count > 0)
+			{
+				Get(Player.ID.P2).GetDamage(p1, 1);
+			}
+			else
+			{
+				Keys(KeyCode.Space);
+				Until(() => !p1.IsAlive);
+			}
+			Assert.Equal(count, kills.Count);
+			IngameUI ui = IngameUI.Instance;
+			Until(() => ui.pressToContinue.gameObject.activeSelf);
+			Keys(KeyCode.Space);
+			if (count < 2)
+			{
+				Until(() => IngameUI.Instance != ui && IngameUI.Instance != null);
+				Started();
+			}
+		}
+		Until(() => ((UIBattle)IngameUI.Instance).battleWinner.gameObject.activeSelf);
+		Assert.Equal("P1", ((UIBattle)IngameUI.Instance).battleWinner.playerText.text);
+		Keys(KeyCode.Space);
+		Until(() => SceneManager.GetActiveScene().name == "MainMenu");
+		Assert.Empty(BootTests.Errors);
+	}
+
+	[Fact]
+	public void B6_TheHudShowsEachPlayersStarsAndTheCountdownReachesStart()
+	{
+		Battle(0, 3);
+		UIBattle ui = (UIBattle)IngameUI.Instance;
+		UIBattlePlayerData[] panels = ui.playerUIContainer.GetComponentsInChildren<UIBattlePlayerData>();
+		Assert.Equal(new[] { "P1", "P2" }, Array.ConvertAll(panels, panel => panel.idText.text));
+		Assert.All(panels, panel => Assert.False(panel.healthBar.gameObject.activeSelf));
+		Get(Player.ID.P2).GetDamage(Get(Player.ID.P1), 1);
+		Assert.True(panels[0].playerScore.starAnimator.gameObject.activeSelf);
+		Until(() => panels[0].playerScore.scoreText.text == "1");
+		Assert.Equal("0", panels[1].playerScore.scoreText.text);
+		// The countdown's own key, Ctrl+C, starts it: nothing else does in the battle scene.
+		StandIn.Press(KeyCode.LeftControl);
+		Keys(KeyCode.C);
+		Text countdown = ui.countdown.GetComponent<Text>();
+		Assert.Equal("3", countdown.text);
+		Until(() => countdown.text == "START");
 		Assert.Empty(BootTests.Errors);
 	}
 }

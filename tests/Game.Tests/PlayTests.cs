@@ -7,19 +7,23 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
-// P1-P13: the "Game" scene of the host on a room laid out here, with the shipped player, item and
-// prefab assets; the player is driven by its keys.
-public class PlayTests
+// P1-P13: the host's "Game" scene on a room laid out here, with the shipped player, item and prefab
+// assets; the player is driven by its keys. P9 and P10 (enemies, bosses' achievements) are in EnemyTests.
+public class PlayTests : IDisposable
 {
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 	private readonly List<string> errors = new List<string>();
 	private Player player;
 
+	public void Dispose() => Assert.Empty(this.errors);
+
 	private static string SourceFolder([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
 
-	/// <summary>A room of floor walled in (x/y rows top down: '#' wall, 'B' block, 'D' destructible, 'P' the player), the Game scene on it.</summary>
-	private Player Play(params string[] rows)
+	/// <summary>The Game scene on a room of these rows, top row first: '#' wall, 'B' block, 'D'
+	/// destructible, 'P' the player's spawn, anything else floor. The level is set as LoadLevel sets it.</summary>
+	private void Play(params string[] rows)
 	{
 		StandIn.Reset();
 		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager), typeof(InControlSingleton), typeof(Utility.Audio.AudioManager), typeof(Utility.Persistence.PersistenceManager), typeof(Bomb), typeof(Explosive), typeof(BombDetonator) })
@@ -29,7 +33,7 @@ public class PlayTests
 		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
 		StandIn.PersistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		StandIn.SceneBuilder = Scenes.Build;
-		StandIn.LogHandler = (type, message) => { File.AppendAllText("/tmp/play-log.txt", type + ": " + message + "\n"); if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
+		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
 		Utility.Persistence.PersistenceManager.Initialize();
 		Utility.Audio.AudioManager.Instance.Initialize();
 		SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");
@@ -38,7 +42,7 @@ public class PlayTests
 
 		int width = rows[0].Length, height = rows.Length;
 		TileType[] tiles = new TileType[width * height];
-		Point spawn = new Point(1, 1);
+		Point spawn = default;
 		for (int y = 0; y < height; y++)
 			for (int x = 0; x < width; x++)
 			{
@@ -53,7 +57,7 @@ public class PlayTests
 		typeof(LevelManager).GetMethod("SetLevel", Any).Invoke(LevelManager.Instance, new object[] { new Level(new List<Room> { room }, new Point(0, 0), null), Resources.Load<Tileset>("Tileset/RanchTileset"), null });
 		SceneManager.LoadScene("Game");
 		Run(0.1f);
-		return this.player = LevelManager.Instance.Player;
+		this.player = LevelManager.Instance.Player;
 	}
 
 	private static void Run(float seconds)
@@ -72,7 +76,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void P1_PlayerWalksWithItsKeysAndStopsAtAWall()
+	public void P1_PlayerWalksWithItsKeysAndStopsAtABlock()
 	{
 		Play("#######",
 		     "#P..B.#",
@@ -81,11 +85,10 @@ public class PlayTests
 		Hold(KeyCode.RightArrow, 2f);
 		Assert.Equal(new Point(3, 1), this.player.Tile);
 		Assert.Equal(3f, this.player.transform.position.x, 3);
-		Assert.Empty(this.errors);
 	}
 
 	[Fact]
-	public void P2_BombFlamesReachPowerTilesBreakTheFirstBlockChainABombHurtOnceAndTheBombsComeBack()
+	public void P2_FlamesReachPowerTilesBreakABlockChainABombHurtOnceAndBombsComeBack()
 	{
 		Play("########",
 		     "#..B...#",
@@ -102,21 +105,13 @@ public class PlayTests
 		Assert.Equal(new Point(3, 3), this.player.Tile);
 		Assert.Equal(0, (int)this.player.Data.Bomb.BombAvailable);
 
-		HashSet<Point> burnt = new HashSet<Point>();
-		for (int frame = 0; frame < 240; frame++)
-		{
-			StandIn.Step();
-			foreach (Flame flame in UnityEngine.Object.FindObjectsOfType<Flame>())
-				burnt.Add(flame.Tile);
-		}
-		Assert.Equal(new[] { new Point(1, 1), new Point(1, 2), new Point(1, 3), new Point(2, 1), new Point(3, 1), new Point(3, 2), new Point(3, 3) }, burnt.OrderBy(p => p.x * 10 + p.y));
+		Assert.Equal(new[] { new Point(1, 1), new Point(1, 2), new Point(1, 3), new Point(2, 1), new Point(3, 1), new Point(3, 2), new Point(3, 3) }, Burnt(4f).OrderBy(p => p.x * 10 + p.y));
 		Room room = LevelManager.Instance.CurrentRoom;
 		Assert.Equal(TileType.FLOOR, room.GetTileType(4, 1));
 		Assert.Equal(TileType.DESTRUCTIBLE, room.GetTileType(5, 1));
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Bomb>());
+		Assert.Empty(Object.FindObjectsOfType<Bomb>());
 		Assert.Equal(2, this.player.Data.HealthProperties.Health.Value);
 		Assert.Equal(2, (int)this.player.Data.Bomb.BombAvailable);
-		Assert.Empty(this.errors);
 	}
 
 	private void Equip(string path, int amount = 0)
@@ -125,7 +120,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void P3_TimerBombSetWithTheBumpersExplodesAtItsTickAndRemoteBombsGoOffInPlacementOrder()
+	public void P3_TimerSetWithBumpersExplodesAtItsTickRemoteBombsGoOffInOrder()
 	{
 		Play("############",
 		     "#P.........#",
@@ -153,21 +148,21 @@ public class PlayTests
 		Assert.Equal(5, Assert.Single(Bomb.BombTable).Tile.x);
 		Hold(KeyCode.S, 0.2f);
 		Assert.Empty(Bomb.BombTable);
-		Assert.Empty(this.errors);
 	}
 
-	/// <summary>The tiles flames burn on in the next seconds.</summary>
-	private static HashSet<Point> Burnt(float seconds)
+	/// <summary>What is seen in the next seconds, frame by frame.</summary>
+	private static HashSet<T> Seen<T>(float seconds, Func<IEnumerable<T>> now)
 	{
-		HashSet<Point> burnt = new HashSet<Point>();
+		HashSet<T> seen = new HashSet<T>();
 		for (float time = 0; time < seconds; time += 1f / 60f)
 		{
 			StandIn.Step();
-			foreach (Flame flame in UnityEngine.Object.FindObjectsOfType<Flame>())
-				burnt.Add(flame.Tile);
+			seen.UnionWith(now());
 		}
-		return burnt;
+		return seen;
 	}
+
+	private static HashSet<Point> Burnt(float seconds) => Seen(seconds, () => Object.FindObjectsOfType<Flame>().Select(flame => flame.Tile));
 
 	[Fact]
 	public void P4_ColtShotSetsOffABombMolotovLandsAndBurnsTrapIsDropped()
@@ -190,12 +185,11 @@ public class PlayTests
 
 		Equip("Active/Special/Traps", 6);
 		Hold(KeyCode.S, 0f);
-		Assert.Equal(this.player.Tile, new Point(UnityEngine.Object.FindObjectOfType<Trap>().transform.position));
-		Assert.Empty(this.errors);
+		Assert.Equal(this.player.Tile, new Point(Object.FindObjectOfType<Trap>().transform.position));
 	}
 
 	[Fact]
-	public void P5_JumpAbilityHopsOverABlockAndAMedkitSpendsItsCountToHeal()
+	public void P5_JumpHopsOverABlockMedkitSpendsItsCountToHeal()
 	{
 		Play("#######",
 		     "#P.D..#",
@@ -216,36 +210,27 @@ public class PlayTests
 		Hold(KeyCode.S, 0f);
 		Assert.Equal(3, this.player.Data.HealthProperties.Health.Value);
 		Assert.True(this.player.Data.Special.IsEmpty);
-		Assert.Empty(this.errors);
-	}
-
-	private static Pickup Drop(ItemType type, int x, int y)
-	{
-		Pickup pickup = ItemManager.Instance.GetItemPickup(type, true);
-		pickup.Initialize(LevelManager.Instance.CurrentRoom, new Point(x, y));
-		return pickup;
 	}
 
 	[Fact]
-	public void P6_PickedUpAmmoPouchRaisesBombsAndFlamesAndTheHudShowsIt()
+	public void P6_PickedUpAmmoPouchRaisesBombsAndFlamesOnTheHud()
 	{
 		Play("#####",
 		     "#P..#",
 		     "#####");
-		Drop(ItemType.AMMO_POUCH, 2, 1);
+		PlayerDataUI hud = Object.FindObjectOfType<PlayerDataUI>();
+		int icons = hud.passiveStack.childCount;
+		ItemManager.Instance.GetItemPickup(ItemType.AMMO_POUCH, true).Initialize(LevelManager.Instance.CurrentRoom, new Point(2, 1));
 		Hold(KeyCode.RightArrow, 0.3f);
 		Assert.True(this.player.Data.Passive.ItHoldsItem(ItemType.AMMO_POUCH));
 		Assert.Equal(2, (int)this.player.Data.Bomb.FlameCount);
-		PlayerDataUI hud = UnityEngine.Object.FindObjectOfType<PlayerDataUI>();
 		Assert.Equal(2, hud.bombBar.SlotCount);
 		Assert.Equal(2, hud.bombBar.FilledSlotCount);
-		// The default loadout's three passives and the pouch.
-		Assert.Equal(4, hud.passiveStack.childCount);
-		Assert.Empty(this.errors);
+		Assert.Equal(icons + 1, hud.passiveStack.childCount);
 	}
 
 	[Fact]
-	public void P7_GoldSplitsIntoIngotPouchAndCoinThatAddUpWhenPickedUp()
+	public void P7_GoldSplitsIntoIngotPouchAndCoinThatAddUp()
 	{
 		Play("#######",
 		     "#P....#",
@@ -254,41 +239,101 @@ public class PlayTests
 		GoldSpawner gold = new GoldSpawner(31, new Point(3, 1));
 		gold.Initialize(room);
 		gold.Spawn(room);
-		Assert.Equal(new[] { ItemType.GOLD_COIN, ItemType.GOLD_POUCH, ItemType.GOLD_INGOT }, UnityEngine.Object.FindObjectsOfType<Pickup>().Select(pickup => pickup.item.Type).OrderBy(type => type));
+		Assert.Equal(new[] { ItemType.GOLD_COIN, ItemType.GOLD_POUCH, ItemType.GOLD_INGOT }, Object.FindObjectsOfType<Pickup>().Select(pickup => pickup.item.Type).OrderBy(type => type));
 		Hold(KeyCode.RightArrow, 1f);
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Pickup>());
+		Assert.Empty(Object.FindObjectsOfType<Pickup>());
 		Assert.Equal(31, AdventureData.Instance.Gold.Value);
-		Assert.Empty(this.errors);
+	}
+
+	/// <summary>The game's stand-still enemy (idle for long), with the collider, sprite, health canvas and animator Enemy reads.</summary>
+	private static EnemyStub Stub(int x, int y)
+	{
+		GameObject stub = new GameObject("EnemyStub");
+		stub.SetActive(false);
+		stub.transform.position = new Vector3(x, 0, y);
+		new GameObject("Sprite").AddComponent<SpriteRenderer>().transform.SetParent(stub.transform);
+		new GameObject("Health").AddComponent<Canvas>().transform.SetParent(stub.transform);
+		stub.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
+		stub.AddComponent<SimpleAnimatorController>();
+		stub.AddComponent<BoxCollider>();
+		stub.AddComponent<EnemyStubStateContext>();
+		EnemyStub enemy = stub.AddComponent<EnemyStub>();
+		enemy.enemyName = "EnemyStub";
+		enemy.maxHealth = 2;
+		enemy.minIdleDuration = enemy.maxIdleDuration = 100;
+		stub.SetActive(true);
+		return enemy;
 	}
 
 	[Fact]
-	public void P12_CameraFollowsThePlayerAlongAWideRoomAndShakesAtAnExplosion()
+	public void P8_TwoChainedBombsHittingTwoEnemiesDropAReward()
 	{
-		string wall = new string('#', 41);
-		Play(wall, "#P" + new string('.', 38) + "#", wall);
-		Transform rig = UnityEngine.Object.FindObjectOfType<CameraTracking>().transform;
-		float start = rig.position.x;
-		Hold(KeyCode.RightArrow, 4f);
-		Assert.True(rig.position.x > start + 5f);
+		Play("#########",
+		     "####.####",
+		     "#.E.P.E.#",
+		     "#########");
+		Object.Instantiate(Resources.Load<GameObject>("Prefab/FeedbackManager"));
+		Stub(2, 1);
+		Stub(6, 1);
+		this.player.Data.IncreaseValue(PropertyType.BOMB_MAXIMUM, 1);
+		this.player.Data.IncreaseValue(PropertyType.BOMB_FLAME_COUNT, 1);
+		Hold(KeyCode.LeftArrow, 0.2f);
+		Hold(KeyCode.Space, 0f);
+		Hold(KeyCode.RightArrow, 0.4f);
+		Hold(KeyCode.Space, 0f);
+		Hold(KeyCode.LeftArrow, 0.2f);
+		Hold(KeyCode.UpArrow, 0.3f);
+		Assert.Equal(new[] { 3, 5 }, Bomb.BombTable.Select(bomb => bomb.Tile.x));
+		HashSet<string> texts = Seen(3f, () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Select(text => text.text));
+		Assert.All(Object.FindObjectsOfType<Enemy>(), enemy => Assert.Equal(1, enemy.CurrentHealth));
+		Assert.NotEmpty(Object.FindObjectsOfType<Pickup>());
+		Assert.Contains("WOW!", texts);
+		Assert.Contains("2x COMBO", texts);
+	}
+
+	[Fact]
+	public void P11_EnemyKillsThePlayerAsTheAttackerAndTheGameIsOver()
+	{
+		Play("######",
+		     "#P...#",
+		     "######");
+		EnemyStub enemy = Stub(3, 1);
+		enemy.playerCollisionDistance = 1;
+		enemy.damageOnCollision = 3;
+		Dictionary<GameEventType, PlayerEventMessage> events = new Dictionary<GameEventType, PlayerEventMessage>();
+		GameManager.Instance.GameEvent.AddListener((type, message) => events[type] = message as PlayerEventMessage);
+		Hold(KeyCode.RightArrow, 0.3f);
+		Assert.False(this.player.IsAlive);
+		Assert.Same(enemy, events[GameEventType.PLAYER_KILLED].Murderer);
+		Assert.Same(enemy, events[GameEventType.PLAYER_DEATH].Murderer);
+		Run(5f);
+		Assert.Equal("GameOverScreen", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void P12_CameraFollowsThePlayerAndShakesAtAnExplosion()
+	{
+		string wall = new string('#', 81), floor = new string('.', 39);
+		Play(wall, "#" + floor + "P" + floor + "#", wall);
+		Transform rig = Object.FindObjectOfType<CameraTracking>().transform;
+		Assert.Equal(40f, rig.position.x, 3);
+		Hold(KeyCode.RightArrow, 2f);
+		Assert.True(rig.position.x > 49f);
 		Assert.Equal(this.player.transform.position.x, rig.position.x, 3);
 
-		Transform shake = UnityEngine.Object.FindObjectOfType<CameraShake>().transform;
+		Transform shake = Object.FindObjectOfType<CameraShake>().transform;
 		Hold(KeyCode.Space, 0f);
 		Hold(KeyCode.LeftArrow, 0.5f);
-		bool shaken = false;
-		for (float time = 0; time < 2.5f; time += 1f / 60f, StandIn.Step())
-			shaken |= shake.localPosition != Vector3.zero;
-		Assert.True(shaken);
-		Assert.Empty(this.errors);
+		Assert.True(Seen(2.5f, () => new[] { shake.localPosition }).Count > 1);
 	}
 
 	[Fact]
-	public void P13_CheatCodeUnlocksTheHotkeysThatAddGoldAndAKey()
+	public void P13_CheatCodeUnlocksHotkeysThatAddGoldAndAKey()
 	{
 		Play("####",
 		     "#P.#",
 		     "####");
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Cheats"));
+		Object.Instantiate(Resources.Load<GameObject>("Prefab/Cheats"));
 		StandIn.Step();
 		Hold(KeyCode.Alpha1, 0f);
 		Assert.Equal(0, AdventureData.Instance.Gold.Value);
@@ -298,6 +343,5 @@ public class PlayTests
 		Hold(KeyCode.Alpha2, 0f);
 		Assert.Equal(100, AdventureData.Instance.Gold.Value);
 		Assert.Equal(1, AdventureData.Instance.Keys.Value);
-		Assert.Empty(this.errors);
 	}
 }

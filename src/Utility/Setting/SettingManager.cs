@@ -16,9 +16,8 @@ namespace Utility.Setting
 
 		private SettingManager()
 		{
-			// Same file name as PersistenceManager's binary settings file; Initialize replaces the
-			// path.
-			this.settingsPath = Application.persistentDataPath + "/bombslinger.settings";
+			// A file of its own beside PersistenceManager's binary settings file, read back here.
+			this.Initialize(Application.persistentDataPath + "/bombslinger.json");
 		}
 
 		public static SettingManager Instance
