@@ -263,8 +263,8 @@ public static class Scenes
 		buy_item.buyText = Add<Text>("Buy", buy_item.transform);
 		buy_item.button = Add<UIButton>("Button", buy_item.transform);
 		ui.shopUI = buy_item;
-		SimpleAnimatorController boss_intro = Animated(Make("BossIntro", ui.transform), "BossEncounter");
-		boss_intro.gameObject.AddComponent<BossIntro>().bossPortrait = Add<Image>("Portrait", boss_intro.transform);
+		SimpleAnimatorController boss_intro = Part<SimpleAnimatorController>("Prefab/BossIntro", ui.transform);
+		Object.Instantiate(Resources.Load<GameObject>("Prefab/Cheats"));
 
 		AdventureSceneManager manager = Make("SceneManager", null, false).AddComponent<AdventureSceneManager>();
 		manager.defaultLevelInfo = AdventureLevels()[0];
@@ -345,8 +345,11 @@ public static class Scenes
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.transform.SetParent(rig.transform, false);
-		camera.AddComponent<Camera>();
-		camera.AddComponent<CameraShake>();
+		camera.AddComponent<Camera>().fieldOfView = 30f;
+		CameraShake shake = camera.AddComponent<CameraShake>();
+		shake.shakeClamp = 0.5f;
+		shake.defaultIntensity = 0.3f;
+		shake.defaultDissipationTime = 0.5f;
 	}
 
 	/// <summary>The in-game HUD root with the parts every IngameUI reads: player panel, pause dialog, overlay, countdown, continue prompt.</summary>

@@ -333,7 +333,6 @@ public class PlayTests : IDisposable
 		Play("####",
 		     "#P.#",
 		     "####");
-		Object.Instantiate(Resources.Load<GameObject>("Prefab/Cheats"));
 		StandIn.Step();
 		Hold(KeyCode.Alpha1, 0f);
 		Assert.Equal(0, AdventureData.Instance.Gold.Value);
