@@ -49,6 +49,7 @@ public abstract class BattleManager : IGameManager
 
     public virtual string Start()
     {
+        LevelManager.Instance.GameType = GameType.Battle;
         AdventureData.Instance.Reset();
 
         if (LivingPlayers != null) LivingPlayers.Clear();
