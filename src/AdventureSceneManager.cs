@@ -18,6 +18,10 @@ public class AdventureSceneManager : SceneManagerBase
 	public GameObject mainMenuUI;
 	
 	public SimpleAnimatorController introAnimationController;
+	public BossDialogue bossDialogue;
+	// The talk with each level's boss, by PlayerLevel as the DefeatBoss achievements count levels:
+	// one line of the talk per line, in a file named after the boss's BossDialogue.CHARACTER.
+	public TextAsset[] bossDialogueTable;
 	public DownSampleFade roomFadeEffect;
 	
 	public GameObject introPrefab;
@@ -216,8 +220,17 @@ public class AdventureSceneManager : SceneManagerBase
 		AudioManager.Instance.Stop(AudioChannelID.Music);
         AudioManager.Instance.Play(AudioTrigger.BOSS_INTRO);
 
-        // Boss music and the room start wait for the full length of the intro clip.
+        // Boss music and the room start wait for the full length of the intro clip, then for the talk.
         yield return new WaitForSeconds(introAnimationController.CurrentAnimationClip.length);
+
+        // A room play-tested from the editor has no level (-1), so no talk.
+        int level = LevelManager.Instance.PlayerLevel;
+        if (0 <= level && level < bossDialogueTable.Length)
+        {
+            BossDialogue boss_dialogue = Instantiate(bossDialogue);
+            boss_dialogue.thisBoss = (BossDialogue.CHARACTER)Enum.Parse(typeof(BossDialogue.CHARACTER), bossDialogueTable[level].name);
+            yield return StartCoroutine(boss_dialogue.StartDialogue(LevelManager.Instance.Player, level, new List<string>(bossDialogueTable[level].text.Split('\n'))));
+        }
 
         AudioManager.Instance.Play(AudioTrigger.MUSIC_BOSS);
 		GameManager.Instance.HandleGameEvent(GameEventType.ROOM_START);

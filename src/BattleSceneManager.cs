@@ -48,6 +48,14 @@ public class BattleSceneManager : SceneManagerBase
         
         DistributeItems();
         
+        // Battle rooms start after a 3-step countdown instead of at once.
+        IngameUI.Instance.countdown.OnCountdownComplete.AddListener(OnCountDownComplete);
+        IngameUI.Instance.countdown.StartCountdown(3);
+    }
+
+    private void OnCountDownComplete()
+    {
+        IngameUI.Instance.countdown.OnCountdownComplete.RemoveListener(OnCountDownComplete);
         GameManager.Instance.HandleGameEvent(GameEventType.ROOM_START);
     }
     

@@ -273,6 +273,8 @@ public static class Scenes
 		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
 		manager.introPrefab = Resources.Load<GameObject>("Prefab/Intro");
 		manager.introAnimationController = boss_intro;
+		manager.bossDialogue = Resources.Load<GameObject>("Prefab/BossDialogue").GetComponent<BossDialogue>();
+		manager.bossDialogueTable = new[] { Resources.Load<TextAsset>("Dialogue/EVILGOAT"), Resources.Load<TextAsset>("Dialogue/RANCHER"), Resources.Load<TextAsset>("Dialogue/GOLDDIGGER") };
 		LevelAudioManager level_audio = manager.GetComponent<LevelAudioManager>();
 		level_audio.minRandomSoundsTime = 5f;
 		level_audio.maxRandomSoundsTime = 15f;

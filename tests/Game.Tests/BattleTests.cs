@@ -69,7 +69,10 @@ public class BattleTests
 	private static BattleManager Started()
 	{
 		Until(() => SceneManager.GetActiveScene().name == "Battle" && UnityEngine.Object.FindObjectsOfType<Player>().Length == 2);
-		BootTests.Run(0.1f);
+		// The battle scene counts down by itself; the room starts at START.
+		Text countdown = IngameUI.Instance.countdown.GetComponent<Text>();
+		Assert.Equal("3", countdown.text);
+		Until(() => countdown.text == "START");
 		return (BattleManager)GameManager.Instance.GameTypeManager;
 	}
 
@@ -148,7 +151,7 @@ public class BattleTests
 		WinRound();
 		Until(() => IngameUI.Instance != ui && Get(Player.ID.P2) != null && Get(Player.ID.P2).IsAlive);
 		Assert.True(ui == null);
-		BootTests.Run(0.5f);
+		Started();
 		WinRound();
 		ui = (UIBattle)IngameUI.Instance;
 		Until(() => ui.lastManStanding.btnContinue.gameObject.activeSelf);
@@ -208,12 +211,6 @@ public class BattleTests
 		Assert.True(panels[0].playerScore.starAnimator.gameObject.activeSelf);
 		Until(() => panels[0].playerScore.scoreText.text == "1");
 		Assert.Equal("0", panels[1].playerScore.scoreText.text);
-		// The countdown's own key, Ctrl+C, starts it: nothing else does in the battle scene.
-		StandIn.Press(KeyCode.LeftControl);
-		Keys(KeyCode.C);
-		Text countdown = ui.countdown.GetComponent<Text>();
-		Assert.Equal("3", countdown.text);
-		Until(() => countdown.text == "START");
 		Assert.Empty(BootTests.Errors);
 	}
 }

@@ -10,7 +10,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // P1-P13: the host's "Game" scene on a room laid out here, with the shipped player, item and prefab
-// assets; the player is driven by its keys. P9 and P10 (enemies, bosses' achievements) are in EnemyTests.
+// assets; the player is driven by its keys. P9 and P10 (enemies, bosses' achievements) are in EnemyTests;
+// P10's boss talk is here.
 public class PlayTests : IDisposable
 {
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -230,6 +231,22 @@ public class PlayTests : IDisposable
 	}
 
 	[Fact]
+	public void P6_ABuffLeavesThePassiveSlotWhenItsTimeRunsOut()
+	{
+		Play("#####",
+		     "#P..#",
+		     "#####");
+		// No item type names the one buff (Diarrhea), so it is made here as its asset would be.
+		Buff buff = new Assets.Scripts.Item.Items.Equipment.Passive.Buffs.Diarrhea { duration = 1f };
+		buff.itemType = new StringSerializedItemType { Value = ItemType.NONE };
+		buff.itemClass = new StringSerializedItemClass { Value = ItemClass.Passive };
+		Assert.True(this.player.Data.EquipItem(buff, 0));
+		Assert.Contains(buff, this.player.Data.Passive.ItemTable);
+		Run(1.1f);
+		Assert.DoesNotContain(buff, this.player.Data.Passive.ItemTable);
+	}
+
+	[Fact]
 	public void P7_GoldSplitsIntoIngotPouchAndCoinThatAddUp()
 	{
 		Play("#######",
@@ -289,6 +306,33 @@ public class PlayTests : IDisposable
 		Assert.NotEmpty(Object.FindObjectsOfType<Pickup>());
 		Assert.Contains("WOW!", texts);
 		Assert.Contains("2x COMBO", texts);
+	}
+
+	[Fact]
+	public void P10_TheBossRoomShowsTheBossPortraitAndTheTalkLineByLine()
+	{
+		Play("#####",
+		     "#P..#",
+		     "#####");
+		Room room = LevelManager.Instance.CurrentRoom;
+		room.ItIsBossRoom = true;
+		typeof(Room).GetProperty("EnemyCount").SetValue(room, 1);
+		typeof(LevelManager).GetProperty("PlayerLevel").SetValue(LevelManager.Instance, 0);
+		SceneManager.LoadScene("Game");
+		Run(2.1f);
+		BossDialogue dialogue = Object.FindObjectOfType<BossDialogue>();
+		Assert.Equal("EvilGoat", dialogue.portraitContainers[1].sprite.name);
+		Run(2f);
+		Assert.Equal("Player, line 1.", dialogue.textField1.text);
+		Assert.False(LevelManager.Instance.Player.enabled);
+		Hold(KeyCode.Space, 0f);
+		Run(2f);
+		Assert.True(dialogue.portraitContainers[1].gameObject.activeSelf);
+		Assert.Equal("Evil Goat, line 1.", dialogue.textField2.text);
+		Hold(KeyCode.Space, 0f);
+		Run(1.1f);
+		Assert.True(dialogue == null);
+		Assert.True(LevelManager.Instance.Player.enabled);
 	}
 
 	[Fact]

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace Assets.Scripts.Item.Items.Equipment.Passive.Buffs
 {
     /// <summary>
-    /// Uses only the EquipableItem defaults, so equipping always succeeds.
+    /// Uses only the Buff defaults: held in the passive slot for duration seconds, then consumed.
     /// </summary>
-    public class Diarrhea : EquipableItem
+    public class Diarrhea : Buff
     {
        
     }
