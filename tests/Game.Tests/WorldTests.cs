@@ -83,7 +83,7 @@ public class WorldTests
 		Utility.Audio.AudioManager.Instance.Initialize();
 		Utility.Persistence.PersistenceManager.Initialize();
 		GameManager.Instance.Initialize(GameType.Adventure, new AdventureManager());
-		LevelManager.Instance.Initialize(levels.Select(Info).ToArray());
+		LevelManager.Instance.Initialize(levels.Select((path, i) => { LevelInfo info = Info(path); info.chapterNumber = i + 1; return info; }).ToArray());
 		GameManager.Instance.Start();
 		Until(() => LevelManager.Instance.Player != null);
 		StandIn.Step();
@@ -158,7 +158,7 @@ public class WorldTests
 		Assert.Same(rooms[2], rooms[1].ConnectedRoomTable[Location.TOP]);
 		Assert.True(rooms[2].ItIsBossRoom);
 
-		// The start room's own tiles, as the file holds them, with its doorway carved at the top.
+		// A single room as a level: the start room's own tiles, as its file holds them.
 		LevelManager.Instance.NextLevel();
 		Room start = LevelManager.Instance.CurrentRoom;
 		Assert.Equal(11, start.Width);
@@ -217,6 +217,52 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void A5_LeavingThroughADoorwayLoadsTheNeighbourAtTheMatchingEntrance()
+	{
+		Player player = StartGame("Levels/Ranch");
+		Room start = LevelManager.Instance.CurrentRoom;
+		Room below = start.ConnectedRoomTable[Location.BOTTOM];
+
+		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
+		Assert.Same(below, LevelManager.Instance.CurrentRoom);
+		Assert.Same(start, LevelManager.Instance.PreviousRoom);
+		Room.Connection entrance = below.ConnectionTable[player.Tile];
+		Assert.Equal(Location.TOP, entrance.location);
+		Assert.Same(start, entrance.room);
+
+		// One step into the room with its farmer alive closes the passage behind the player; the
+		// farmer's death opens it again.
+		Point passage = player.Tile + new Point(0, -1);
+		Walk(player, KeyCode.DownArrow, passage.x, passage.y - 1);
+		Until(() => below.GetTileType(passage) == TileType.WALL);
+		Enemy farmer = UnityEngine.Object.FindObjectOfType<Farmer>();
+		farmer.GetDamage(player, farmer.maxHealth);
+		Until(() => below.GetTileType(passage) == TileType.PATH);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A6_TheBossRoomsExitLeadsToTheNextLevel()
+	{
+		Player player = StartGame("Levels/Ranch/rooms/boss/boss.json", "Levels/Outpost.json");
+		Enemy boss = UnityEngine.Object.FindObjectOfType<EvilGoat>();
+		boss.GetDamage(player, boss.maxHealth);
+		LevelExit exit = null;
+		Until(() => (exit = UnityEngine.Object.FindObjectOfType<LevelExit>()) != null);
+		StandIn.Step();
+
+		// A bomb dropped on the exit ends the level.
+		if (exit.Tile.x != player.Tile.x)
+			Walk(player, exit.Tile.x < player.Tile.x ? KeyCode.LeftArrow : KeyCode.RightArrow, exit.Tile.x, player.Tile.y);
+		Walk(player, KeyCode.UpArrow, exit.Tile.x, exit.Tile.y);
+		Press(KeyCode.Space);
+		Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "IntermissionScreen");
+		Assert.Equal(1, LevelManager.Instance.PlayerLevel);
+		Assert.Equal(3, LevelManager.Instance.CurrentLevel.RoomTable.Count);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void A7_AKeyOpensTheLockedDoorOfTheHouse()
 	{
 		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
@@ -251,22 +297,6 @@ public class WorldTests
 		Assert.True(price > 0);
 		Assert.Equal(500 - price, (int)AdventureData.Instance.Gold);
 		Assert.Equal(item.Type, player.Data.Special.Item.Type);
-		Assert.Empty(errors);
-	}
-
-	[Fact]
-	public void A5_LeavingThroughADoorwayLoadsTheNeighbourAtTheMatchingEntrance()
-	{
-		Player player = StartGame("Levels/Ranch");
-		Room start = LevelManager.Instance.CurrentRoom;
-		Room below = start.ConnectedRoomTable[Location.BOTTOM];
-
-		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
-		Assert.Same(below, LevelManager.Instance.CurrentRoom);
-		Assert.Same(start, LevelManager.Instance.PreviousRoom);
-		Room.Connection entrance = below.ConnectionTable[player.Tile];
-		Assert.Equal(Location.TOP, entrance.location);
-		Assert.Same(start, entrance.room);
 		Assert.Empty(errors);
 	}
 
