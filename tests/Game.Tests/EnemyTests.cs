@@ -7,7 +7,8 @@ using Utility.Persistence;
 using Xunit;
 
 // P9/P10: one enemy of each family on the engine stand-in, in a floor room with the player: the
-// state its attack rests on, and its death counted by LevelManager (room cleared).
+// state its attack rests on, and its death counted by LevelManager (room cleared). Each enemy comes
+// from its shipped prefab through the room spawner, as the game spawns it.
 public class EnemyTests
 {
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -35,11 +36,6 @@ public class EnemyTests
 		return System.IO.Path.GetDirectoryName(path);
 	}
 
-	private static Item Item(ItemType type)
-	{
-		return new PropertyModifier { itemType = new StringSerializedItemType { Value = type } };
-	}
-
 	private static object StateOf(MonoBehaviour enemy)
 	{
 		Component context = (Component)enemy.GetComponent<IStateContext>();
@@ -61,7 +57,7 @@ public class EnemyTests
 		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
 		StandIn.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EnemyTests");
 		StandIn.ResourcesRoot = System.IO.Path.GetFullPath(System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
-		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager), typeof(PersistenceManager) })
+		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager), typeof(PersistenceManager), typeof(SpawnableManager) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 				if (!field.IsInitOnly)
 					field.SetValue(null, null);
@@ -69,14 +65,11 @@ public class EnemyTests
 		this.profile = PersistenceManager.Profile;
 		this.profile.SetLoadout(new List<ItemType>());
 		AudioManager.Instance.Initialize();
+		SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");
 		Set(GameManager.Instance, "GameEvent", new GameEvent());
 		// The adventure's own manager, but in a boss room: its GAME_FINISHED opens the end screen.
 		if (!boss_room)
 			Set(GameManager.Instance, "internalManager", new AdventureManager());
-		// The items these tests use: the boss's heart and the achievements'.
-		ItemManager items = (ItemManager)Activator.CreateInstance(typeof(ItemManager), true);
-		Set(items, "itemTable", new Item[] { Item(ItemType.HEALTH_RESTORE), Item(ItemType.AMMO_POUCH), Item(ItemType.SPURS) });
-		Set(typeof(ItemManager), "instance", items);
 
 		LevelManager level = LevelManager.Instance;
 		level.Initialize();
@@ -103,32 +96,15 @@ public class EnemyTests
 		Set(level, "Player", this.player);
 	}
 
-	// An enemy as its prefab holds it: sprite, health canvas, animator with one clip per state,
-	// built inactive so that every field is set before Awake.
-	private static T Build<T>(Point tile, params string[] states) where T : Enemy
+	// An enemy as the room's spawner makes it: its shipped prefab, looked up by type, on its tile.
+	private static T Spawn<T>(SpawnableType type, Point tile) where T : Enemy
 	{
-		GameObject root = new GameObject(typeof(T).Name);
-		root.SetActive(false);
-		root.transform.position = new Vector3(tile.x, 0, tile.y);
-		new GameObject("Sprite").AddComponent<SpriteRenderer>().transform.SetParent(root.transform);
-		new GameObject("Health").AddComponent<Canvas>().transform.SetParent(root.transform);
-
-		List<AnimationClip> clips = new List<AnimationClip>();
-		foreach (string state in states)
-			foreach (string side in new[] { "", "Side", "Up", "Down" })
-				clips.Add(new AnimationClip { name = typeof(T).Name + state + side, length = 0.2f });
-		root.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = clips.ToArray() };
-		root.AddComponent<SimpleAnimatorController>();
-
-		T enemy = root.AddComponent<T>();
-		enemy.enemyName = typeof(T).Name;
-		enemy.maxHealth = 2;
-		enemy.viewRange = 6;
-		enemy.speed = 3;
-		enemy.minTilesToWalk = 1;
-		enemy.maxTilesToWalk = 3;
-		enemy.spotDuration = 0.2f;
-		return enemy;
+		Room room = LevelManager.Instance.CurrentRoom;
+		SpawnSingle spawner = new SpawnSingle(type, tile);
+		spawner.Initialize(room);
+		room.AddSpawner(spawner);
+		spawner.Spawn(room);
+		return (T)spawner.Instance;
 	}
 
 	private void KillAndCheckCounted(Enemy enemy)
@@ -162,11 +138,7 @@ public class EnemyTests
 	public void FarmerRoamsFollowsTheSeenPlayerAndHurtsItOnContact()
 	{
 		SetUp(7, 7, new Point(1, 1));
-		Farmer farmer = Build<Farmer>(new Point(4, 4), "Idle", "Walk", "Die");
-		farmer.playerCollisionDistance = 0.5f;
-		farmer.damageOnCollision = 1;
-		farmer.timeBetweenHits = 5;
-		farmer.gameObject.SetActive(true);
+		Farmer farmer = Spawn<Farmer>(SpawnableType.FARMER, new Point(4, 4));
 		int health = this.PlayerHealth;
 
 		Until(() => StateOf(farmer) is FarmerFollow);
@@ -178,35 +150,21 @@ public class EnemyTests
 	public void BoarChargesAlongTheLaneWhereItSeesThePlayer()
 	{
 		SetUp(9, 3, new Point(0, 1));
-		Boar boar = Build<Boar>(new Point(6, 1), "Idle", "Charge", "Die");
-		boar.chargeSpeed = 8;
-		boar.blocksUntilStop = 4;
-		boar.gameObject.SetActive(true);
+		Boar boar = Spawn<Boar>(SpawnableType.BOAR, new Point(5, 1));
 
 		Until(() => boar.Movement != Enemy.MovementType.None);
 		Assert.IsType<BoarCharge>(StateOf(boar));
-		Assert.Equal(8, boar.MovementSpeed);
+		Assert.Equal(boar.chargeSpeed, boar.MovementSpeed);
 		Until(() => StateOf(boar) is BoarIdle);
-		Assert.Equal(new Point(2, 1), boar.Tile);
+		Assert.Equal(new Point(5 - boar.blocksUntilStop, 1), boar.Tile);
 		KillAndCheckCounted(boar);
 	}
 
 	[Fact]
 	public void BanditShootsABulletFromItsMuzzleThatHurtsThePlayer()
 	{
-		SetUp(9, 1, new Point(0, 0));
-		GameObject prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-		Bullet bullet = new GameObject("Bullet").AddComponent<Bullet>();
-		bullet.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
-		bullet.speed = 6;
-		bullet.transform.SetParent(prefabs.transform);
-
-		Bandit bandit = Build<Bandit>(new Point(5, 0), "Idle", "IdleSpit", "Walk", "ShootStart", "ShootEnd", "ShootAbort", "Die");
-		bandit.bulletPrefab = bullet;
-		bandit.muzzle = bandit.transform;
-		bandit.shotCooldown = 0.5f;
-		bandit.gameObject.SetActive(true);
+		SetUp(6, 1, new Point(0, 0));
+		Bandit bandit = Spawn<Bandit>(SpawnableType.BANDIT, new Point(3, 0));
 		int health = this.PlayerHealth;
 
 		Until(() => !bandit.CanShoot);
@@ -221,29 +179,16 @@ public class EnemyTests
 	{
 		SetUp(9, 9, new Point(4, 0), true);
 		Func<bool> defeated = ExpectBoss(1, ItemType.AMMO_POUCH);
-
-		TurretBoss boss = Build<TurretBoss>(new Point(4, 6), "Idle", "Die");
-		GameObject pillars = new GameObject("Base");
-		pillars.transform.SetParent(boss.transform);
-		foreach (int x in new[] { 3, 5 })
-		{
-			GameObject pillar = new GameObject("Pillar");
-			pillar.AddComponent<MeshRenderer>();
-			pillar.AddComponent<BoxCollider>();
-			pillar.AddComponent<TurretBossPillar>();
-			pillar.transform.SetParent(pillars.transform);
-			pillar.transform.position = new Vector3(x, 0, 6);
-		}
-		boss.gameObject.SetActive(true);
+		TurretBoss boss = Spawn<TurretBoss>(SpawnableType.BOSSRANCH, new Point(4, 6));
 		StandIn.Step();
 		Assert.Equal(2, boss.basePartsCounter);
 
-		foreach (int x in new[] { 3, 5 })
+		foreach (TurretBossPillar pillar in boss.GetComponentsInChildren<TurretBossPillar>())
 		{
 			GameObject flame = new GameObject("Flame");
 			flame.tag = "Flame";
 			flame.AddComponent<BoxCollider>();
-			flame.transform.position = new Vector3(x, 0, 6);
+			flame.transform.position = pillar.transform.position;
 		}
 		CheckCounted(boss);
 		Assert.True(defeated());
@@ -254,8 +199,7 @@ public class EnemyTests
 	{
 		SetUp(9, 9, new Point(4, 0), true);
 		Func<bool> defeated = ExpectBoss(0, ItemType.SPURS);
-		EvilGoat goat = Build<EvilGoat>(new Point(4, 6), "Idle", "Walk", "Charge", "Headbutt", "Die");
-		goat.gameObject.SetActive(true);
+		EvilGoat goat = Spawn<EvilGoat>(SpawnableType.BOSS_EVILGOAT, new Point(4, 6));
 		StandIn.Step();
 		KillAndCheckCounted(goat);
 		Assert.True(defeated());

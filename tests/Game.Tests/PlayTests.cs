@@ -265,20 +265,8 @@ public class PlayTests : IDisposable
 	/// <summary>The game's stand-still enemy (idle for long), with the collider, sprite, health canvas and animator Enemy reads.</summary>
 	private static EnemyStub Stub(int x, int y)
 	{
-		GameObject stub = new GameObject("EnemyStub");
-		stub.SetActive(false);
-		stub.transform.position = new Vector3(x, 0, y);
-		new GameObject("Sprite").AddComponent<SpriteRenderer>().transform.SetParent(stub.transform);
-		new GameObject("Health").AddComponent<Canvas>().transform.SetParent(stub.transform);
-		stub.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
-		stub.AddComponent<SimpleAnimatorController>();
-		stub.AddComponent<BoxCollider>();
-		stub.AddComponent<EnemyStubStateContext>();
-		EnemyStub enemy = stub.AddComponent<EnemyStub>();
-		enemy.enemyName = "EnemyStub";
-		enemy.maxHealth = 2;
+		EnemyStub enemy = Object.Instantiate(Resources.Load<GameObject>("Prefab/Enemies/EnemyStub"), new Vector3(x, 0, y), Quaternion.identity).GetComponent<EnemyStub>();
 		enemy.minIdleDuration = enemy.maxIdleDuration = 100;
-		stub.SetActive(true);
 		return enemy;
 	}
 
