@@ -61,16 +61,16 @@ public class WorldTests
 	}
 
 	/// <summary>
-	/// Walks onto the room's doorway on that side and on out of the camera's view; the camera reports
-	/// the exit and "Game" loads the next room. (The rooms are smaller than the view, so the last step
-	/// out is made by hand.)
+	/// Holds the key towards the room's doorway on that side until the player walks out of the
+	/// camera's view there; the camera reports the exit and "Game" loads the next room.
 	/// </summary>
 	private static Player ExitThroughDoorway(Player player, Location side, KeyCode key)
 	{
 		Point doorway = LevelManager.Instance.CurrentRoom.ConnectionTable.Single(connection => connection.Value.location == side).Key;
-		Walk(player, key, doorway.x, doorway.y);
-		player.transform.position = new Vector3(doorway.x, 0, -100);
+		Assert.True(side == Location.TOP || side == Location.BOTTOM ? doorway.x == player.Tile.x : doorway.y == player.Tile.y, "doorway straight ahead");
+		StandIn.Press(key);
 		Until(() => LevelManager.Instance.Player != null && LevelManager.Instance.Player != player);
+		StandIn.Release(key);
 		StandIn.Step();
 		return LevelManager.Instance.Player;
 	}
@@ -161,13 +161,13 @@ public class WorldTests
 		// A single room as a level: the start room's own tiles, as its file holds them.
 		LevelManager.Instance.NextLevel();
 		Room start = LevelManager.Instance.CurrentRoom;
-		Assert.Equal(11, start.Width);
-		Assert.Equal(TileType.NONE, start.GetTileType(0, 0));
-		Assert.Equal(TileType.WALL, start.GetTileType(1, 1));
-		Assert.Equal(TileType.FLOOR, start.GetTileType(5, 3));
-		Assert.Equal(TileType.INDESTRUCTIBLE, start.GetTileType(3, 5));
-		Assert.Equal(TileType.DESTRUCTIBLE, start.GetTileType(5, 5));
-		Assert.Equal(new Vector3(5, 0, 3), start.PlayerSpawnPosition);
+		Assert.Equal(27, start.Width);
+		Assert.Equal(TileType.NONE, start.GetTileType(2, 2));
+		Assert.Equal(TileType.WALL, start.GetTileType(3, 3));
+		Assert.Equal(TileType.FLOOR, start.GetTileType(13, 5));
+		Assert.Equal(TileType.INDESTRUCTIBLE, start.GetTileType(11, 7));
+		Assert.Equal(TileType.DESTRUCTIBLE, start.GetTileType(13, 7));
+		Assert.Equal(new Vector3(13, 0, 5), start.PlayerSpawnPosition);
 	}
 
 	[Fact]
@@ -207,11 +207,11 @@ public class WorldTests
 		Room room = LevelManager.Instance.CurrentRoom;
 
 		Assert.Equal(RoomType.Start, room.TypeOfRoom);
-		Assert.Equal(new Vector3(5, 0, 3), player.transform.position);
+		Assert.Equal(new Vector3(13, 0, 5), player.transform.position);
 		Assert.Same(room, player.Room);
-		Assert.Equal("[3, 5] Block(Clone)", room.GetTileInstance(3, 5).name);
-		Assert.NotNull(room.GetTileInstance(1, 1));
-		Assert.NotNull(room.FloorGrid.GetTileSpawner(5, 3).Instance);
+		Assert.Equal("[11, 7] Block(Clone)", room.GetTileInstance(11, 7).name);
+		Assert.NotNull(room.GetTileInstance(3, 3));
+		Assert.NotNull(room.FloorGrid.GetTileSpawner(13, 5).Instance);
 		Assert.Same(player.transform, UnityEngine.Object.FindObjectOfType<Minimap>().Player);
 		Assert.Empty(errors);
 	}
@@ -226,18 +226,47 @@ public class WorldTests
 		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
 		Assert.Same(below, LevelManager.Instance.CurrentRoom);
 		Assert.Same(start, LevelManager.Instance.PreviousRoom);
-		Room.Connection entrance = below.ConnectionTable[player.Tile];
-		Assert.Equal(Location.TOP, entrance.location);
-		Assert.Same(start, entrance.room);
+		// The player comes in down the top passage, on its first tile in the camera's view.
+		KeyValuePair<Point, Room.Connection> entrance = below.ConnectionTable.Single(connection => connection.Value.room == start);
+		Assert.Equal(Location.TOP, entrance.Value.location);
+		Assert.Equal(entrance.Key + new Point(0, -1), player.Tile);
+		Assert.False(LevelManager.Instance.Camera.IsTileInView(entrance.Key));
+		Assert.True(LevelManager.Instance.Camera.IsTileInView(player.Tile));
 
 		// One step into the room with its farmer alive closes the passage behind the player; the
 		// farmer's death opens it again.
-		Point passage = player.Tile + new Point(0, -1);
+		Point passage = player.Tile;
+		while (below.GetTileType(passage + new Point(0, -1)) == TileType.PATH)
+			passage += new Point(0, -1);
 		Walk(player, KeyCode.DownArrow, passage.x, passage.y - 1);
 		Until(() => below.GetTileType(passage) == TileType.WALL);
 		Enemy farmer = UnityEngine.Object.FindObjectOfType<Farmer>();
 		farmer.GetDamage(player, farmer.maxHealth);
 		Until(() => below.GetTileType(passage) == TileType.PATH);
+
+		// Back up the passage and out: the start room again.
+		ExitThroughDoorway(player, Location.TOP, KeyCode.UpArrow);
+		Assert.Same(start, LevelManager.Instance.CurrentRoom);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void A5_EachDoorwayLeadsOneRoomOnBackAndForth()
+	{
+		Player player = StartGame("Levels/Outpost.json");
+		Room start = LevelManager.Instance.CurrentRoom;
+		Room above = start.ConnectedRoomTable[Location.TOP];
+
+		// Round the block above the spawn, up and out, back down, and up again.
+		Walk(player, KeyCode.LeftArrow, 12, 5);
+		Walk(player, KeyCode.UpArrow, 12, 8);
+		Walk(player, KeyCode.RightArrow, 13, 8);
+		player = ExitThroughDoorway(player, Location.TOP, KeyCode.UpArrow);
+		Assert.Equal(above.Path, LevelManager.Instance.CurrentRoom.Path);
+		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
+		Assert.Equal(start.Path, LevelManager.Instance.CurrentRoom.Path);
+		ExitThroughDoorway(player, Location.TOP, KeyCode.UpArrow);
+		Assert.Equal(above.Path, LevelManager.Instance.CurrentRoom.Path);
 		Assert.Empty(errors);
 	}
 
@@ -269,13 +298,13 @@ public class WorldTests
 		Room room = LevelManager.Instance.CurrentRoom;
 		AdventureData.Instance.Keys.Value = 1;
 
-		Walk(player, KeyCode.RightArrow, 13, 2);
-		Assert.Equal(TileType.DOOR_CLOSED, room.GetTileType(13, 3));
+		Walk(player, KeyCode.RightArrow, 15, 4);
+		Assert.Equal(TileType.DOOR_CLOSED, room.GetTileType(15, 5));
 		Press(KeyCode.D);
 		Assert.Equal(0, (int)AdventureData.Instance.Keys);
-		Until(() => room.GetTileType(13, 3) == TileType.DOOR_OPEN);
+		Until(() => room.GetTileType(15, 5) == TileType.DOOR_OPEN);
 
-		Walk(player, KeyCode.UpArrow, 13, 4);
+		Walk(player, KeyCode.UpArrow, 15, 6);
 		Assert.Equal(Storey.StoreyState.ACTIVATED, ((StoreyedBuilding)room.buildingTable[1]).CurrentStorey.State);
 		Assert.Empty(errors);
 	}
@@ -286,8 +315,8 @@ public class WorldTests
 		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
 		AdventureData.Instance.Gold.Value = 500;
 
-		Walk(player, KeyCode.LeftArrow, 6, 2);
-		Walk(player, KeyCode.UpArrow, 6, 6);
+		Walk(player, KeyCode.LeftArrow, 8, 4);
+		Walk(player, KeyCode.UpArrow, 8, 8);
 		Assert.True(player.IsInShop);
 		BuyItem offer = UnityEngine.Object.FindObjectsOfType<BuyItem>().Single(buy_item => buy_item.Item != null);
 		Item item = offer.Item;
@@ -312,7 +341,7 @@ public class WorldTests
 		Assert.Equal(RoomState.Explored, start.State);
 		Assert.Equal(rooms.Count(room => room.State != RoomState.Undiscovered), minimap.roomContainer.childCount);
 		Assert.Equal(rooms.Count(room => room.State == RoomState.Discovered && room != LevelManager.Instance.CurrentRoom), minimap.iconContainer.childCount);
-		Assert.Equal(new Vector2(16, 16) * minimap.scale, minimap.roomMap.rectTransform.sizeDelta);
+		Assert.Equal(new Vector2(32, 32) * minimap.scale, minimap.roomMap.rectTransform.sizeDelta);
 		Assert.Empty(errors);
 	}
 }

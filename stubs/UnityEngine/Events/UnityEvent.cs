@@ -40,6 +40,13 @@ namespace UnityEngine.Events
 			this.executing = null;
 		}
 
+		// A listener whose target is a destroyed Object is skipped, as the engine does.
+		internal static bool Live(Delegate call)
+		{
+			Object target = call.Target as Object;
+			return ReferenceEquals(target, null) || target != null;
+		}
+
 		internal Delegate[] Calls()
 		{
 			if (this.executing == null)
@@ -61,7 +68,8 @@ namespace UnityEngine.Events
 		{
 			foreach (Delegate call in this.Calls())
 			{
-				((UnityAction)call)();
+				if (Live(call))
+					((UnityAction)call)();
 			}
 		}
 	}
@@ -76,7 +84,8 @@ namespace UnityEngine.Events
 		{
 			foreach (Delegate call in this.Calls())
 			{
-				((UnityAction<T0>)call)(arg0);
+				if (Live(call))
+					((UnityAction<T0>)call)(arg0);
 			}
 		}
 	}
@@ -91,7 +100,8 @@ namespace UnityEngine.Events
 		{
 			foreach (Delegate call in this.Calls())
 			{
-				((UnityAction<T0, T1>)call)(arg0, arg1);
+				if (Live(call))
+					((UnityAction<T0, T1>)call)(arg0, arg1);
 			}
 		}
 	}
@@ -106,7 +116,8 @@ namespace UnityEngine.Events
 		{
 			foreach (Delegate call in this.Calls())
 			{
-				((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
+				if (Live(call))
+					((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
 			}
 		}
 	}
