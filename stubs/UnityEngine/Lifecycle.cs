@@ -172,8 +172,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Start (once, before the first Update) for every enabled behaviour, then Update.</summary>
-		internal static void StartAndUpdate()
+		/// <summary>Start, once, for every enabled behaviour that has not started: before physics and the first Update.</summary>
+		internal static void StartPending()
 		{
 			int count = behaviours.Count;
 			for (int i = 0; i < count && i < behaviours.Count; i++)
@@ -188,6 +188,11 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		internal static void Update()
+		{
+			int count = behaviours.Count;
 			for (int i = 0; i < count && i < behaviours.Count; i++)
 			{
 				MonoBehaviour behaviour = behaviours[i];

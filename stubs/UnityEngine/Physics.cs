@@ -110,7 +110,7 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		/// <summary>Each frame after LateUpdate: OnTriggerEnter(other) on both sides of each pair that started to overlap.</summary>
+		/// <summary>Each frame after the pending Starts and before Update, as the engine runs physics: OnTriggerEnter(other) on both sides of each pair that started to overlap.</summary>
 		internal static void RunTriggers()
 		{
 			List<Collider> live = EngineCore.colliders.FindAll(c => c.IsLive);

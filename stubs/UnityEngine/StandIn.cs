@@ -72,10 +72,11 @@ namespace UnityEngine
 			FrameStart?.Invoke();
 			SceneManager.ProcessLoads();
 			EarlyUpdate?.Invoke();
-			EngineCore.StartAndUpdate();
+			EngineCore.StartPending();
+			Physics.RunTriggers();
+			EngineCore.Update();
 			EngineCore.RunCoroutines(false);
 			EngineCore.LateUpdate();
-			Physics.RunTriggers();
 			EngineCore.RunCoroutines(true);
 			FrameEnd?.Invoke();
 			EngineCore.ProcessDestroys();

@@ -310,6 +310,24 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void TheDemoEndsAtTheLevelExitDoorOfTheThirdLevelAndSubmitGoesToTheMenu()
+	{
+		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
+		AdventureData.Instance.Keys.Value = 1;
+		typeof(LevelManager).GetProperty("PlayerLevel").SetValue(LevelManager.Instance, 2);
+		object storey = ((StoreyedBuilding)LevelManager.Instance.CurrentRoom.buildingTable[1]).CurrentStorey;
+		object door = ((System.Collections.IList)typeof(Storey).GetField("doorTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(storey))[0];
+		typeof(Door).GetField("isLevelExit", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(door, true);
+
+		Walk(player, KeyCode.RightArrow, 15, 4);
+		Press(KeyCode.D);
+		Until(() => UnityEngine.Object.FindObjectOfType<DemoEndScreen>() != null);
+		Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Until(() => { Press(KeyCode.Space); return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainMenu"; });
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	[Fact]
 	public void A8_BuyingInTheShopSpendsGoldAndEquipsTheItem()
 	{
 		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
