@@ -1,7 +1,10 @@
 // Stand-in for the engine's player executable: sets the data folders, loads the first scene, runs the
 // frame loop at 60 frames a second and presses the keys typed on standard input. Each line holds its
 // keys for a frame (KeyCode names, e.g. "UpArrow Space"; "pad1:Action1" a control of the first pad;
-// other words are Input Manager buttons), or "wait N" (N seconds pass), "pad" (a pad is plugged in),
+// other words are Input Manager buttons; "click" the left mouse button), or "wait N" (N seconds pass),
+// "pad" (a pad is plugged in), "mouse X Y" (the pointer moves to pixel X, Y from the bottom left),
+// "click LABEL" (a click on the UI control showing that text or named so, the newest if several: the
+// stand-in casts no pointer rays at the UI), "type TEXT" (the selected input field's text becomes TEXT),
 // or "quit". Ends when the game quits or the input ends. Arguments: the
 // persistent data folder (default ./persistent), then optionally the scene to start in.
 // Prints the log, each scene load and each change of the selected UI element.
@@ -13,6 +16,7 @@ using InControl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -49,6 +53,24 @@ public static class Program
 				InputManager.AttachDevice(pads[pads.Count - 1]);
 				continue;
 			}
+			if (word_table.Length == 3 && word_table[0] == "mouse")
+			{
+				StandIn.SetMousePosition(new Vector3(float.Parse(word_table[1], CultureInfo.InvariantCulture), float.Parse(word_table[2], CultureInfo.InvariantCulture), 0f));
+				continue;
+			}
+			if (word_table.Length > 1 && word_table[0] == "click")
+			{
+				Click(string.Join(" ", word_table, 1, word_table.Length - 1));
+				Frame();
+				continue;
+			}
+			if (word_table.Length > 1 && word_table[0] == "type")
+			{
+				InputField field = selected == null ? null : selected.GetComponent<InputField>();
+				if (field != null) field.text = string.Join(" ", word_table, 1, word_table.Length - 1);
+				Frame();
+				continue;
+			}
 			if (word_table.Length > 1 && word_table[0] == "wait")
 			{
 				for (float time = 0f; time < float.Parse(word_table[1], CultureInfo.InvariantCulture) && !StandIn.QuitRequested; time += FrameTime)
@@ -67,6 +89,8 @@ public static class Program
 		{
 			Console.WriteLine("[quit]");
 		}
+		// The player destroys every object when it shuts down, so their OnDisable and OnDestroy run.
+		StandIn.Reset();
 	}
 
 	private static void Frame()
@@ -77,6 +101,34 @@ public static class Program
 		{
 			selected = now;
 			if (now != null) Console.WriteLine("[selected] " + now.name);
+		}
+	}
+
+	/// <summary>Pointer down, up and click on the UI control, as the engine's input module sends them.</summary>
+	private static void Click(string label)
+	{
+		Selectable target = null;
+		foreach (Selectable selectable in UnityEngine.Object.FindObjectsOfType<Selectable>())
+		{
+			Text text = selectable.GetComponentInChildren<Text>();
+			if (selectable.name == label || (text != null && text.text == label)) target = selectable;
+		}
+		if (target == null)
+		{
+			Console.WriteLine("[no control] " + label);
+			return;
+		}
+		PointerEventData pointer = new PointerEventData(EventSystem.current);
+		try
+		{
+			target.OnPointerDown(pointer);
+			target.OnPointerUp(pointer);
+			(target as IPointerClickHandler)?.OnPointerClick(pointer);
+		}
+		catch (Exception exception)
+		{
+			// The engine logs an exception in an event handler, and play goes on.
+			Debug.LogError(exception);
 		}
 	}
 
@@ -92,6 +144,10 @@ public static class Program
 			if (pad_control.Length == 2 && pad_control[0].StartsWith("pad") && int.TryParse(pad_control[0].Substring(3), out int pad) && pad >= 1 && pad <= pads.Count)
 			{
 				pads[pad - 1].SetControl(Enum.Parse<InputControlType>(pad_control[1], true), down);
+			}
+			else if (word == "click")
+			{
+				StandIn.SetMouseButton(0, down);
 			}
 			else if (Enum.TryParse(word, true, out KeyCode key))
 			{

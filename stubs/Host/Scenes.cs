@@ -2,6 +2,7 @@
 // scene holds, with the child objects and inspector fields the game's classes read, pointed at the
 // assets under src/Resources. Run as StandIn.SceneBuilder (Awake follows once a scene is built).
 using InControl;
+using UI.Dialog;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -67,6 +68,9 @@ public static class Scenes
 				EventSystem();
 				Object.Instantiate(Resources.Load<GameObject>("Prefab/FeedbackManager"));
 				Battle();
+				break;
+			case "RuntimeEditor":
+				RuntimeEditor();
 				break;
 			case "Editor":
 				// The editor's canvas (RuntimeEditor) is kept from the scene that opened the editor.
@@ -329,6 +333,66 @@ public static class Scenes
 		manager.loadFromResources = true;
 		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");
 		manager.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The editor build's first scene: the canvas with the world selector, the set piece view, the file
+	/// dialog RuntimeEditor copies and RuntimeEditor with its menu bar, and the event system. RuntimeEditor
+	/// keeps the canvas and the event system and loads "Editor".
+	/// </summary>
+	private static void RuntimeEditor()
+	{
+		UIComponentFactory factory = UIComponentFactory.Instance;
+		Transform canvas = Add<Canvas>("Canvas", null).transform;
+		new GameObject("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<StandaloneInputModule>();
+		WorldSelector selector = Add<WorldSelector>("Selector", canvas);
+		selector.bottomLeftCoordinate = factory.InstantiateText("", canvas);
+		selector.topRightCoordinate = factory.InstantiateText("", canvas);
+
+		SetPieceEditor view = Make("SetPieceEditor", canvas, false).AddComponent<SetPieceEditor>();
+		System.Func<InputField> input = () => Built<InputField>(UIComponentType.BuiltinInputField, canvas);
+		System.Func<Toggle> toggle = () => Built<Toggle>(UIComponentType.BuiltinToggle, canvas);
+		System.Func<string, Button> button = text => factory.InstantiateButton(text, canvas);
+		System.Func<GameObject> panel = () => factory.InstantiatePanel(canvas).gameObject;
+		view.inputWidth = input(); view.inputHeight = input(); view.inputPadding = input();
+		view.panelTile1 = panel(); view.panelTile2 = panel(); view.panelTile3 = panel(); view.panelTile4 = panel(); view.floorPanel = panel();
+		view.preGenerateIndestructibles = toggle(); view.preGenerateDestructibles = toggle(); view.itLocks = toggle(); view.itIsBossRoom = toggle();
+		view.generateDestructibles = toggle(); view.itIsSecret = toggle(); view.itIsIntro = toggle();
+		view.buttonGenerate = button("Generate"); view.buttonRemoveSpawnable = button("Remove"); view.buttonAddBuilding = button("Add Building");
+		view.buttonClearDetail = button("Clear Detail"); view.buttonFloorPanel = button("Edit Floor"); view.buttonSearch = button("Search"); view.buttonReset = button("Reset");
+		view.buttonFill1 = button("Fill 1"); view.buttonFill2 = button("Fill 2"); view.buttonFill3 = button("Fill 3"); view.buttonFill4 = button("Fill 4");
+		view.buttonTile1 = button("Tile 1"); view.buttonTile2 = button("Tile 2"); view.buttonTile3 = button("Tile 3"); view.buttonTile4 = button("Tile 4");
+		view.comboBoxTileType = factory.InstantiateComboBox(canvas); view.comboBoxSpawnableType = factory.InstantiateComboBox(canvas);
+		view.destructibleSpawnChanceRange = Built<UIRange>(UIComponentType.Range, canvas);
+
+		FileDialog dialog = factory.InstantiatePanel(canvas).gameObject.AddComponent<FileDialog>();
+		dialog.title = factory.InstantiateText("", dialog.transform);
+		dialog.btnDirectoryUp = factory.InstantiateButton("Up", dialog.transform);
+		dialog.btnDirectoryNew = factory.InstantiateButton("New", dialog.transform);
+		dialog.btnOk = factory.InstantiateButton("Ok", dialog.transform);
+		dialog.btnCancel = factory.InstantiateButton("Cancel", dialog.transform);
+		dialog.fieldCurrentDirectory = Built<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
+		dialog.fieldFileName = Built<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
+		dialog.fieldFileName.name = "FileName";
+		dialog.directoryView = factory.InstantiatePanel(dialog.transform).gameObject.AddComponent<GridLayoutGroup>();
+
+		RuntimeEditor editor = factory.InstantiatePanel(canvas).gameObject.AddComponent<RuntimeEditor>();
+		editor.viewPort = factory.InstantiatePanel(canvas);
+		// The scene view covers the screen: the editor camera renders into it.
+		editor.SceneView = factory.InstantiatePanel(canvas);
+		editor.SceneView.anchorMax = editor.SceneView.pivot = Vector2.zero;
+		editor.SceneView.sizeDelta = new Vector2(Screen.width, Screen.height);
+		editor.viewTable = new EditorView[] { view };
+		editor.tilesetTable = new[] { RuntimeEditorManager.Instance.Tileset };
+		editor.fileDialog = dialog;
+	}
+
+	/// <summary>A control of the editor's UI factory under a parent.</summary>
+	private static T Built<T>(UIComponentType type, Transform parent) where T : Component
+	{
+		GameObject control = UIComponentFactory.Instance.Instantiate(type);
+		control.transform.SetParent(parent, false);
+		return control.GetComponent<T>();
 	}
 
 	/// <summary>A part instantiated from its prefab under a parent.</summary>

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UI.Dialog;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -13,11 +12,6 @@ using Xunit;
 // A10: paint a set piece in the runtime editor, save it as JSON, open it again; SerializableObjectUI.
 public class EditorTests
 {
-	private static UIComponentFactory Factory
-	{
-		get { return UIComponentFactory.Instance; }
-	}
-
 	/// <summary>A fresh engine and editor singletons, the shipped assets, an empty data folder.</summary>
 	private static string Fresh()
 	{
@@ -55,49 +49,6 @@ public class EditorTests
 		return new GameObject("Grid").AddComponent<Grid>();
 	}
 
-	/// <summary>The canvas, the event system and the world selector with its coordinate texts.</summary>
-	private static Canvas EditorCanvas()
-	{
-		Canvas canvas = new GameObject("Canvas").AddComponent<Canvas>();
-		new GameObject("EventSystem").AddComponent<EventSystem>();
-		WorldSelector selector = new GameObject("Selector").AddComponent<WorldSelector>();
-		selector.transform.SetParent(canvas.transform, false);
-		selector.bottomLeftCoordinate = Factory.InstantiateText("", canvas.transform);
-		selector.topRightCoordinate = Factory.InstantiateText("", canvas.transform);
-		return canvas;
-	}
-
-	private static T Child<T>(UIComponentType type, Transform parent) where T : Component
-	{
-		GameObject control = Factory.Instantiate(type);
-		control.transform.SetParent(parent, false);
-		return control.GetComponent<T>();
-	}
-
-	/// <summary>A set piece editor, inactive, with every inspector field filled.</summary>
-	private static SetPieceEditor SetPieceEditor(Transform parent)
-	{
-		GameObject view = new GameObject("SetPieceEditor");
-		view.SetActive(false);
-		view.transform.SetParent(parent, false);
-		SetPieceEditor editor = view.AddComponent<SetPieceEditor>();
-		Func<InputField> input = () => Child<InputField>(UIComponentType.BuiltinInputField, parent);
-		Func<Toggle> toggle = () => Child<Toggle>(UIComponentType.BuiltinToggle, parent);
-		Func<string, Button> button = text => Factory.InstantiateButton(text, parent);
-		Func<GameObject> panel = () => Factory.InstantiatePanel(parent).gameObject;
-		editor.inputWidth = input(); editor.inputHeight = input(); editor.inputPadding = input();
-		editor.panelTile1 = panel(); editor.panelTile2 = panel(); editor.panelTile3 = panel(); editor.panelTile4 = panel(); editor.floorPanel = panel();
-		editor.preGenerateIndestructibles = toggle(); editor.preGenerateDestructibles = toggle(); editor.itLocks = toggle(); editor.itIsBossRoom = toggle();
-		editor.generateDestructibles = toggle(); editor.itIsSecret = toggle(); editor.itIsIntro = toggle();
-		editor.buttonGenerate = button("Generate"); editor.buttonRemoveSpawnable = button("Remove"); editor.buttonAddBuilding = button("Add Building");
-		editor.buttonClearDetail = button("Clear Detail"); editor.buttonFloorPanel = button("Edit Floor"); editor.buttonSearch = button("Search"); editor.buttonReset = button("Reset");
-		editor.buttonFill1 = button("Fill 1"); editor.buttonFill2 = button("Fill 2"); editor.buttonFill3 = button("Fill 3"); editor.buttonFill4 = button("Fill 4");
-		editor.buttonTile1 = button("Tile 1"); editor.buttonTile2 = button("Tile 2"); editor.buttonTile3 = button("Tile 3"); editor.buttonTile4 = button("Tile 4");
-		editor.comboBoxTileType = Factory.InstantiateComboBox(parent); editor.comboBoxSpawnableType = Factory.InstantiateComboBox(parent);
-		editor.destructibleSpawnChanceRange = Child<UIRange>(UIComponentType.Range, parent);
-		return editor;
-	}
-
 	/// <summary>Edit Floor, brush 2, one mouse press over the room's centre tile.</summary>
 	private static void PaintCentre(SetPieceEditor editor, Room room)
 	{
@@ -128,7 +79,11 @@ public class EditorTests
 	{
 		string folder = Fresh();
 		Grid grid = EditorScene();
-		SetPieceEditor editor = SetPieceEditor(EditorCanvas().transform);
+		// The view alone: the runtime editor that hosts it stays off and loads no scene.
+		Scenes.Build("RuntimeEditor");
+		RuntimeEditor runtime_editor = UnityEngine.Object.FindObjectOfType<RuntimeEditor>();
+		runtime_editor.enabled = false;
+		SetPieceEditor editor = (SetPieceEditor)runtime_editor.viewTable[0];
 		editor.LoadState();
 		editor.gameObject.SetActive(true);
 		StandIn.Step();
@@ -148,31 +103,6 @@ public class EditorTests
 		Assert.Equal(0, Count(editor.GetRoomInstance(), TileType.FLOOR_TILE_2));
 		editor.Deserialize(File.ReadAllText(path));
 		AssertSameRoom(painted, editor.GetRoomInstance());
-	}
-
-	/// <summary>The editor's UI as the game joins it: the runtime editor with its menu bar, its one view and the file dialog.</summary>
-	private static RuntimeEditor RuntimeEditor(Canvas canvas, SetPieceEditor view)
-	{
-		FileDialog dialog = Factory.InstantiatePanel(canvas.transform).gameObject.AddComponent<FileDialog>();
-		dialog.title = Factory.InstantiateText("", dialog.transform);
-		dialog.btnDirectoryUp = Factory.InstantiateButton("Up", dialog.transform);
-		dialog.btnDirectoryNew = Factory.InstantiateButton("New", dialog.transform);
-		dialog.btnOk = Factory.InstantiateButton("Ok", dialog.transform);
-		dialog.btnCancel = Factory.InstantiateButton("Cancel", dialog.transform);
-		dialog.fieldCurrentDirectory = Child<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
-		dialog.fieldFileName = Child<InputField>(UIComponentType.BuiltinInputField, dialog.transform);
-		dialog.directoryView = Factory.InstantiatePanel(dialog.transform).gameObject.AddComponent<GridLayoutGroup>();
-
-		RuntimeEditor editor = Factory.InstantiatePanel(canvas.transform).gameObject.AddComponent<RuntimeEditor>();
-		editor.viewPort = Factory.InstantiatePanel(canvas.transform);
-		// The scene view covers the screen: the editor camera renders into it.
-		editor.SceneView = Factory.InstantiatePanel(canvas.transform);
-		editor.SceneView.anchorMax = editor.SceneView.pivot = Vector2.zero;
-		editor.SceneView.sizeDelta = new Vector2(Screen.width, Screen.height);
-		editor.viewTable = new EditorView[] { view };
-		editor.tilesetTable = new[] { RuntimeEditorManager.Instance.Tileset };
-		editor.fileDialog = dialog;
-		return editor;
 	}
 
 	private static void Press(KeyCode key)
@@ -212,9 +142,9 @@ public class EditorTests
 	{
 		string folder = Fresh();
 		StandIn.SceneBuilder = Scenes.Build;
-		Canvas canvas = EditorCanvas();
-		SetPieceEditor view = SetPieceEditor(canvas.transform);
-		RuntimeEditor editor = RuntimeEditor(canvas, view);
+		Scenes.Build("RuntimeEditor");
+		RuntimeEditor editor = UnityEngine.Object.FindObjectOfType<RuntimeEditor>();
+		SetPieceEditor view = (SetPieceEditor)editor.viewTable[0];
 		StandIn.Step();
 		StandIn.Step();
 		Assert.Equal("Editor", SceneManager.GetActiveScene().name);
