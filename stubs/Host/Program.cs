@@ -2,7 +2,7 @@
 // frame loop at 60 frames a second and presses the keys typed on standard input. Each line holds its
 // keys for a frame (KeyCode names, e.g. "UpArrow Space"; "pad1:Action1" a control of the first pad;
 // other words are Input Manager buttons; "click" the left mouse button), or "wait N" (N seconds pass),
-// "pad" (a pad is plugged in), "mouse X Y" (the pointer moves to pixel X, Y from the bottom left),
+// "pad" (a pad is plugged in), "unpad" (the last one is unplugged), "mouse X Y" (the pointer moves to pixel X, Y from the bottom left),
 // "click LABEL" (a click on the UI control showing that text or named so, the newest if several: the
 // stand-in casts no pointer rays at the UI), "type TEXT" (the selected input field's text becomes TEXT),
 // or "quit". Ends when the game quits or the input ends. Arguments: the
@@ -51,6 +51,12 @@ public static class Program
 			{
 				pads.Add(new UnityInputDevice(pads.Count + 1));
 				InputManager.AttachDevice(pads[pads.Count - 1]);
+				continue;
+			}
+			if (word_table.Length == 1 && word_table[0] == "unpad" && pads.Count > 0)
+			{
+				InputManager.DetachDevice(pads[pads.Count - 1]);
+				pads.RemoveAt(pads.Count - 1);
 				continue;
 			}
 			if (word_table.Length == 3 && word_table[0] == "mouse")

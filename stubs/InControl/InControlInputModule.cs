@@ -11,7 +11,7 @@ namespace InControl
 	/// actions are given it reads the keyboard: Return or Space submit, Escape cancels, the arrows
 	/// move.
 	/// </summary>
-	public class InControlInputModule : BaseInputModule
+	public class InControlInputModule : UIBehaviour
 	{
 		private class KeyboardActions : PlayerActionSet
 		{

@@ -2,8 +2,6 @@
 // (the engine's animation system). Nothing is animated: the current state only keeps its time, which
 // advances each frame by deltaTime * speed / clip length, so code that waits on normalizedTime runs;
 // the clip's events are sent (SendMessage) to the animator's object when its time passes theirs.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class AnimationClip : Object
@@ -51,7 +49,6 @@ namespace UnityEngine
 		[System.NonSerialized] private int stateHash;
 		[System.NonSerialized] private float normalizedTime;
 		[System.NonSerialized] private bool isStopped;
-		private Dictionary<string, bool> boolTable = new Dictionary<string, bool>();
 
 		static Animator()
 		{
@@ -104,9 +101,9 @@ namespace UnityEngine
 			this.isStopped = true;
 		}
 
+		/// <summary>Parameters drive nothing here.</summary>
 		public void SetBool(string name, bool value)
 		{
-			this.boolTable[name] = value;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -29,7 +29,6 @@ namespace UnityEngine.Audio
 		public AudioMixer audioMixer
 		{
 			get { return this.m_AudioMixer ?? (this.m_AudioMixer = new AudioMixer { name = this.name }); }
-			set { this.m_AudioMixer = value; }
 		}
 	}
 }

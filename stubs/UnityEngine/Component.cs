@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public string tag { get { return this.go.tag; } set { this.go.tag = value; } }
 
-		public Component GetComponent(Type type) { return this.go.GetComponent(type); }
-
 		public T GetComponent<T>() { return this.go.GetComponent<T>(); }
 
 		public Component GetComponent(string type) { return this.go.GetComponent(type); }
@@ -29,11 +27,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			this.go.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			this.go.SendMessage(methodName, value, options);
 		}
 	}
 

@@ -1,15 +1,11 @@
-// Stand-in for the engine's coroutine and loading handles: YieldInstruction, Coroutine,
-// WaitForSeconds, WaitForEndOfFrame, AsyncOperation and ResourceRequest.
+// Stand-in for the engine's coroutine and loading handles: Coroutine, WaitForSeconds,
+// WaitForEndOfFrame, AsyncOperation and ResourceRequest.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		/// <summary>The routine and the nested IEnumerators it yielded, innermost on top.</summary>
@@ -24,7 +20,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Waits in scaled time.</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 
@@ -34,11 +30,11 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal string sceneName;
 

@@ -8,17 +8,12 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver
 	}
 
 	public enum PrimitiveType
 	{
-		Sphere,
-		Capsule,
-		Cylinder,
 		Cube,
-		Plane,
 		Quad
 	}
 
@@ -248,7 +243,6 @@ namespace UnityEngine
 		/// <summary>Calls every method of that name (any visibility) on this object's MonoBehaviours; inactive objects get nothing.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
 			if (this.activeInHierarchy)
 			{
 				foreach (Component component in this.components.ToArray())
@@ -256,14 +250,9 @@ namespace UnityEngine
 					MethodInfo method = component is MonoBehaviour ? EngineCore.FindMessage(component.GetType(), methodName, value) : null;
 					if (method != null)
 					{
-						received = true;
 						EngineCore.Call(component, method, method.GetParameters().Length == 0 ? null : new[] { value });
 					}
 				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input (the engine's input state): keys, Input Manager buttons, mouse and
 // typed text are read from a state that the host and the tests set through StandIn (StandIn.Input.cs).
-// A change shows in GetKeyDown / GetKeyUp (and the button and mouse forms) for exactly the next frame.
+// A change shows in GetKeyDown (and the button and mouse forms) for exactly the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,7 +49,6 @@ namespace UnityEngine
 		internal static readonly Channel<string> buttons = new Channel<string>();
 		internal static readonly Channel<int> mouseButtons = new Channel<int>();
 		internal static string pendingInputString = "";
-		internal static Vector2 pendingMouseScrollDelta;
 
 		static Input()
 		{
@@ -59,7 +58,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return keys.Held(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Down(key); }
-		public static bool GetKeyUp(KeyCode key) { return keys.Up(key); }
 		public static bool GetButton(string buttonName) { return buttons.Held(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return buttons.Down(buttonName); }
 		public static bool GetMouseButton(int button) { return mouseButtons.Held(button); }
@@ -73,8 +71,8 @@ namespace UnityEngine
 		public static string inputString { get; private set; } = "";
 		/// <summary>Pixels from the bottom left of the screen.</summary>
 		public static Vector3 mousePosition { get; internal set; }
-		/// <summary>The scroll since the last frame.</summary>
-		public static Vector2 mouseScrollDelta { get; private set; }
+		/// <summary>No scroll wheel is modelled.</summary>
+		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 
 		/// <summary>At the start of each frame (StandIn.FrameStart): the changes since the last frame become this frame's edges.</summary>
 		private static void BeginFrame()
@@ -84,8 +82,6 @@ namespace UnityEngine
 			mouseButtons.BeginFrame();
 			inputString = pendingInputString;
 			pendingInputString = "";
-			mouseScrollDelta = pendingMouseScrollDelta;
-			pendingMouseScrollDelta = Vector2.zero;
 		}
 
 		private static void Reset()
@@ -94,7 +90,6 @@ namespace UnityEngine
 			buttons.Clear();
 			mouseButtons.Clear();
 			inputString = pendingInputString = "";
-			mouseScrollDelta = pendingMouseScrollDelta = Vector2.zero;
 			mousePosition = Vector3.zero;
 		}
 	}

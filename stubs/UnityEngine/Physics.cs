@@ -10,18 +10,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 
-		public bool isTrigger { get; set; }
-
-		/// <summary>The world-space box around the collider.</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				this.GetWorldBox(out Vector3 min, out Vector3 max);
-				return new Bounds((min + max) * 0.5f, max - min);
-			}
-		}
-
 		internal virtual void GetLocalBox(out Vector3 center, out Vector3 size)
 		{
 			center = Vector3.zero;
@@ -62,12 +50,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-
-		public float distance { get; set; }
-
-		public Collider collider { get; internal set; }
-
-		public Transform transform { get { return this.collider == null ? null : this.collider.transform; } }
 	}
 
 	public static class Physics
@@ -90,7 +72,7 @@ namespace UnityEngine
 				float near = float.NegativeInfinity, far = maxDistance;
 				if (Slab(origin.x, direction.x, min.x, max.x, ref near, ref far) && Slab(origin.y, direction.y, min.y, max.y, ref near, ref far) && Slab(origin.z, direction.z, min.z, max.z, ref near, ref far) && near >= 0f)
 				{
-					hitInfo = new RaycastHit { point = origin + direction * near, distance = near, collider = collider };
+					hitInfo = new RaycastHit { point = origin + direction * near };
 					maxDistance = near;
 					hit = true;
 				}

@@ -58,7 +58,7 @@ namespace UnityEngine
 		[SerializeField] private int m_Left;
 		[SerializeField] private int m_Right;
 
-		public int left { get { return this.m_Left; } set { this.m_Left = value; } }
-		public int right { get { return this.m_Right; } set { this.m_Right = value; } }
+		public int left { get { return this.m_Left; } }
+		public int right { get { return this.m_Right; } }
 	}
 }

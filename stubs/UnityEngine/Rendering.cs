@@ -11,13 +11,11 @@ namespace UnityEngine
 	{
 		Point = 0,
 		Bilinear = 1,
-		Trilinear = 2,
 	}
 
 	public enum RenderMode
 	{
 		ScreenSpaceOverlay = 0,
-		ScreenSpaceCamera = 1,
 		WorldSpace = 2,
 	}
 
@@ -123,11 +121,10 @@ namespace UnityEngine
 		public Texture2D texture
 		{
 			get { return this.m_Texture ?? (this.m_Texture = new Texture2D((int)this.m_Rect.xMax, (int)this.m_Rect.yMax) { name = this.name }); }
-			set { this.m_Texture = value; }
 		}
 
-		public Rect rect { get { return this.m_Rect; } set { this.m_Rect = value; } }
-		public float pixelsPerUnit { get { return this.m_PixelsPerUnit; } set { this.m_PixelsPerUnit = value; } }
+		public Rect rect { get { return this.m_Rect; } }
+		public float pixelsPerUnit { get { return this.m_PixelsPerUnit; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
@@ -139,7 +136,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private Texture m_MainTexture;
 		private Dictionary<string, Color> colorTable = new Dictionary<string, Color>();
-		private Dictionary<string, float> floatTable = new Dictionary<string, float>();
 
 		internal Material()
 		{
@@ -151,12 +147,11 @@ namespace UnityEngine
 			this.name = source.name + " (Instance)";
 			this.m_MainTexture = source.m_MainTexture;
 			this.colorTable = new Dictionary<string, Color>(source.colorTable);
-			this.floatTable = new Dictionary<string, float>(source.floatTable);
 		}
 
 		/// <summary>The "_Color" property; white until set.</summary>
 		public Color color { get { return this.GetColor("_Color"); } set { this.SetColor("_Color", value); } }
-		public Texture mainTexture { get { return this.m_MainTexture; } set { this.m_MainTexture = value; } }
+		public Texture mainTexture { get { return this.m_MainTexture; } }
 
 		public Color GetColor(string name)
 		{
@@ -165,8 +160,9 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string name, Color color) { this.colorTable[name] = color; }
-		public void SetFloat(string name, float value) { this.floatTable[name] = value; }
-		public void SetInt(string name, int value) { this.floatTable[name] = value; }
+		/// <summary>Only colours are kept; nothing reads the other shader values.</summary>
+		public void SetFloat(string name, float value) { }
+		public void SetInt(string name, int value) { }
 
 		/// <summary>Always ready; nothing is drawn.</summary>
 		public bool SetPass(int pass) { return true; }

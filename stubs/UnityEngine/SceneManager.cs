@@ -10,8 +10,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single,
-		Additive
+		Single
 	}
 
 	public struct Scene

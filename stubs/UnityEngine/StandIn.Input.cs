@@ -11,8 +11,6 @@ namespace UnityEngine
 		/// <summary>0 left, 1 right, 2 middle.</summary>
 		public static void SetMouseButton(int button, bool down) { Input.mouseButtons.Set(button, down); }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
-		/// <summary>The scroll reported for the next frame.</summary>
-		public static void SetMouseScroll(Vector2 delta) { Input.pendingMouseScrollDelta = delta; }
 		/// <summary>Text reported by inputString for the next frame.</summary>
 		public static void TypeText(string text) { Input.pendingInputString += text; }
 	}

@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		Normal = 0,
 		Bold = 1,
-		Italic = 2,
-		BoldAndItalic = 3,
 	}
 
 	public enum TextAnchor
@@ -28,7 +26,6 @@ namespace UnityEngine
 	{
 		Left = 0,
 		Center = 1,
-		Right = 2,
 	}
 
 	public struct CharacterInfo
@@ -44,7 +41,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return this.m_Material ?? (this.m_Material = new Material { name = "Font Material" }); }
-			set { this.m_Material = value; }
 		}
 
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)

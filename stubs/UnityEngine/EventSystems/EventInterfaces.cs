@@ -2,51 +2,47 @@
 // receive UI events on their GameObject.
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface ISubmitHandler : IEventSystemHandler
+	public interface ISubmitHandler
 	{
 		void OnSubmit(BaseEventData eventData);
 	}
 
-	public interface ICancelHandler : IEventSystemHandler
+	public interface ICancelHandler
 	{
 		void OnCancel(BaseEventData eventData);
 	}
 
-	public interface ISelectHandler : IEventSystemHandler
+	public interface ISelectHandler
 	{
 		void OnSelect(BaseEventData eventData);
 	}
 
-	public interface IDeselectHandler : IEventSystemHandler
+	public interface IDeselectHandler
 	{
 		void OnDeselect(BaseEventData eventData);
 	}
 
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public interface IPointerUpHandler
 	{
 		void OnPointerUp(PointerEventData eventData);
 	}
 
-	public interface IPointerEnterHandler : IEventSystemHandler
+	public interface IPointerEnterHandler
 	{
 		void OnPointerEnter(PointerEventData eventData);
 	}
 
-	public interface IPointerExitHandler : IEventSystemHandler
+	public interface IPointerExitHandler
 	{
 		void OnPointerExit(PointerEventData eventData);
 	}
 
-	public interface IPointerClickHandler : IEventSystemHandler
+	public interface IPointerClickHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
 	}

@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.EventSystems.EventSystem: the current UI selection. Input comes from the
-// module on the same object (see BaseInputModule); pointer raycasts are not modelled.
+// module on the same object; pointer raycasts are not modelled.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems

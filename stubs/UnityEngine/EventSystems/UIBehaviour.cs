@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.EventSystems.UIBehaviour, the base of the UI components, and for the
-// input module bases that the EventSystem object carries.
+// engine's input module that the EventSystem object carries.
 namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
@@ -30,13 +30,8 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	// A module reads input itself each frame and sends it to EventSystem.current.
-	public abstract class BaseInputModule : UIBehaviour
-	{
-	}
-
 	// Mouse and keyboard module of the engine: present as a type only, it sends nothing.
-	public class StandaloneInputModule : BaseInputModule
+	public class StandaloneInputModule : UIBehaviour
 	{
 	}
 }

@@ -120,7 +120,6 @@ namespace UnityEngine.UI
 		public Direction direction
 		{
 			get { return this.m_Direction; }
-			set { this.m_Direction = value; }
 		}
 
 		// Kept between 0 and 1; raises onValueChanged when it changes.
@@ -142,13 +141,11 @@ namespace UnityEngine.UI
 		public float size
 		{
 			get { return this.m_Size; }
-			set { this.m_Size = Mathf.Max(0f, Mathf.Min(1f, value)); }
 		}
 
 		public ScrollEvent onValueChanged
 		{
 			get { return this.m_OnValueChanged; }
-			set { this.m_OnValueChanged = value; }
 		}
 
 		// A move along the bar's axis with no selectable that way steps the value by a tenth

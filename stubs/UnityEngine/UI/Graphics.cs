@@ -1,5 +1,5 @@
-// Stands in for the uGUI graphics UnityEngine.UI.Graphic, MaskableGraphic, Text, Image, RawImage and
-// Mask: they keep their values and draw nothing. A colour tint (CrossFadeColor) goes, as in the
+// Stands in for the uGUI graphics UnityEngine.UI.Graphic, Text, Image, RawImage and Mask:
+// they keep their values and draw nothing. A colour tint (CrossFadeColor) goes, as in the
 // engine, to the CanvasRenderer and is shown at once.
 using UnityEngine.EventSystems;
 
@@ -52,11 +52,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = string.Empty;
 		public Font font;
@@ -65,12 +61,12 @@ namespace UnityEngine.UI
 		public TextAnchor alignment;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture;
 	}
