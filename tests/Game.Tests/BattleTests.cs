@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using InControl;
 using UnityEngine;
@@ -32,11 +31,7 @@ public class BattleTests
 	/// <summary>The main menu; the keyboard (P1) and a pad (P2) join and go on to the settings page.</summary>
 	private static void Join()
 	{
-		BootTests.Boot(Path.Combine(Path.GetTempPath(), "battle-tests"));
-		foreach (Type type in new[] { typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager), typeof(PlayerDataAsset), typeof(RoomTechnique) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-				if (!field.IsInitOnly && !field.IsLiteral) field.SetValue(null, null);
-		StandIn.SceneBuilder = Scenes.Build;
+		BootTests.Boot();
 		UnityEngine.Random.InitState(1);
 		SceneManager.LoadScene("MainMenu");
 		BootTests.Run(1f);

@@ -13,23 +13,29 @@ using Xunit;
 // F1: boot from the first scene through the update notes to the main menu, on the host's scene table.
 public class BootTests
 {
-	/// <summary>Errors and exceptions logged since the last Boot.</summary>
+	/// <summary>Errors and exceptions logged since the last Fresh.</summary>
 	public static readonly List<string> Errors = new List<string>();
 
-	/// <summary>A fresh start of the game: the engine and the game's singletons cleared.</summary>
-	public static void Boot(string persistent_path)
+	private static string freshFolder;
+
+	/// <summary>
+	/// A fresh engine and game for every test: the game's singletons and caches cleared (static fields
+	/// of value type, such as Explosive's directions, are kept), the shipped assets, the host's scenes,
+	/// errors collected in Errors, and the persistent data in PERSISTENT_PATH or else in a new empty
+	/// folder (the one made for the test before is removed). Returns that folder.
+	/// </summary>
+	public static string Fresh(string persistent_path = null)
 	{
 		StandIn.Reset();
 		Errors.Clear();
-		foreach (Type type in new[] { typeof(PersistenceManager), typeof(AudioManager), typeof(InControlSingleton), typeof(LevelManager), typeof(GameManager), typeof(Utility.Setting.SettingManager) })
-		{
+		foreach (Type type in new[] { typeof(PersistenceManager), typeof(AudioManager), typeof(InControlSingleton), typeof(LevelManager), typeof(GameManager), typeof(Utility.Setting.SettingManager), typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager), typeof(PlayerDataAsset), typeof(RoomTechnique), typeof(LevelTechnique), typeof(BuildingFactory), typeof(RuntimeEditorManager), typeof(Bomb), typeof(Explosive), typeof(BombDetonator) })
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if (!field.IsLiteral && !field.IsInitOnly)
-				{
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-				}
-			}
+				if (!field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
+					field.SetValue(null, null);
+		if (persistent_path == null)
+		{
+			if (freshFolder != null) Directory.Delete(freshFolder, true);
+			persistent_path = freshFolder = Directory.CreateTempSubdirectory("fresh-").FullName;
 		}
 		StandIn.PersistentDataPath = persistent_path;
 		StandIn.SceneBuilder = Scenes.Build;
@@ -39,6 +45,13 @@ public class BootTests
 		};
 		// The shipped assets, also when the build output lies outside the source tree.
 		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
+		return persistent_path;
+	}
+
+	/// <summary>A fresh start of the game from its first scene.</summary>
+	public static void Boot(string persistent_path = null)
+	{
+		Fresh(persistent_path);
 		SceneManager.LoadScene(Scenes.First);
 	}
 

@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UI.Dialog;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,32 +10,6 @@ using Xunit;
 // A10: paint a set piece in the runtime editor, save it as JSON, open it again; SerializableObjectUI.
 public class EditorTests
 {
-	/// <summary>A fresh engine and editor singletons, the shipped assets, an empty data folder.</summary>
-	private static string Fresh()
-	{
-		StandIn.Reset();
-		foreach (Type type in new[] { typeof(RuntimeEditorManager), typeof(LevelManager), typeof(GameManager), typeof(SpawnableManager), typeof(ItemManager), typeof(Utility.Persistence.PersistenceManager), typeof(Utility.Audio.AudioManager) })
-		{
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			{
-				if (!field.IsLiteral && !field.IsInitOnly)
-				{
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-				}
-			}
-		}
-		string folder = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		StandIn.PersistentDataPath = folder;
-		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
-		return folder;
-	}
-
-	private static string SourceFolder([CallerFilePath] string path = "")
-	{
-		return Path.GetDirectoryName(path);
-	}
-
 	/// <summary>The "Editor" scene: the top-down orthographic camera and the grid.</summary>
 	private static Grid EditorScene()
 	{
@@ -77,7 +49,7 @@ public class EditorTests
 	[Fact]
 	public void SetPieceEditorPaintsTheFloorSavesItAsJsonAndOpensTheSameRoom()
 	{
-		string folder = Fresh();
+		string folder = BootTests.Fresh();
 		Grid grid = EditorScene();
 		// The view alone: the runtime editor that hosts it stays off and loads no scene.
 		Scenes.Build("RuntimeEditor");
@@ -140,8 +112,7 @@ public class EditorTests
 	[Fact]
 	public void RuntimeEditorSavesThePaintedSetPieceOpensItAgainAndPlayTestsIt()
 	{
-		string folder = Fresh();
-		StandIn.SceneBuilder = Scenes.Build;
+		string folder = BootTests.Fresh();
 		Scenes.Build("RuntimeEditor");
 		RuntimeEditor editor = UnityEngine.Object.FindObjectOfType<RuntimeEditor>();
 		SetPieceEditor view = (SetPieceEditor)editor.viewTable[0];
@@ -181,7 +152,7 @@ public class EditorTests
 	[Fact]
 	public void SerializableObjectUIBuildsAControlPerFieldAndWritesBackAnEditedValue()
 	{
-		Fresh();
+		BootTests.Fresh();
 		SerializableObjectUI ui = new GameObject("AreaGenerator").AddComponent<SerializableObjectUI>();
 		Assert.True(ui.Populate(typeof(AreaGenerator)));
 		Assert.Equal(new[] { "amountToGenerate", "minimumWidth", "maximumWidth", "minimumHeight", "maximumHeight", "containsShop" }, ui.FieldTable.Select(field => field.fieldInfo.Name));

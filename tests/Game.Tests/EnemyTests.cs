@@ -16,7 +16,6 @@ public class EnemyTests
 	private Player player;
 	private Profile profile;
 	private bool roomCleared;
-	private List<string> errors = new List<string>();
 
 	// The game keeps its managers in lazy statics and sets some members only on paths a test does
 	// not take (level loading, player spawning), so those are written here.
@@ -29,11 +28,6 @@ public class EnemyTests
 			field.SetValue(owner, value);
 		else
 			type.GetProperty(name, Any).SetValue(owner, value);
-	}
-
-	private static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "")
-	{
-		return System.IO.Path.GetDirectoryName(path);
 	}
 
 	private static object StateOf(MonoBehaviour enemy)
@@ -53,14 +47,7 @@ public class EnemyTests
 
 	private void SetUp(int width, int height, Point player_tile, bool boss_room = false)
 	{
-		StandIn.Reset();
-		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
-		StandIn.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EnemyTests");
-		StandIn.ResourcesRoot = System.IO.Path.GetFullPath(System.IO.Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
-		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AudioManager), typeof(AdventureData), typeof(ItemManager), typeof(PersistenceManager), typeof(SpawnableManager) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-				if (!field.IsInitOnly)
-					field.SetValue(null, null);
+		BootTests.Fresh();
 		PersistenceManager.LoadProfile(true);
 		this.profile = PersistenceManager.Profile;
 		this.profile.SetLoadout(new List<ItemType>());
@@ -119,7 +106,7 @@ public class EnemyTests
 		Until(() => enemy == null);
 		Assert.Equal(0, LevelManager.Instance.LivingEnemyCount);
 		Assert.True(this.roomCleared);
-		Assert.Empty(this.errors);
+		Assert.Empty(BootTests.Errors);
 	}
 
 	// True once BOSS_DEFEATED was raised and the level's DefeatBoss achievement unlocked its item.

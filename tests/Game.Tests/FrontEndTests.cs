@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using InControl;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -48,9 +47,6 @@ public class FrontEndTests : IDisposable
 	private void Menu()
 	{
 		BootTests.Boot(this.folder);
-		foreach (Type type in new[] { typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-				if (!field.IsInitOnly) field.SetValue(null, null);
 		Run(6f);
 		BootTests.Press(KeyCode.Space);
 		Run(2f);

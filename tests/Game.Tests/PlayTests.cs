@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,26 +13,15 @@ using Object = UnityEngine.Object;
 public class PlayTests : IDisposable
 {
 	private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-	private readonly List<string> errors = new List<string>();
 	private Player player;
 
-	public void Dispose() => Assert.Empty(this.errors);
-
-	private static string SourceFolder([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
+	public void Dispose() => Assert.Empty(BootTests.Errors);
 
 	/// <summary>The Game scene on a room of these rows, top row first: '#' wall, 'B' block, 'D'
 	/// destructible, 'P' the player's spawn, anything else floor. The level is set as LoadLevel sets it.</summary>
 	private void Play(params string[] rows)
 	{
-		StandIn.Reset();
-		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(AdventureData), typeof(ItemManager), typeof(SpawnableManager), typeof(InControlSingleton), typeof(Utility.Audio.AudioManager), typeof(Utility.Persistence.PersistenceManager), typeof(Bomb), typeof(Explosive), typeof(BombDetonator) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-				if (!field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
-					field.SetValue(null, null);
-		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
-		StandIn.PersistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		StandIn.SceneBuilder = Scenes.Build;
-		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) this.errors.Add(message); };
+		BootTests.Fresh();
 		Utility.Persistence.PersistenceManager.Initialize();
 		Utility.Audio.AudioManager.Instance.Initialize();
 		SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");

@@ -1,35 +1,20 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 // A1-A9: levels, rooms, buildings and the shop from the shipped data under src/Resources.
 public class WorldTests
 {
-	private static List<string> errors = new List<string>();
-
-	private static string SourceFolder([CallerFilePath] string path = "")
-	{
-		return Path.GetDirectoryName(path);
-	}
+	private static List<string> errors = BootTests.Errors;
 
 	/// <summary>The engine and the game's singletons and caches cleared; data read from Resources.</summary>
 	private static void Reset()
 	{
-		StandIn.Reset();
-		errors.Clear();
-		StandIn.LogHandler = (type, message) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
-		foreach (Type type in new[] { typeof(LevelManager), typeof(GameManager), typeof(SpawnableManager), typeof(BuildingFactory), typeof(ItemManager), typeof(AdventureData), typeof(RoomTechnique), typeof(LevelTechnique), typeof(Utility.Audio.AudioManager), typeof(Utility.Persistence.PersistenceManager), typeof(InControlSingleton) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-				if (!field.IsLiteral && !field.IsInitOnly && !field.FieldType.IsValueType)
-					field.SetValue(null, null);
-		StandIn.ResourcesRoot = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "src", "Resources"));
+		BootTests.Fresh();
 		StandIn.DataPath = StandIn.ResourcesRoot;
-		StandIn.PersistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		FileHelper.ItReadsFromResources = true;
 		SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");
 	}
@@ -79,7 +64,6 @@ public class WorldTests
 	private static Player StartGame(params string[] levels)
 	{
 		Reset();
-		StandIn.SceneBuilder = Scenes.Build;
 		Utility.Audio.AudioManager.Instance.Initialize();
 		Utility.Persistence.PersistenceManager.Initialize();
 		GameManager.Instance.Initialize(GameType.Adventure, new AdventureManager());
