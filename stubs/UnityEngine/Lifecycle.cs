@@ -190,7 +190,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Update()
+		/// <summary>Update or LateUpdate on every enabled behaviour that has started.</summary>
+		internal static void Update(Func<Messages, MethodInfo> message)
 		{
 			int count = behaviours.Count;
 			for (int i = 0; i < count && i < behaviours.Count; i++)
@@ -198,20 +199,7 @@ namespace UnityEngine
 				MonoBehaviour behaviour = behaviours[i];
 				if (behaviour.isOn && behaviour.started)
 				{
-					Call(behaviour, behaviour.messages.Update);
-				}
-			}
-		}
-
-		internal static void LateUpdate()
-		{
-			int count = behaviours.Count;
-			for (int i = 0; i < count && i < behaviours.Count; i++)
-			{
-				MonoBehaviour behaviour = behaviours[i];
-				if (behaviour.isOn && behaviour.started)
-				{
-					Call(behaviour, behaviour.messages.LateUpdate);
+					Call(behaviour, message(behaviour.messages));
 				}
 			}
 		}

@@ -74,9 +74,9 @@ namespace UnityEngine
 			EarlyUpdate?.Invoke();
 			EngineCore.StartPending();
 			Physics.RunTriggers();
-			EngineCore.Update();
+			EngineCore.Update(messages => messages.Update);
 			EngineCore.RunCoroutines(false);
-			EngineCore.LateUpdate();
+			EngineCore.Update(messages => messages.LateUpdate);
 			EngineCore.RunCoroutines(true);
 			FrameEnd?.Invoke();
 			EngineCore.ProcessDestroys();
