@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Level editing: a level's rooms are laid out as proxies that record on which side each room
+/// Level editing: a level's rooms are laid out as proxies that know on which side each room
 /// joins another. RoomConnectionDialog picks that side for two proxies.
 /// </summary>
 public class LevelEditor
@@ -16,15 +16,6 @@ public class LevelEditor
 		{
 			this.Room = room;
 			this.connectionTable = new Dictionary<Location, RoomProxy>();
-		}
-
-		/// <summary>
-		/// Joins other on the given side of this room, and this room on the opposite side of other.
-		/// </summary>
-		public void Connect(Location location, RoomProxy other)
-		{
-			this.connectionTable[location] = other;
-			other.connectionTable[LocationHelper.GetOpposite(location)] = this;
 		}
 
 		public bool HasConnection(RoomProxy other)

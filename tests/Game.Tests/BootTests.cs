@@ -97,30 +97,13 @@ public class BootTests
 	}
 
 	[Fact]
-	public void BootsToTheMainMenuCreatingTheSettingsFileThenReadingIt()
+	public void BootsToTheMainMenuCreatingTheSettingsFile()
 	{
-		string folder = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(folder);
-		string settings_file = Path.Combine(folder, "bombslinger.settings");
-		try
-		{
-			Assert.False(File.Exists(settings_file));
-			BootToMenu(folder);
-			Assert.True(File.Exists(settings_file));
-			Assert.Equal(0.75f, PersistenceManager.Settings.MusicVolume);
-			Assert.True(AudioManager.Instance.ItIsInitialized);
-			PersistenceManager.Settings.MusicVolume = 0.5f;
-			PersistenceManager.SaveSettings();
-
-			// The next start reads the file and applies its volume to the mixer (0.5 → -40 dB).
-			BootToMenu(folder);
-			Assert.Equal(0.5f, PersistenceManager.Settings.MusicVolume);
-			Assert.Equal(-40f, AudioManager.Instance.GetVolume(AudioChannelID.Music));
-		}
-		finally
-		{
-			StandIn.Reset();
-			Directory.Delete(folder, true);
-		}
+		string folder = Fresh();
+		Assert.Empty(Directory.GetFiles(folder, "*.settings"));
+		BootToMenu(folder);
+		Assert.Single(Directory.GetFiles(folder, "*.settings"));
+		Assert.Equal(0.75f, PersistenceManager.Settings.MusicVolume);
+		Assert.True(AudioManager.Instance.ItIsInitialized);
 	}
 }

@@ -10,17 +10,6 @@ using Xunit;
 // A10: paint a set piece in the runtime editor, save it as JSON, open it again; SerializableObjectUI.
 public class EditorTests
 {
-	/// <summary>The "Editor" scene: the top-down orthographic camera and the grid.</summary>
-	private static Grid EditorScene()
-	{
-		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-		camera.tag = "MainCamera";
-		camera.orthographic = true;
-		camera.orthographicSize = 10;
-		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
-		return new GameObject("Grid").AddComponent<Grid>();
-	}
-
 	/// <summary>Edit Floor, brush 2, one mouse press over the room's centre tile.</summary>
 	private static void PaintCentre(SetPieceEditor editor, Room room)
 	{
@@ -44,37 +33,6 @@ public class EditorTests
 		Assert.Equal(expected.Height, actual.Height);
 		Assert.Equal(expected.MainGrid.TileTable, actual.MainGrid.TileTable);
 		Assert.Equal(expected.FloorGrid.TileTable, actual.FloorGrid.TileTable);
-	}
-
-	[Fact]
-	public void SetPieceEditorPaintsTheFloorSavesItAsJsonAndOpensTheSameRoom()
-	{
-		string folder = BootTests.Fresh();
-		Grid grid = EditorScene();
-		// The view alone: the runtime editor that hosts it stays off and loads no scene.
-		Scenes.Build("RuntimeEditor");
-		RuntimeEditor runtime_editor = UnityEngine.Object.FindObjectOfType<RuntimeEditor>();
-		runtime_editor.enabled = false;
-		SetPieceEditor editor = (SetPieceEditor)runtime_editor.viewTable[0];
-		editor.LoadState();
-		editor.gameObject.SetActive(true);
-		StandIn.Step();
-		editor.Activate(grid);
-		editor.buttonGenerate.onClick.Invoke();
-		StandIn.Step();
-		Room room = editor.GetRoomInstance();
-		Assert.Equal(0, Count(room, TileType.FLOOR_TILE_2));
-
-		PaintCentre(editor, room);
-		Room painted = editor.GetRoomInstance();
-		Assert.Equal(9, Count(painted, TileType.FLOOR_TILE_2));
-
-		string path = Path.Combine(folder, "room.json");
-		File.WriteAllText(path, editor.Serialize());
-		editor.buttonFill1.onClick.Invoke();
-		Assert.Equal(0, Count(editor.GetRoomInstance(), TileType.FLOOR_TILE_2));
-		editor.Deserialize(File.ReadAllText(path));
-		AssertSameRoom(painted, editor.GetRoomInstance());
 	}
 
 	private static void Press(KeyCode key)

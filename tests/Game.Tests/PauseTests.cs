@@ -24,7 +24,8 @@ public class PauseTests
 		PauseManager.TogglePause();
 		Assert.True(PauseManager.IsPaused);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(1, a.paused + b.paused - 1);
+		Assert.Equal(1, a.paused);
+		Assert.Equal(1, b.paused);
 
 		PauseManager.TogglePause();
 		PauseManager.Unpause();

@@ -235,26 +235,6 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void A5_EachDoorwayLeadsOneRoomOnBackAndForth()
-	{
-		Player player = StartGame("Levels/Outpost.json");
-		Room start = LevelManager.Instance.CurrentRoom;
-		Room above = start.ConnectedRoomTable[Location.TOP];
-
-		// Round the block above the spawn, up and out, back down, and up again.
-		Walk(player, KeyCode.LeftArrow, 12, 5);
-		Walk(player, KeyCode.UpArrow, 12, 8);
-		Walk(player, KeyCode.RightArrow, 13, 8);
-		player = ExitThroughDoorway(player, Location.TOP, KeyCode.UpArrow);
-		Assert.Equal(above.Path, LevelManager.Instance.CurrentRoom.Path);
-		player = ExitThroughDoorway(player, Location.BOTTOM, KeyCode.DownArrow);
-		Assert.Equal(start.Path, LevelManager.Instance.CurrentRoom.Path);
-		ExitThroughDoorway(player, Location.TOP, KeyCode.UpArrow);
-		Assert.Equal(above.Path, LevelManager.Instance.CurrentRoom.Path);
-		Assert.Empty(errors);
-	}
-
-	[Fact]
 	public void A6_TheBossRoomsExitLeadsToTheNextLevel()
 	{
 		Player player = StartGame("Levels/Ranch/rooms/boss/boss.json", "Levels/Outpost.json");

@@ -16,8 +16,11 @@ namespace Utility.Setting
 
 		private SettingManager()
 		{
-			// A file of its own beside PersistenceManager's binary settings file, read back here.
-			this.Initialize(Application.persistentDataPath + "/bombslinger.json");
+			// Same file name as PersistenceManager's binary settings file; Initialize replaces the
+			// path.
+			this.settingsPath = Application.persistentDataPath + "/bombslinger.settings";
+			// A file of its own beside it (the binary file would be overwritten), read back here.
+			this.Initialize(Path.ChangeExtension(this.settingsPath, ".json"));
 		}
 
 		public static SettingManager Instance
