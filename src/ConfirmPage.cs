@@ -15,6 +15,8 @@ public class ConfirmPage : DialogPage
 	protected override void OnEnable()
 	{
 		base.OnEnable();
+		// A page that opens starts unanswered.
+		Submit = false;
 		btnCancel.onClick.AddListener(OnCancel);
 		btnSubmit.onClick.AddListener(OnSubmit);
 	}

@@ -4,7 +4,8 @@
 // other words are Input Manager buttons; "click" the left mouse button), or "wait N" (N seconds pass),
 // "pad" (a pad is plugged in), "unpad" (the last one is unplugged), "mouse X Y" (the pointer moves to pixel X, Y from the bottom left),
 // "click LABEL" (a click on the UI control showing that text or named so, the newest if several: the
-// stand-in casts no pointer rays at the UI), "type TEXT" (the selected input field's text becomes TEXT),
+// stand-in casts no pointer rays at the UI), "type TEXT" (the selected input field's text becomes TEXT; with none
+// selected, TEXT is the keyboard's typed text for a frame),
 // or "quit". Ends when the game quits or the input ends. Arguments: the
 // persistent data folder (default ./persistent), then optionally the scene to start in.
 // Prints the log, each scene load and each change of the selected UI element.
@@ -73,7 +74,8 @@ public static class Program
 			if (word_table.Length > 1 && word_table[0] == "type")
 			{
 				InputField field = selected == null ? null : selected.GetComponent<InputField>();
-				if (field != null) field.text = string.Join(" ", word_table, 1, word_table.Length - 1);
+				string text = string.Join(" ", word_table, 1, word_table.Length - 1);
+				if (field != null) field.text = text; else StandIn.TypeText(text);
 				Frame();
 				continue;
 			}

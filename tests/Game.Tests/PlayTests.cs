@@ -197,7 +197,7 @@ public class PlayTests : IDisposable
 		Equip("Active/Special/Medkit", 1);
 		Hold(KeyCode.S, 0f);
 		Assert.Equal(3, this.player.Data.HealthProperties.Health.Value);
-		Assert.True(this.player.Data.Special.IsEmpty);
+		Assert.Equal(0, this.player.Data.Special.SpecialCount.Value);
 	}
 
 	[Fact]

@@ -260,9 +260,10 @@ public class WorldTests
 	{
 		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
 		Room room = LevelManager.Instance.CurrentRoom;
-		AdventureData.Instance.Keys.Value = 1;
 
+		// The key lies on the way to the door.
 		Walk(player, KeyCode.RightArrow, 15, 4);
+		Assert.Equal(1, (int)AdventureData.Instance.Keys);
 		Assert.Equal(TileType.DOOR_CLOSED, room.GetTileType(15, 5));
 		Press(KeyCode.D);
 		Assert.Equal(0, (int)AdventureData.Instance.Keys);
