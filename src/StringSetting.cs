@@ -60,7 +60,7 @@ public class StringSetting : SettingBehaviourBase {
 	IEnumerator UpdateSetting()
 	{
 		modeTitle.text = modes[currentMode];
-		setting.SetValue(modes[currentMode]);
+		setting.SetValue(currentMode);
 		yield return null;
 		modeSelector.Select();
 	}

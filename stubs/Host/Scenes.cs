@@ -84,6 +84,8 @@ public static class Scenes
 				break;
 			case "UpgradeScreen":
 				EventSystem();
+				// Nothing in the game leads here, so the input manager starts with this scene.
+				Add<InControlStarter>("InControlStarter", null);
 				UpgradeScreenManager upgrade_screen = Add<UpgradeScreenManager>("UpgradeScreen", null);
 				upgrade_screen.playerGold = Add<Text>("Gold", upgrade_screen.transform);
 				upgrade_screen.playerProxyTable = new[] { Make("Player1", upgrade_screen.transform, false), Make("Player2", upgrade_screen.transform, false) };
@@ -328,7 +330,7 @@ public static class Scenes
 		ui.battleWinner = winner;
 
 		BattleSceneManager manager = Make("SceneManager", null, false).AddComponent<BattleSceneManager>();
-		manager.defaultBattleSettings = new BattleSettings { gameType = BattleMode.DeathMatch, levelInfo = BattleLevels()[0], count = 3, health = 1 };
+		manager.defaultBattleSettings = new BattleSettings { gameType = BattleMode.MostWanted, levelInfo = BattleLevels()[0], count = 3, health = 1 };
 		manager.defaultLevelInfo = manager.defaultBattleSettings.levelInfo;
 		manager.loadFromResources = true;
 		manager.playerPrefab = Resources.Load<GameObject>("Prefab/Player");

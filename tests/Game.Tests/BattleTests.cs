@@ -158,14 +158,12 @@ public class BattleTests
 	[Fact]
 	public void B5_MostWantedKeepsTheKillListsAndASuicideRemovesTheLastKill()
 	{
-		Join();
-		// The settings page offers no most wanted; its settings are made and started as the page does.
-		BattleSettings settings = new BattleSettings { gameType = BattleMode.MostWanted, count = 2, health = 1, levelInfo = UnityEngine.Object.FindObjectOfType<LevelInformation>().battleLevelTable[0] };
-		GameManager.Instance.Initialize(GameType.Battle, settings.InstantiateManager());
-		GameManager.Instance.Start();
+		// The settings page offers no most wanted: the Battle scene started on its own plays it.
+		BootTests.Fresh();
+		SceneManager.LoadScene("Battle");
 		BattleManager manager = Started();
 		List<Player.ID> kills = ((Dictionary<Player.ID, List<Player.ID>>)typeof(MostWantedManager).GetField("playerKills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager))[Player.ID.P1];
-		foreach (int count in new[] { 1, 0, 1, 2 })
+		foreach (int count in new[] { 1, 0, 1, 2, 3 })
 		{
 			Player p1 = Get(Player.ID.P1);
 			if (count > 0)
@@ -181,7 +179,7 @@ public class BattleTests
 			IngameUI ui = IngameUI.Instance;
 			Until(() => ui.pressToContinue.gameObject.activeSelf);
 			Keys(KeyCode.Space);
-			if (count < 2)
+			if (count < 3)
 			{
 				Until(() => IngameUI.Instance != ui && IngameUI.Instance != null);
 				Started();

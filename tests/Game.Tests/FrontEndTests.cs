@@ -149,6 +149,10 @@ public class FrontEndTests : IDisposable
 		Cancel(1f);
 		Down(3);
 		Submit(1.5f);
+		// A confirm opens unanswered: cancelling it does not quit.
+		Cancel(1f);
+		Assert.False(StandIn.QuitRequested);
+		Submit(1.5f);
 		Hold(KeyCode.UpArrow);
 		Submit();
 		Assert.True(StandIn.QuitRequested);
@@ -319,15 +323,12 @@ public class FrontEndTests : IDisposable
 		PersistenceManager.SaveSettings();
 		PersistenceManager.Profile.UnlockLoadoutSlot();
 		PersistenceManager.Profile.SetLoadout(new System.Collections.Generic.List<ItemType> { ItemType.SPURS, ItemType.BROOM });
-		GameObject rounds = new GameObject("Rounds");
-		rounds.AddComponent<UnityEngine.UI.Button>();
-		new GameObject("Text").AddComponent<UnityEngine.UI.Text>().transform.SetParent(rounds.transform);
-		RangeSetting setting = rounds.AddComponent<RangeSetting>();
-		setting.id = "BattleRounds";
-		setting.defaultValue = "3";
+		RangeSetting setting = SettingControl<RangeSetting>("BattleRounds", "3");
 		setting.maxValue = 9;
+		StringSetting mode = SettingControl<StringSetting>("BattleMode", "0");
 		Run(0.1f);
 		setting.Increment();
+		mode.Increment();
 		Find<GameMenu>().StartGame(GameType.Adventure);
 
 		this.Menu();
@@ -336,5 +337,18 @@ public class FrontEndTests : IDisposable
 		Assert.Equal(2, PersistenceManager.Profile.LoadoutSlotCount);
 		Assert.Equal(new[] { ItemType.SPURS, ItemType.BROOM }, PersistenceManager.Profile.Loadout);
 		Assert.Equal(4, SettingManager.Instance.GetSetting("BattleRounds").GetValueAsInt());
+		Assert.Equal(1, SettingManager.Instance.GetSetting("BattleMode").GetValueAsInt());
+	}
+
+	/// <summary>A settings control as a scene holds one: a button with a Text child.</summary>
+	private static T SettingControl<T>(string id, string default_value) where T : SettingBehaviourBase
+	{
+		GameObject control = new GameObject(id);
+		control.AddComponent<UnityEngine.UI.Button>();
+		new GameObject("Text").AddComponent<UnityEngine.UI.Text>().transform.SetParent(control.transform);
+		T setting = control.AddComponent<T>();
+		setting.id = id;
+		setting.defaultValue = default_value;
+		return setting;
 	}
 }

@@ -141,6 +141,8 @@ public class WorldTests
 		Assert.Same(rooms[1], rooms[0].ConnectedRoomTable[Location.TOP]);
 		Assert.Same(rooms[2], rooms[1].ConnectedRoomTable[Location.TOP]);
 		Assert.True(rooms[2].ItIsBossRoom);
+		// The second level's boss is the rancher that the game names for it.
+		Assert.Equal(SpawnableType.BOSSRANCH, ((SpawnSingle)rooms[2].SpawnerTable.Single()).Type);
 
 		// A single room as a level: the start room's own tiles, as its file holds them.
 		LevelManager.Instance.NextLevel();
