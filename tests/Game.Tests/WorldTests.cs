@@ -280,7 +280,6 @@ public class WorldTests
 	public void TheDemoEndsAtTheLevelExitDoorOfTheThirdLevelAndSubmitGoesToTheMenu()
 	{
 		Player player = StartGame("Levels/Ranch/rooms/building/building.json");
-		AdventureData.Instance.Keys.Value = 1;
 		typeof(LevelManager).GetProperty("PlayerLevel").SetValue(LevelManager.Instance, 2);
 		object storey = ((StoreyedBuilding)LevelManager.Instance.CurrentRoom.buildingTable[1]).CurrentStorey;
 		object door = ((System.Collections.IList)typeof(Storey).GetField("doorTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(storey))[0];
