@@ -88,7 +88,7 @@ public class AreaGenerator
 
         if (ContainsShop)
         {
-            if (width < 7 || width < 5)
+            if (width < 7 || height < 5)
             {
                 Debug.Log("Area to small to be able to contain shop!");
             }
