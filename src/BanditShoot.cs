@@ -16,6 +16,7 @@ public class BanditShoot : EnemyState<Bandit>
 		if ( Context.GetTileType( Context.Player.Tile, false ) == TileType.BUILDING )
 		{
 			this.ChangeState( new BanditRoam() );
+			return;
 		}
 
 		if( Context.CheckIfShouldAlign( shootDirection ) )
