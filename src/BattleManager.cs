@@ -283,6 +283,7 @@ public abstract class BattleManager : IGameManager
         // Living players are cleared before the level loads, so only players that spawn afterwards
         // are counted.
         LivingPlayers.Clear();
+        if (pickupSpawnerTable != null) pickupSpawnerTable.Clear();
         AdventureData.Instance.Reset();
         SpawnableManager.Instance.Initialize("Prefab/Spawnables", "Items");
         LevelManager.Instance.LoadLevel(0);
