@@ -13,7 +13,7 @@ using Utility;
 public class Bomb : Explosive {
 
     /// <summary>
-    /// Every bomb joins this list in Start and leaves it when it explodes.
+    /// Every bomb joins this list in Start and leaves it when it explodes or is destroyed.
     /// </summary>
     private static List<Bomb> bombTable;
     /// <summary>
@@ -137,6 +137,7 @@ public class Bomb : Explosive {
                 AdventureData.Instance.GetPlayerData(this.PlayerId).IncreaseValue(PropertyType.BOMB_AVAILABLE, 1);
             }
         }
+        Bomb.BombTable.Remove(this);
         base.OnDestroy();
     }
 
