@@ -29,7 +29,7 @@ public class BombTimer : BombDetonationTechnique {
 		this.UpdateDials (ticks_till_boom);
 
 		while (ticks_till_boom > 0) {
-			if (this.isInterrupted) {
+			while (this.isInterrupted) {
                 yield return null;
 			}
 			yield return new WaitForSeconds (time_per_tick);
