@@ -320,11 +320,14 @@ public class CameraTracking : MonoBehaviour
 			gameCam.fieldOfView = field_of_view;
 		}
 
+		Vector3 basePosition = this.transform.position;
+		basePosition.z -= zOffset;
+
 		xRotation = x_rotation;
 		yOffset = y_offset;
 		zOffset = z_offset;
 
-		SetCameraPosition(this.transform.position);
+		SetCameraPosition(basePosition);
 		// Re-notifies billboards of the new rotation.
 		CameraBillboard.SetLookAtTarget(transform);
 	}
