@@ -24,6 +24,8 @@ public class ConfirmPage : DialogPage
 	protected override void OnDisable()
 	{
 		base.OnDisable();
+		btnCancel.onClick.RemoveListener(OnCancel);
+		btnSubmit.onClick.RemoveListener(OnSubmit);
 	}
 
 	public void Initialize(string message_text, string submit_text, string cancel_text = "Cancel")
