@@ -11,7 +11,7 @@ public static class Easing
     {
         value = Mathf.Max (0, Mathf.Min (value, 1));
 
-        return Mathf.Sin (Mathf.PI + HALF_PI + HALF_PI * value);
+        return Mathf.Sin (Mathf.PI + HALF_PI + HALF_PI * value) + 1;
     }
 
     public static float EaseOut(float value)
