@@ -524,7 +524,8 @@ public abstract class Enemy : RoomBehaviour
 	{
 		if (current_value <= 0)
 		{
-			this.DeathSequence();
+			if (this.isAlive)
+				this.DeathSequence();
 		}
 
 		else
@@ -1117,6 +1118,10 @@ public abstract class Enemy : RoomBehaviour
 				{
 					randomized_direction = this.MovementDirection;
 				}
+			}
+			else
+			{
+				randomized_direction = possible_directions.Contains(this.MovementDirection) ? this.MovementDirection : possible_directions[UnityEngine.Random.Range(0, possible_directions.Count)];
 			}
 		}
 
