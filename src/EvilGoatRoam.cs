@@ -46,10 +46,6 @@ public class EvilGoatRoam : EnemyState<EvilGoat>
                     {
                         ChangeState(new EvilGoatIdle());
                     }
-                    else
-                    {
-                        Context.RoamRandomly("Walk");
-                    }
                 }
                 else
                 {
