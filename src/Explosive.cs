@@ -263,7 +263,10 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
                     break;
                 case PropagationType.SnakeControlled:
                     // Player input stays locked until OnDestroyFlame reactivates it.
-                    owner_player.DisableMovement(Player.InputFlags.All, false);
+                    if (owner_player != null)
+                    {
+                        owner_player.DisableMovement(Player.InputFlags.All, false);
+                    }
                     StartCoroutine(this.SpawnFlameRoutine(Tile, Direction.None, power, 0.15f, this.type));
                     break;
                 case PropagationType.SnakeSeeker:
@@ -321,9 +324,10 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
                 time += Time.deltaTime;
             }
 
-            if (this.propagationType == PropagationType.SnakeControlled)
+            Player controlling_player = this.Owner as Player;
+            if (this.propagationType == PropagationType.SnakeControlled && controlling_player != null)
             {
-                Vector2 player_direction = ((Player)this.Owner).PlayerActions.Direction.Value;
+                Vector2 player_direction = controlling_player.PlayerActions.Direction.Value;
                 // Only exact axis input steers. Diagonal or no input keeps the previous direction.
                 if (player_direction.y == 1f)
                 {
@@ -437,6 +441,14 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
             // never run, so the routine ends the explosion here.
             if (this.flameTable == null || flameTable.Count == 0)
             {
+                if (this.propagationType == PropagationType.SnakeControlled)
+                {
+                    Player owner_player = this.Owner as Player;
+                    if (owner_player != null && owner_player.enabled)
+                    {
+                        owner_player.ReactivateMovement(Player.InputFlags.All);
+                    }
+                }
                 this.IsExploding = false;
                 this.Dispose();
             }
@@ -746,10 +758,11 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
         this.flameTable.Remove(flame.Tile);
         if (this.spawnFlameRoutineCount == 0)
         {
+            Player owner_player = this.Owner as Player;
             if (this.propagationType == PropagationType.SnakeControlled &&
-                this.Owner != null && this.Owner.enabled)
+                owner_player != null && owner_player.enabled)
             {
-                ((Player)this.Owner).ReactivateMovement(Player.InputFlags.All);
+                owner_player.ReactivateMovement(Player.InputFlags.All);
             }
             this.IsExploding = false;
             this.Dispose();
