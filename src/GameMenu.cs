@@ -121,6 +121,9 @@ public class GameMenu : MonoBehaviour
 			
 			gameTitle.SetActive(true);
 			pressStart.SetActive(true);
+
+			if(movieTexture != null)
+				StartCoroutine(StartTrailerDelayed(trailerAutoStartDelay));
 		}
 
 	}
