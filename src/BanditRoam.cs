@@ -29,10 +29,6 @@ public class BanditRoam : EnemyState<Bandit>
 			{
 				this.ChangeState( new BanditIdle() );
 			}
-			else
-			{
-				Context.RoamRandomly( "Walk" );
-			}
 		}
 	}
 

@@ -35,10 +35,6 @@ public class FarmerRoam : EnemyState<Farmer>
                     {
                         ChangeState(new FarmerIdle());
                     }
-                    else
-                    {
-                        Context.RoamRandomly("Walk");
-                    }
                 }
                 else
                 {

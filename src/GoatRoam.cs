@@ -37,10 +37,6 @@ public class GoatRoam : EnemyState<Goat>
                     {
                         ChangeState(new GoatIdle());
                     }
-                    else
-                    {
-                        Context.RoamRandomly("Walk");
-                    }
                 }
                 else
                 {
