@@ -16,7 +16,7 @@ public class GoldProperty : PropertyGroup
 	public Property GoldBonus { get; private set; }
 
 	/// <summary>
-	/// Each pickup writes its worth plus GoldBonus into Gold, so with bonus 2 an ingot gives 27.
+	/// Each pickup adds its worth plus GoldBonus to Gold, so with bonus 2 an ingot gives 27.
 	/// Other item types return false.
 	/// </summary>
 	public bool HandleItemType( ItemType item_type, int value )
@@ -25,13 +25,13 @@ public class GoldProperty : PropertyGroup
 		switch( item_type )
 		{
 			case ItemType.GOLD_COIN:
-				this.Gold.Value = 1 + this.GoldBonus.Value;
+				this.Gold.Value += 1 + this.GoldBonus.Value;
 				break;
 			case ItemType.GOLD_POUCH:
-				this.Gold.Value = 5 + this.GoldBonus.Value;
+				this.Gold.Value += 5 + this.GoldBonus.Value;
 				break;
 			case ItemType.GOLD_INGOT:
-				this.Gold.Value = 25 + this.GoldBonus.Value;
+				this.Gold.Value += 25 + this.GoldBonus.Value;
 				break;
 			default:
 				return false;
