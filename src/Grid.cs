@@ -39,11 +39,10 @@ public class Grid : MonoBehaviour
 	}
 
 	public void UpdateGrid( Room room, bool it_is_editor ) {
-		this.Room = room;
-
 		// The old room's spawned tiles and the floor are cleared before the new room generates, so
 		// the two never overlap.
 		DestroyGrid( it_is_editor );
+		this.Room = room;
 		GenerateGrid();
 
 		// The minimap is optional; when no Minimap is in the scene, it is skipped.
