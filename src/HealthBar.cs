@@ -55,7 +55,7 @@ public class HealthBar : MonoBehaviour
         }
     }
 
-    List<HealthBarSlot> slotTable;
+    List<HealthBarSlot> slotTable = new List<HealthBarSlot>();
 
     public void Initialize(int slot_count, int filled_slot_count)
     {
@@ -68,6 +68,7 @@ public class HealthBar : MonoBehaviour
                 this.AddSlot();
             }
         }
+        this.filledSlotCount = Mathf.Max(Mathf.Min(filled_slot_count, this.slotTable.Count), 0);
         this.UpdateFilledSlots();
     }
 
@@ -95,7 +96,7 @@ public class HealthBar : MonoBehaviour
 
     void UpdateFilledSlots()
     {
-        // The table is null until the first slot has been added.
+        // The table is created together with the bar.
         if (this.slotTable != null)
         {
             int i = 0;
