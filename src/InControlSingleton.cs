@@ -75,6 +75,7 @@ public class InControlSingleton {
         }
 
         // Dictionary.Add throws if this id already has a set, so remove the old one first.
+        PlayerActionsTable.Remove(player_id);
         PlayerActionsTable.Add(player_id, new InControlPlayerActions(player_id, input_device));
     }
 
