@@ -91,7 +91,8 @@ public class InControlUIInputModule : MonoBehaviour
 		public void SetupDefaultBindingsForKeyboard()
 		{
 			this.Submit.AddDefaultBinding(Key.Space);
-			this.Cancel.AddDefaultBinding(Key.Backspace, Key.Escape);
+			this.Cancel.AddDefaultBinding(Key.Backspace);
+			this.Cancel.AddDefaultBinding(Key.Escape);
 
 			this.Left.AddDefaultBinding(Key.LeftArrow);
 			this.Right.AddDefaultBinding(Key.RightArrow);
