@@ -42,7 +42,8 @@ public abstract class IngameUI : MonoBehaviour, IPausable
 
     void OnDisable()
     {
-        IngameUI.Instance = null;
+        if(IngameUI.Instance == this)
+            IngameUI.Instance = null;
     }
 
     void OnDestroy()
@@ -74,6 +75,7 @@ public abstract class IngameUI : MonoBehaviour, IPausable
         this.playerUIContainer.SetActive(false);
         this.pauseDialog.gameObject.SetActive(true);
         // Closing the dialog unpauses the game.
+        this.pauseDialog.OnDialogClosed.RemoveListener(OnPauseDialogClosed);
         this.pauseDialog.OnDialogClosed.AddListener(OnPauseDialogClosed);
     }
 
