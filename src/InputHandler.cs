@@ -63,6 +63,7 @@ public class InputHandler : Selectable, ISubmitHandler
             // Navigation comes back one frame later so the key that ended the capture does not
             // also move the selection.
             StartCoroutine(ReactivateNavigationEvents());
+            break;
           }
           else
             inputField.text = inputLabels[inputIndex];
