@@ -67,14 +67,16 @@ public class ItemManager
 	public Item GetItem(ItemCategory item_category, bool is_in_shop, Player player = null)
 	{
 		Item item;
-		// Fallback on a failed draw: Gold retries as Silver, and every other category retries as
-		// Bronze.
+		// Fallback on a failed draw: Gold retries as Silver, Bronze returns null, and every other
+		// category retries as Bronze.
 		if(this.TryGetItemByCategory(item_category, player, is_in_shop, out item) == false)
 		{
 			switch (item_category)
 			{
 				case ItemCategory.Gold:
 					return this.GetItem(ItemCategory.Silver, is_in_shop, player);
+				case ItemCategory.Bronze:
+					return null;
 				default:
 					return this.GetItem(ItemCategory.Bronze, is_in_shop, player);
 			}
