@@ -112,7 +112,7 @@ public class JoinScreen : MonoBehaviour
         {
             // A reconnecting controller with the same JoystickId gets its old slot back, and with
             // it the same player number.
-            if (!Device.IsAttached)
+            if (Device != null && !Device.IsAttached)
             {
                 var device = Device as UnityInputDevice;
                 var new_device = input_device as UnityInputDevice;
@@ -135,7 +135,7 @@ public class JoinScreen : MonoBehaviour
         public bool AttachDevice(InputDevice input_device)
         {
             // Any slot whose device is detached can be taken by a new device.
-            if (!Device.IsAttached)
+            if (Device != null && !Device.IsAttached)
             {
                 Device = input_device;
 
@@ -273,6 +273,8 @@ public class JoinScreen : MonoBehaviour
         countdown.text = string.Empty;
 
         AudioManager.Instance.Play(AudioTrigger.MISC_WHISTLE);
+
+        InputManager.OnDeviceAttached -= OnDeviceAttached;
 
         for (int a = 0; a < playerJoinActionTable.Count; a++)
 		{
