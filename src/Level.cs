@@ -97,16 +97,15 @@ public class Level : ICustomSerializer {
 
 		
 		// An intro room takes priority as the first room; otherwise the first table entry is used.
-		// Returning on an intro room skips the LEVEL_INITIALIZED event, which is raised only when
-		// no intro room is found or the table is empty.
+		// The LEVEL_INITIALIZED event is raised in every case.
 		if (roomTable.Count > 0) {
+			FirstRoom = roomTable[0];
 			foreach (Room r in roomTable) {
 				if (r.ItIsIntro) {
 					FirstRoom = r;
-					return;
+					break;
 				}
 			}
-			FirstRoom = roomTable[0];
 		}
         GameManager.Instance.HandleGameEvent(GameEventType.LEVEL_INITIALIZED);
 	}
