@@ -86,12 +86,13 @@ public class GoldSpawner : ISpawner
 
     public void Spawn(Room room, Transform transform = null)
     {
-        spawnedGold = new List<Pickup>();
-
         if (goldToSpawn == null)
         {
             Debug.Log("Warning GoldSpawner with no gold left is trying to spawn");
+            return;
         }
+
+        spawnedGold = new List<Pickup>();
 
         foreach (GoldSpawnPoint spawnPoint in goldToSpawn)
         {

@@ -85,12 +85,13 @@ public class ManaSpawner : ISpawner
 
     public void Spawn(Room room, Transform transform = null)
     {
-        spawnedMana = new List<Pickup>();
-
         if (manaToSpawn == null)
         {
             Debug.Log("Warning ManaSpawner with no mana left is trying to spawn");
+            return;
         }
+
+        spawnedMana = new List<Pickup>();
 
         foreach (ManaSpawnPoint spawnPoint in manaToSpawn)
         {
