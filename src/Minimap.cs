@@ -61,6 +61,7 @@ public class Minimap : MonoBehaviour {
             foreach (Image element in imageInstanceTable) {
                 Destroy(element.gameObject);
             }
+            imageInstanceTable.Clear();
         }
 
         Dictionary<Room, Point> positioned_room_table = RoomHelper.GetPositionedRoomTable(current_room);
