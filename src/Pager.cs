@@ -109,6 +109,7 @@ public class Pager : Selectable, ISubmitHandler
       return;
 
     valueTable.Insert(index, value_to_insert);
+    valueIndex = index;
     value.text = valueTable[index];
     UpdateButtonStates();
   }
