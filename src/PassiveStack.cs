@@ -110,7 +110,7 @@ public class PassiveStack : ItemStack<EquipableItem>
 		foreach( var item in this.propertyModifierTable )
 		{
 
-			if( item.IncreaseValue( player_data, property_type, ref amount ) )
+			if( item.SetValue( player_data, property_type, ref amount ) )
 			{
 				continue;
 			}
@@ -133,6 +133,11 @@ public class PassiveStack : ItemStack<EquipableItem>
 
 			item.Unequip();
 			UITable.Remove(item);
+
+			if( this.propertyModifierTable != null )
+			{
+				this.propertyModifierTable.Remove( item as IPassivePropertyModifier );
+			}
 
 			if( this.consumedItems == null )
 			{
