@@ -82,6 +82,7 @@ public class ProceduralLevelGenerator {
             // On retry, the counts are redrawn and initialize clears all earlier lists and the
             // grid before the next attempt.
             this.Seed = ((int)System.DateTime.Now.Ticks) + UnityEngine.Random.Range(0, 50000);
+            UnityEngine.Random.InitState(this.Seed);
             return generateLevel();
         }
 
@@ -163,7 +164,7 @@ public class ProceduralLevelGenerator {
 
             // The path has walked into a dead end with no free neighbour.
             if (availableNeighbors.Count == 0) {
-                throw new System.NotSupportedException();
+                return false;
             }
 
             Point gridPosition;
