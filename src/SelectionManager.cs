@@ -127,7 +127,7 @@ public class SelectionManager
     /// </summary>
     public bool Deselect(ManagedSelectable selectable, PointerEventData event_data)
     {
-        if ((event_data == null) || this.IsInContext(event_data.pointerPressRaycast.gameObject.transform))
+        if ((event_data == null) || (event_data.pointerPressRaycast.gameObject == null) || this.IsInContext(event_data.pointerPressRaycast.gameObject.transform))
         {
             if (!Input.GetKey(this.keyCode))
             {
@@ -136,7 +136,7 @@ public class SelectionManager
             }
             else
             {
-                if ((event_data != null) && !(this.IsSelectable(event_data.pointerCurrentRaycast.gameObject.transform)))
+                if ((event_data != null) && ((event_data.pointerCurrentRaycast.gameObject == null) || !(this.IsSelectable(event_data.pointerCurrentRaycast.gameObject.transform))))
                 {
                     selectable.StartCoroutine(this.Reselect(selectable));
                 }
