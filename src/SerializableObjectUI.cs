@@ -65,12 +65,12 @@ public class SerializableObjectUI : BaseSerializableUI
             else if (field_type.IsArray)
             {
                 Type element_type = field_type.GetElementType();
-                if (element_type.IsPrimitive || element_type.IsEnum || (element_type.Attributes & TypeAttributes.Serializable) == TypeAttributes.Serializable || typeof(UnityEngine.Object).IsAssignableFrom(element_type))
+                if (element_type.IsPrimitive || element_type.IsEnum || (element_type != typeof(string) && (element_type.Attributes & TypeAttributes.Serializable) == TypeAttributes.Serializable) || typeof(UnityEngine.Object).IsAssignableFrom(element_type))
                 {
                     CreateComplexField<SerializableArrayUI>(serializable_fields[i]);
                 }
             }
-            else if ((field_type.Attributes & TypeAttributes.Serializable) == TypeAttributes.Serializable || typeof(UnityEngine.Object).IsAssignableFrom(field_type))
+            else if (field_type != typeof(string) && ((field_type.Attributes & TypeAttributes.Serializable) == TypeAttributes.Serializable || typeof(UnityEngine.Object).IsAssignableFrom(field_type)))
             {
                 if (field_type.IsArray)
                 {
