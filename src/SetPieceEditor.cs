@@ -621,12 +621,10 @@ public class SetPieceEditor : EditorView
 				for (int i = 0; i < setPiece.Room.SpawnerTable.Count; i++)
 				{
 					SpawnSingle spawner = setPiece.Room.SpawnerTable[i] as SpawnSingle;
-					if (spawner != null)
+					TileBehaviour prefab = spawner != null ? SpawnableManager.Instance.GetSpawnablePrefab(spawner.Type) : null;
+					if (prefab != null)
 					{
-						AddSpawnerProxy(
-							SpawnableManager.Instance.GetSpawnablePrefab(spawner.Type).editorIcon,
-							SpawnableManager.Instance.GetSpawnablePrefab(spawner.Type).editorIconScale,
-							spawner.Tile);
+						AddSpawnerProxy(prefab.editorIcon, prefab.editorIconScale, spawner.Tile);
 					}
 				}
 			}
@@ -806,6 +804,7 @@ public class SetPieceEditor : EditorView
 		}
 		else
 		{
+			enabled = true;
 			string file_path = directory + "/" + filename;
 			FileHasAnomalie(file_path, path_table);
 		}
