@@ -73,10 +73,7 @@ public class SettingsPage : DialogPage
             this.clearProfile.onClick.AddListener(this.OnClearProfile);
         }
 
-        this.back.onClick.AddListener(() =>
-        {
-            this.NextPage(null);
-        });
+        this.back.onClick.AddListener(this.OnBack);
     }
 
     protected override void OnDisable()
@@ -95,6 +92,14 @@ public class SettingsPage : DialogPage
         {
             this.clearProfile.onClick.RemoveListener(this.OnClearProfile);
         }
+
+        this.back.onClick.RemoveListener(this.OnBack);
+        this.resolution.OnValueChanged.RemoveListener(this.OnResolutionChanged);
+        this.screenMode.OnValueChanged.RemoveListener(this.OnScreenModeChanged);
+        this.brightness.onValueChanged.RemoveListener(OnBrightnessChanged);
+        this.music.onValueChanged.RemoveListener(OnMusicVolumeChanged);
+        this.ambience.onValueChanged.RemoveListener(OnAmbienceVolumeChanged);
+        this.sfx.onValueChanged.RemoveListener(OnSFXVolumeChanged);
     }
     #endregion
 
@@ -182,6 +187,11 @@ public class SettingsPage : DialogPage
     private void OnConfigureControls()
     {
         this.NextPage(this.configureControlsPage);
+    }
+
+    private void OnBack()
+    {
+        this.NextPage(null);
     }
 
     private void OnClearProfile()
