@@ -19,10 +19,10 @@ public class Consumable : ActiveItem
     {
         foreach (PropertyModification pm in modificationTable)
         {
-            // The sign picks the call. Negative amounts are passed on unchanged.
+            // The sign picks the call. A negative amount is passed as its size, so -2 decreases by 2.
             if (pm.amount < 0)
             {
-                player.Data.DecreaseValue(pm.propertyType, pm.amount);
+                player.Data.DecreaseValue(pm.propertyType, -pm.amount);
             }
             else
             {

@@ -58,6 +58,6 @@ public class SpecialPropertyModifier : SpecialItem
 
     private bool DecreaseProperty(PlayerData player_data, int amount)
     {
-        return (player_data.DecreaseValue(propertyToModify, amount) || AdventureData.Instance.IncreaseValue(propertyToModify, amount));
+        return (player_data.DecreaseValue(propertyToModify, amount) || AdventureData.Instance.IncreaseValue(propertyToModify, -amount));
     }
 }
