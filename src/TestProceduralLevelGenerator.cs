@@ -306,6 +306,7 @@ public class TestProceduralLevelGenerator : MonoBehaviour
 						GenerationLoop(oldTilePool[i], i, connector_index, base_tile, "item");
 						GenerationLoop(oldTilePool[i], i, connector_index, base_tile, "building");
 						GenerationLoop(oldTilePool[i], i, connector_index, base_tile, "boss");
+						GenerationLoop(oldTilePool[i], i, connector_index, base_tile, "secret");
 					}
 				}
 			}
@@ -381,7 +382,7 @@ public class TestProceduralLevelGenerator : MonoBehaviour
 
 					CreateConnector(GetOppositeConnector((GetOppositeConnector(new_connector_index))), (Vector2)current_tile.transform.position, "connector", Color.white);
 
-					newTile.GetComponent<GeneratedLevelElement>().connectors[GetOppositeConnector(old_connector_index)] = false;
+					newTile.GetComponent<GeneratedLevelElement>().connectors[GetOppositeConnector(new_connector_index)] = false;
 
 					AddToGrid(newTile);
 
