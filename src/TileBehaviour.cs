@@ -63,6 +63,7 @@ public abstract class TileBehaviour : MonoBehaviour
 		if (this.itIsLayerSwapping)
 		{
 			GameManager.Instance.GameEvent.AddListener(new UnityAction<GameEventType, GameEventMessage>(OnGameEventInternal));
+			LevelManager.Instance.TileEvent.AddListener(new UnityAction<TileEventType, TileBehaviour>(OnTileEvent));
 		}
 		if (LevelManager.Instance.IsRuntime)
 		{
@@ -78,6 +79,7 @@ public abstract class TileBehaviour : MonoBehaviour
 	{
 		if (this.itIsLayerSwapping)
 		{
+			GameManager.Instance.GameEvent.RemoveListener(new UnityAction<GameEventType, GameEventMessage>(OnGameEventInternal));
 			LevelManager.Instance.TileEvent.RemoveListener(new UnityAction<TileEventType, TileBehaviour>(OnTileEvent));
 		}
 		this.onDispose.RemoveAllListeners();
