@@ -178,6 +178,7 @@ namespace UI.Dialog
                 if ((Time.time - this.directoryClickTime) < this.doubleClickInterval)
                 {
                     SetDirectory(directory);
+                    this.lastClickedDirectory = null;
                 }
             }
             else
