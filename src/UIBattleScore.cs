@@ -11,6 +11,7 @@ public class UIBattleScore : DialogPage
   public Button buttonContinue;
 
   List<UIBattlePlayerScore> playerScoreTable;
+  bool startingAwards;
 
   /// <summary>
   /// Rows are built on the first call only; later calls reuse them. The width is the widest row,
@@ -35,6 +36,16 @@ public class UIBattleScore : DialogPage
 
         playerScoreTable.Add(player_score);
 
+        if (preferredDialogSize.x < player_score.Size.x)
+          preferredDialogSize.x = player_score.Size.x;
+
+        preferredDialogSize.y += player_score.Size.y;
+      }
+    }
+    else
+    {
+      foreach (UIBattlePlayerScore player_score in playerScoreTable)
+      {
         if (preferredDialogSize.x < player_score.Size.x)
           preferredDialogSize.x = player_score.Size.x;
 
@@ -93,6 +104,7 @@ public class UIBattleScore : DialogPage
     while (gameObject.activeSelf == false)
       yield return null;
 
+    startingAwards = true;
     foreach (UIBattlePlayerScore player_score in playerScoreTable)
     {
       // Every row reports when it finishes. OnStarsAwarded shows the button only once no row is
@@ -101,12 +113,17 @@ public class UIBattleScore : DialogPage
       // Every shown player's id must be a key in player_score_table, or the lookup throws.
       StartCoroutine(player_score.AwardStars(player_score_table[player_score.PlayerID]));
     }
+    startingAwards = false;
+    OnStarsAwarded();
 
     yield break;
   }
 
   void OnStarsAwarded()
   {
+    if (startingAwards == true)
+      return;
+
     foreach (UIBattlePlayerScore player_score in playerScoreTable)
     {
       if (player_score.IsAwardingStars == true)
