@@ -84,6 +84,13 @@ public class UIComboBox : MonoBehaviour
         // is sized to that.
         dropDownListHeight = 0;
 
+        for (int i = dropDownList.childCount - 1; i >= 0; --i)
+        {
+            Transform child = dropDownList.GetChild(i);
+            child.SetParent(null);
+            Destroy(child.gameObject);
+        }
+
         for (int i = 0; i < item_table.Length; ++i)
         {
             CreateItem(item_table[i], i, dropDownList);
@@ -131,7 +138,7 @@ public class UIComboBox : MonoBehaviour
 
         // With pivot y of 1 and a box 30 high, offset.y is -30, so the drop-down starts at the
         // box's bottom edge.
-        offset.y -= dropDown.sizeDelta.y * (1.0f - rectTransform.pivot.y) +
+        offset.y -= size.y * (1.0f - rectTransform.pivot.y) +
                     rectTransform.sizeDelta.y;
 
         offset.x = rectTransform.pivot.x * rectTransform.sizeDelta.x;
