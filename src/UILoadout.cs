@@ -229,7 +229,8 @@ public class UILoadout : MonoBehaviour
             }
         }
 
-        next_inventory_slot.Select();
+        if (next_inventory_slot != null)
+            next_inventory_slot.Select();
     }
 
     UILoadoutInventorySlot GetInventorySlotReference(LoadoutAchievement achievement)
