@@ -208,14 +208,14 @@ public class UIMenuBar : MonoBehaviour
             var text = rect.GetComponentInChildren<Text>();
             text.text = item.name;
 
-            var l_width = UIHelper.CalculateTextWidth(text);
+            var l_width = UIHelper.CalculateTextWidth(text) + 25;
 
             if (width < l_width)
             {
                 width = l_width;
             }
             
-            width = Mathf.Max(width + 25, minimum_menu_width);
+            width = Mathf.Max(width, minimum_menu_width);
             
             // Find Height
             height += rect.sizeDelta.y;
