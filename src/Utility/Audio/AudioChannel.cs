@@ -22,9 +22,9 @@ namespace Utility.Audio
 
         internal float GetVolume()
         {
-            if (masterAudioMixerGroup.audioMixer.GetFloat(volumeParameterName, out volume))
+            if (masterAudioMixerGroup.audioMixer.GetFloat(volumeParameterName, out float currentVolume))
             {
-                return volume;
+                return currentVolume;
             }
             throw new System.Exception("Parameter " + volumeParameterName + " is not exposed on audio mixer '" + masterAudioMixerGroup.name + "'");
         }
