@@ -21,6 +21,7 @@ public class WolfInvestigate : EnemyState<Wolf> {
 
         if (Context.IsVisible(Context.Player.Tile, Context.MovementDirection, Context.viewRange)) {
             ChangeState(new WolfDash());
+            return;
         }
 
         if (Context.Movement == Enemy.MovementType.None) {
