@@ -29,6 +29,7 @@ public class WolfIdle : State<Wolf> {
         // A player in viewRange starts a dash whatever way the wolf faces.
         if (Context.IsVisible(Context.Player.Tile, Context.viewRange)) {
             ChangeState(new WolfDash());
+            return;
         }
 
         if (duration <= 0) {

@@ -16,6 +16,7 @@ public class WolfRoam : EnemyState<Wolf> {
         }
         if (Context.IsVisible(Context.Player.Tile, Context.MovementDirection, Context.viewRange)) {
             ChangeState(new WolfDash());
+            return;
         }
         if (Context.Movement == Enemy.MovementType.None) {
             if (Context.tilesToWalk <= 0) {
