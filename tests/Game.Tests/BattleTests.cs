@@ -127,6 +127,19 @@ public class BattleTests
 		Assert.Empty(BootTests.Errors);
 	}
 
+	[Fact]
+	public void B3_TheScoreDialogOffersContinueOnlyOnceEveryRowHasItsStars()
+	{
+		Battle(0, 2);
+		// P2 scores, so P1's row, listed first, has no star to award.
+		Player p1 = Get(Player.ID.P1), p2 = Get(Player.ID.P2);
+		p1.GetDamage(p2, 1);
+		p1.GetDamage(p2, 1);
+		UIBattle ui = (UIBattle)IngameUI.Instance;
+		Until(() => ui.battleScore.buttonContinue.gameObject.activeSelf);
+		Assert.DoesNotContain(ui.battleScore.GetComponentsInChildren<UIBattlePlayerScore>(), row => row.IsAwardingStars);
+	}
+
 	/// <summary>P1 kills P2, is shown as the last man standing, and the round's score dialog is continued.</summary>
 	private static void WinRound()
 	{

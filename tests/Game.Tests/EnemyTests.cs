@@ -162,6 +162,38 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void BanditHoldsFireAtAPlayerInABuilding()
+	{
+		SetUp(6, 1, new Point(0, 0));
+		LevelManager.Instance.CurrentRoom.SetTileType(0, 0, TileType.BUILDING);
+		Bandit bandit = Spawn<Bandit>(SpawnableType.BANDIT, new Point(3, 0));
+		StandIn.Step();
+		// Seen in a building, as a building's own floor lets the bandit see the player there.
+		bandit.GetComponent<BanditStateContext>().ForceState(new BanditShoot());
+		for (float time = 0; time < 3f; time += 1f / 60f)
+		{
+			StandIn.Step();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Bullet>());
+		}
+	}
+
+	[Fact]
+	public void ARoamingWolfThatSeesThePlayerStandsForItsDash()
+	{
+		SetUp(15, 1, new Point(0, 0));
+		UnityEngine.Random.InitState(2);
+		Wolf wolf = Spawn<Wolf>(SpawnableType.WOLF, new Point(10, 0));
+		object state = null;
+		Until(() =>
+		{
+			object last = state;
+			state = StateOf(wolf);
+			return last is WolfRoam && state is WolfDash;
+		}, 30f);
+		Assert.Equal(Enemy.MovementType.None, wolf.Movement);
+	}
+
+	[Fact]
 	public void TurretBossFallsWhenItsPillarsBurnAndUnlocksItsAchievement()
 	{
 		SetUp(9, 9, new Point(4, 0), true);

@@ -74,7 +74,9 @@ public class FrontEndTests : IDisposable
 		Submit(1f);
 		Assert.True(Find<SettingsPage>().isActiveAndEnabled);
 		Assert.Equal("RESOLUTION", Selected);
-		Cancel(1f);
+		// Backspace alone is a keyboard cancel too.
+		Hold(KeyCode.Backspace);
+		Run(1f);
 		Assert.Equal("ADVENTURE", Selected);
 		Cancel();
 		Assert.False(Find<GameMenu>().menuDialog.gameObject.activeSelf);

@@ -102,6 +102,19 @@ public class PlayTests : IDisposable
 		Assert.Equal(2, (int)this.player.Data.Bomb.BombAvailable);
 	}
 
+	[Fact]
+	public void P2_ABombDestroyedUnexplodedLeavesTheBombTable()
+	{
+		Play("#####",
+		     "#P..#",
+		     "#####");
+		Hold(KeyCode.Space, 0f);
+		Assert.Single(Bomb.BombTable);
+		Object.Destroy(Bomb.BombTable[0].gameObject);
+		Run(0.1f);
+		Assert.Empty(Bomb.BombTable);
+	}
+
 	private void Equip(string path, int amount = 0)
 	{
 		this.player.Data.EquipItem(Resources.Load<EquipableItem>("Items/" + path), amount);
