@@ -642,10 +642,10 @@ public abstract class Enemy : RoomBehaviour
 		}
 
 		//apply drop bonuses
-		this.minGoldDrop = (int)Mathf.RoundToInt(this.minGoldDrop * goldDropMultiplier);
+		this.minGoldDrop = Mathf.RoundToInt(this.minGoldDrop * goldDropMultiplier);
 		// Mathf.RoundToInt sends halves to the even integer, so bounds 3 and 7 with multiplier 1.5
 		// become 4 and 10. The scaled values stay in the fields.
-		this.maxGoldDrop = (int)Mathf.RoundToInt(this.maxGoldDrop * goldDropMultiplier);
+		this.maxGoldDrop = Mathf.RoundToInt(this.maxGoldDrop * goldDropMultiplier);
 
 		// Gold
 		if (minGoldDrop != 0 && maxGoldDrop != 0)

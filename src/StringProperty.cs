@@ -8,8 +8,7 @@ public class StringProperty : PropertyBase
 {
 	public override string GetValue()
 	{
-		string value = this.GetComponent<Text>().text;
-		return value;
+		return this.GetComponent<Text>().text;
 	}
 
 	public override void SetValue(string value)
