@@ -10,7 +10,7 @@ public class AchievementPopup : MonoBehaviour {
     public float popupDuration = 5f;
 
     SimpleAnimatorController animatorController;
-    Queue<AchievementBase> achivementQueue;
+    Queue<AchievementBase> achievementQueue;
     bool itIsPopping;
 
     void Awake() {
@@ -35,11 +35,11 @@ public class AchievementPopup : MonoBehaviour {
     public void Show(AchievementBase achievement) {
         // While one popup is showing, later achievements wait in arrival order.
         if (itIsPopping) {
-            if (achivementQueue == null) {
-                achivementQueue = new Queue<AchievementBase>();
+            if (achievementQueue == null) {
+                achievementQueue = new Queue<AchievementBase>();
             }
 
-            achivementQueue.Enqueue(achievement);
+            achievementQueue.Enqueue(achievement);
         }
         else {
             iconImage.sprite = achievement.Icon;
@@ -66,8 +66,8 @@ public class AchievementPopup : MonoBehaviour {
         // again.
         itIsPopping = false;
 
-        if (achivementQueue != null && achivementQueue.Count > 0) {
-            Show(achivementQueue.Dequeue());
+        if (achievementQueue != null && achievementQueue.Count > 0) {
+            Show(achievementQueue.Dequeue());
         }
     }
 }

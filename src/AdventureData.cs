@@ -19,7 +19,7 @@ public class AdventureData : PropertyGroup, IPropertyEventDispatcher
 
 	public Property ManaBonus { get; private set; }
 
-	public IResurrectionItem RessurectionItem { get; set; }
+	public IResurrectionItem ResurrectionItem { get; set; }
 
 	private AdventureData()
 	{

@@ -60,9 +60,9 @@ public class AdventureSceneManager : SceneManagerBase
 		
 		UIManager = FindObjectOfType<AdventureUI>();
 		
-		if (AdventureData.Instance.RessurectionItem != null)
+		if (AdventureData.Instance.ResurrectionItem != null)
 		{
-			RessurectPlayer(AdventureData.Instance.RessurectionItem);
+			ResurrectPlayer(AdventureData.Instance.ResurrectionItem);
 		}
 		
 		// Only locking rooms listen for the cleared event. OnDestroy removes the listener in every
@@ -137,9 +137,9 @@ public class AdventureSceneManager : SceneManagerBase
 		GameManager.Instance.HandleGameEvent(GameEventType.ROOM_LOADED);
 	}
 	
-	private void RessurectPlayer(IResurrectionItem ressurection_item)
+	private void ResurrectPlayer(IResurrectionItem resurrection_item)
 	{
-		AdventureData.Instance.RessurectionItem = null;
+		AdventureData.Instance.ResurrectionItem = null;
 	}
 	
 	/// <summary>

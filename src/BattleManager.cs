@@ -140,12 +140,12 @@ public abstract class BattleManager : IGameManager
 
     /// <summary>
     /// The player's pickups, a non-default bomb, a special and ability items are pooled. At most
-    /// items_2_spawn of them (1) drop on random floor tiles within 3 tiles of the player's spawn
+    /// items_to_spawn of them (1) drop on random floor tiles within 3 tiles of the player's spawn
     /// tile. player_items is the player's own PickupList, so the adds and removals below change it.
     /// </summary>
     protected void SpawnItemsOnDeath(Player player)
     {
-        int items_2_spawn = 1;
+        int items_to_spawn = 1;
         int depth = 3;
         List<Item> player_items = player.Data.PickupList;
         TileType[,] neighbors = player.Room.GetTileNeighborhood(player.spawnTile.x, player.spawnTile.y, depth);
@@ -172,12 +172,12 @@ public abstract class BattleManager : IGameManager
         }
 
         // With no items, nothing is dropped.
-        if (items_2_spawn > player_items.Count)
+        if (items_to_spawn > player_items.Count)
         {
-            items_2_spawn = player_items.Count;
+            items_to_spawn = player_items.Count;
         }
 
-        for (int i = 0; i < items_2_spawn; ++i)
+        for (int i = 0; i < items_to_spawn; ++i)
         {
             int index = UnityEngine.Random.Range(0, player_items.Count);
             Point spawner_tile = valid_tiles[UnityEngine.Random.Range(0, valid_tiles.Count)];

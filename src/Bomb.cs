@@ -48,7 +48,7 @@ public class Bomb : Explosive {
     private CameraShake camShake;
 
     public int damagePerHit = 1; //base bomb is meant to destroy normal obstacles in one hit
-    public int TimerTikcs { get; set; }
+    public int TimerTicks { get; set; }
 
     protected override void Start () {
         base.Start();

@@ -4,12 +4,12 @@ using UnityEngine;
 public class BombProperties : PropertyGroup, IItemProperty
 {
 
-	private IPropertyEventDispatcher eventDipatcher;
+	private IPropertyEventDispatcher eventDispatcher;
 
 	public BombProperties( IPropertyEventDispatcher event_dispatcher, int bomb_maximum, int flame_count )
 	{
 
-		eventDipatcher = event_dispatcher;
+		eventDispatcher = event_dispatcher;
 
 		BombMaximum = new Property( PropertyType.BOMB_MAXIMUM, event_dispatcher, bomb_maximum );
 		// Starts at the maximum's value at this moment and stays capped by the live BombMaximum.
@@ -66,7 +66,7 @@ public class BombProperties : PropertyGroup, IItemProperty
 
 			// BombMaximum converts to int here, so the amount reported is the current bomb
 			// maximum.
-			eventDipatcher.OnItemChanged( this.Item, this.BombMaximum );
+			eventDispatcher.OnItemChanged( this.Item, this.BombMaximum );
 			
 			return true;
 

@@ -21,7 +21,7 @@ public class BombSpawner : TileSpawnerOnce
 		{
 			// The timer is assigned before Initialize, so it is already in place when Initialize
 			// runs.
-			bomb.TimerTikcs = this.TimerTicks;
+			bomb.TimerTicks = this.TimerTicks;
 			bomb.Initialize(Owner, this.Tile, this.Power);
 		}
 

@@ -11,7 +11,7 @@ public class BombTimer : BombDetonationTechnique {
 	public override void Initialize (Bomb bomb) {
 		this.gameObject.SetActive (true);
 		// Ticks are clamped to 0..63.
-		this.StartCoroutine (this.Countdown (Mathf.Max(0, Mathf.Min(63, bomb.TimerTikcs))));
+		this.StartCoroutine (this.Countdown (Mathf.Max(0, Mathf.Min(63, bomb.TimerTicks))));
 	}
 
 	public override void Interrupt () {

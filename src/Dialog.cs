@@ -151,11 +151,11 @@ public class Dialog : UIBehaviour, ICancelHandler, ISelectHandler
 
 	private void OnConfirmDialog(ConfirmDialog confirm_dialog)
 	{
-		confirm_dialog.OnDialogClosed.AddListener(OnDonfirmDialogClosed);
+		confirm_dialog.OnDialogClosed.AddListener(OnConfirmDialogClosed);
 		itHasConfirmDialog = true;
 	}
 
-	private void OnDonfirmDialogClosed()
+	private void OnConfirmDialogClosed()
 	{
 		itHasConfirmDialog = false;
 	}

@@ -53,10 +53,10 @@ public class EvilGoat : Enemy
         GameObject tile = Room.GetTileInstance(tile_front.x, tile_front.y);
         if (tile != null)
         {
-            Bomb bomb_fata = tile.GetComponent<Bomb>();
-            if (bomb_fata != null)
+            Bomb bomb_ahead = tile.GetComponent<Bomb>();
+            if (bomb_ahead != null)
             {
-                bomb_fata.Push(MovementDirection);
+                bomb_ahead.Push(MovementDirection);
                 AudioManager.Instance.Play(AudioTrigger.EVILGOAT_HIT_BOMB);
                 ItHeadButtedBomb = true;
             }

@@ -101,10 +101,10 @@ public class EvilGoatCharge : EnemyState<EvilGoat>
 
     private void Headbutt(Point tile)
     {
-        TileType tipo = Context.GetTileType(tile, true);
+        TileType tile_type = Context.GetTileType(tile, true);
 
         // Floor and bridge tiles let the charge go on. Any other type ends it with a headbutt.
-        switch (tipo)
+        switch (tile_type)
         {
             case TileType.FLOOR:
             case TileType.BRIDGE:

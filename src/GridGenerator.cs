@@ -56,10 +56,10 @@ public class GridGenerator
 		this.GenerateDestructibles = true;
 	}
 
-	public GridGenerator( bool generate_indestructibles, bool generate_destructibles, Vector2 destrucible_spawn_chance ) {
+	public GridGenerator( bool generate_indestructibles, bool generate_destructibles, Vector2 destructible_spawn_chance ) {
 		this.GenerateIndestructibles = generate_indestructibles;
 		this.GenerateDestructibles = generate_destructibles;
-		this.destructibleSpawnChance = destrucible_spawn_chance;
+		this.destructibleSpawnChance = destructible_spawn_chance;
 	}
 
 	#endregion

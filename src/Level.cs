@@ -177,7 +177,7 @@ public class Level : ICustomSerializer {
 		int crates_remaining = crateCount;
 		int chests_remaining = silverChestCount;
 		bool crates_left = crates_remaining > 0;
-		bool chests_lelt = chests_remaining > 0;
+		bool chests_left = chests_remaining > 0;
 		
 		// Create table of tile spawners in each room of the level
 		List<List<TileSpawner>> breakable_table = new List<List<TileSpawner>>();
@@ -204,7 +204,7 @@ public class Level : ICustomSerializer {
 		}
 		
 		// Iterate throug available tile spawners until all crates are in
-		while((crates_left || chests_lelt) && breakable_table.Count > 0) {
+		while((crates_left || chests_left) && breakable_table.Count > 0) {
 			for(int i = 0; i < breakable_table.Count; ) {
 
 				// One in three chance to place a container
@@ -213,7 +213,7 @@ public class Level : ICustomSerializer {
 
 					// When one kind is used up, the other is forced. With both left, values above
 					// 10 give 89 in 100 common and 11 in 100 rare.
-					if(!chests_lelt) tile_type = TileType.CHEST_COMMON;
+					if(!chests_left) tile_type = TileType.CHEST_COMMON;
 					else if(!crates_left) tile_type = TileType.CHEST_RARE;
 					else if(UnityEngine.Random.Range(0, 100) > 10) tile_type = TileType.CHEST_COMMON;
 					else tile_type = TileType.CHEST_RARE;
@@ -233,9 +233,9 @@ public class Level : ICustomSerializer {
 					}
 					
 					crates_left = crates_remaining > 0;
-					chests_lelt = chests_remaining > 0;
+					chests_left = chests_remaining > 0;
 					// Leaves the pass early; the while condition then ends the loop.
-					if(!crates_left && !chests_lelt) break;
+					if(!crates_left && !chests_left) break;
 				}
 			}
 		}

@@ -11,7 +11,7 @@ public class LevelAudioManager : MonoBehaviour
     public float maxRandomSoundsTime;
 
     private float randomSoundsTime;
-    private float cuttentTimeToRandomSound = 0.0f;
+    private float currentTimeToRandomSound = 0.0f;
 
 
     void Start()
@@ -25,13 +25,13 @@ public class LevelAudioManager : MonoBehaviour
 
     void Update()
     {
-        cuttentTimeToRandomSound += Time.deltaTime;
-        if (cuttentTimeToRandomSound >= randomSoundsTime)
+        currentTimeToRandomSound += Time.deltaTime;
+        if (currentTimeToRandomSound >= randomSoundsTime)
         {
             PlayAmbienceRandomSound();
             // The timer restarts from zero, so overshoot is dropped. With a 10 s wait reached at
             // 10.03 s, the next wait counts from 0, not 0.03.
-            cuttentTimeToRandomSound = 0.0f;
+            currentTimeToRandomSound = 0.0f;
             randomSoundsTime = Random.Range(minRandomSoundsTime, maxRandomSoundsTime);
         }
     }

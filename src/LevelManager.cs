@@ -304,18 +304,18 @@ public class LevelManager
                         List<Point> freeTiles = new List<Point>();
                         // The first array index becomes the x offset and the second the y offset.
                         // Each is shifted by -1, so index 1 is the centre tile.
-                        for (int x = 0; x < surrounding.GetLength(1); x++)
+                        for (int y = 0; y < surrounding.GetLength(1); y++)
                         {
-                            for (int y = 0; y < surrounding.GetLength(0); y++)
+                            for (int x = 0; x < surrounding.GetLength(0); x++)
                             {
                                 // Deals with grid issues, skipping middle tile
-                                if (y == 1 && x == 1)
+                                if (x == 1 && y == 1)
                                 {
                                     continue;
                                 }
-                                if (surrounding[y, x] == TileType.FLOOR)
+                                if (surrounding[x, y] == TileType.FLOOR)
                                 {
-                                    freeTiles.Add(new Point(y, x));
+                                    freeTiles.Add(new Point(x, y));
                                 }
                             }
                         }

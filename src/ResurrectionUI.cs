@@ -56,7 +56,7 @@ public class ResurrectionUI : MonoBehaviour
     /// <summary>
     /// The list is created on first add.
     /// </summary>
-    public void AddRessurectionItem(IResurrectionItem item)
+    public void AddResurrectionItem(IResurrectionItem item)
     {
         if(resurrectionItemTable == null)
         {
@@ -65,7 +65,7 @@ public class ResurrectionUI : MonoBehaviour
         resurrectionItemTable.Add(item);
     }
 
-    private void OnSelectedRessurectionItem(ResurrectionUIItem item)
+    private void OnSelectedResurrectionItem(ResurrectionUIItem item)
     {
         itemTitle.text = item.Item.itemName;
         itemTitle.enabled = true;
@@ -76,10 +76,10 @@ public class ResurrectionUI : MonoBehaviour
     /// <summary>
     /// The choice is stored and player one revived before the room is left and the scene reloaded.
     /// </summary>
-    private void OnSubmitRessurectionITem(ResurrectionUIItem item)
+    private void OnSubmitResurrectionItem(ResurrectionUIItem item)
     {
-        AdventureData.Instance.RessurectionItem = item.ResurrectionItem;
-        item.ResurrectionItem.RessurectPlayer(AdventureData.Instance.GetPlayerData(Player.ID.P1));
+        AdventureData.Instance.ResurrectionItem = item.ResurrectionItem;
+        item.ResurrectionItem.ResurrectPlayer(AdventureData.Instance.GetPlayerData(Player.ID.P1));
 
         if (LevelManager.Instance.CurrentRoom != null)
         {
@@ -109,8 +109,8 @@ public class ResurrectionUI : MonoBehaviour
             // Passing false keeps the prefab's local layout values instead of its world position.
             resurrection_ui_item.transform.SetParent(resurrectionItemContainer, false);
 
-            resurrection_ui_item.onSelect.AddListener(OnSelectedRessurectionItem);
-            resurrection_ui_item.onSubmit.AddListener(OnSubmitRessurectionITem);
+            resurrection_ui_item.onSelect.AddListener(OnSelectedResurrectionItem);
+            resurrection_ui_item.onSubmit.AddListener(OnSubmitResurrectionItem);
 
             resurrectionItemInstanceTable.Add(resurrection_ui_item);
         }

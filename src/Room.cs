@@ -950,7 +950,7 @@ public class Room
                 throw new NotSupportedException();
         }
 
-        var check_in_view = AdventureData.Instance.RessurectionItem == null && camera != null;
+        var check_in_view = AdventureData.Instance.ResurrectionItem == null && camera != null;
 
         // Walks inward along the corridor. Without a resurrection item and with a camera, it stops
         // at the first tile in view. Otherwise it ends on the first tile that is neither PATH nor

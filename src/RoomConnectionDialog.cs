@@ -50,7 +50,7 @@ public class RoomConnectionDialog : DialogBase {
 		UIHelper.Align( connect.transform as RectTransform, TextAnchor.LowerRight, new Vector2( -10, 10 ) );
 	}
 
-	private void OnCLick( Location location ) {
+	private void OnClick( Location location ) {
 		ConnectionLocation = location;
 		connect.enabled = true;
 		// Room B is re-anchored to the centre and moved beside A on the chosen side.
@@ -78,7 +78,7 @@ public class RoomConnectionDialog : DialogBase {
 	private Button CreateButton( Location location, ColorBlock color_block, Transform parent ) {
 		Button button = UIComponentFactory.Instance.InstantiateButton( location.ToString(), parent );
 		button.colors = color_block;
-		button.onClick.AddListener( () => { OnCLick( location ); } );
+		button.onClick.AddListener( () => { OnClick( location ); } );
 		// A side is usable only if the rooms are not yet connected, that side of A is free, and
 		// the opposite side of B is free. Disabled buttons show red.
 		button.interactable = !this.RoomA.HasConnection( this.RoomB ) &&

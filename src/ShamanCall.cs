@@ -29,7 +29,7 @@ public class ShamanCall : EquipableItem, IResurrectionItem
 	/// <summary>
 	/// The player comes back with full health.
 	/// </summary>
-	public void RessurectPlayer(PlayerData player_data)
+	public void ResurrectPlayer(PlayerData player_data)
 	{
 		itWasActivated = true;
 		player_data.HealthProperties.Health.Value = player_data.HealthProperties.HealthMaximum.Value;
@@ -39,7 +39,7 @@ public class ShamanCall : EquipableItem, IResurrectionItem
 	{
 		if (evt == GameEventType.PLAYER_DEATH && !itWasActivated)
 		{
-			PersistentUI.Instance.resurrectionUI.AddRessurectionItem(this);
+			PersistentUI.Instance.resurrectionUI.AddResurrectionItem(this);
 		}
 	}
 }

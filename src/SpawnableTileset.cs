@@ -39,12 +39,12 @@ public class SpawnableTileset : SubTileset
                 prefab = this.prefabs[UnityEngine.Random.Range(0, this.prefabs.Length)].prefab;
                 return true;
             }
-            float num = 0f;
-            float num2 = UnityEngine.Random.Range(0f, this.totalChance);
+            float cumulative_chance = 0f;
+            float roll = UnityEngine.Random.Range(0f, this.totalChance);
             for (int i = 0; i < this.prefabs.Length; i++)
             {
-                num += this.prefabs[i].chance;
-                if (num2 < num)
+                cumulative_chance += this.prefabs[i].chance;
+                if (roll < cumulative_chance)
                 {
                     prefab = this.prefabs[i].prefab;
                     return true;

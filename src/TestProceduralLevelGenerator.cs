@@ -295,7 +295,7 @@ public class TestProceduralLevelGenerator : MonoBehaviour
 
 					// Boss tiles and tiles with every connector used are swapped for a random grid
 					// tile to grow from instead.
-					if (tile_properties.type == "boss" || CheckForAvailableConnectors(base_tile))
+					if (tile_properties.type == "boss" || AreAllConnectorsUsed(base_tile))
 					{
 						oldTilePool[i] = PickRandomNewTile(base_tile);
 					}
@@ -363,7 +363,7 @@ public class TestProceduralLevelGenerator : MonoBehaviour
 	/// Later passes grow only into free cells and stop as soon as total_rooms reaches 0, even in
 	/// the middle of a loop.
 	/// </summary>
-	private void GenerationLoop(GameObject tile,int old_connector_index,int new_connector_index, GameObject current_tile, string room_type)
+	private void GenerationLoop(GameObject tile,int pool_index,int new_connector_index, GameObject current_tile, string room_type)
 	{
 		GeneratedLevelElement tile_properties = current_tile.GetComponent<GeneratedLevelElement>();
 		if (tile_properties.connectors[new_connector_index])
@@ -507,7 +507,7 @@ public class TestProceduralLevelGenerator : MonoBehaviour
 		total_rooms--;
 	}
 
-	private bool CheckForAvailableConnectors(GameObject tile)
+	private bool AreAllConnectorsUsed(GameObject tile)
 	{
 		// is true if connectors are all used. False if one connector is available
 		for (int i = 0; i < 4; i++)

@@ -116,17 +116,17 @@ public class UIBattlePlayerScore : MonoBehaviour
   {
     if (count > 0)
     {
-      int awared_count = 0;
+      int awarded_count = 0;
       IsAwardingStars = true;
       foreach (UIBattleStar star in starTable)
       {
         if (star.ItIsAwarded == false)
         {
-          yield return star.Award(awared_count);
+          yield return star.Award(awarded_count);
 
-          awared_count++;
+          awarded_count++;
 
-          if (awared_count == count)
+          if (awarded_count == count)
             break;
         }
       }

@@ -131,7 +131,7 @@ public class UILoadout : MonoBehaviour
 
                 inventory_slot.Select();
                 // Clears the item's equipped mark.
-                inventory_slot.ToogleSlot();
+                inventory_slot.ToggleSlot();
 
                 return achievement;
             }

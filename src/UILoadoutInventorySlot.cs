@@ -77,7 +77,7 @@ public class UILoadoutInventorySlot : Selectable, ISubmitHandler
 		}
 	}
 
-    public void ToogleSlot()
+    public void ToggleSlot()
     {
 		selected = !selected;
         UpdateSlotAssets();
@@ -106,7 +106,7 @@ public class UILoadoutInventorySlot : Selectable, ISubmitHandler
             // free slot, flashes the error sprite.
             if (!selected && loadout.Equip(achievement))
             {
-                ToogleSlot();
+                ToggleSlot();
                 loadout.TrySelectContinueButton();
             }
             else

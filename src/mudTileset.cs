@@ -20,22 +20,22 @@ internal class mudTileset : SubTilesetRefactor
 		prefab = null;
 		if (tile_type == TileType.FLOOR_TILE_1)
         {
-            int num2;
+            int first_column;
             if (tile_grid.Padding == 0 || tile_grid.Padding % 2 == 0)
-                num2 = 1;
+                first_column = 1;
             else
-                num2 = 0;
+                first_column = 0;
             for (int i = 0; i < tile_grid.Height; i++)
             {
-                for (int j = num2; j < tile_grid.Width; j += 2)
+                for (int j = first_column; j < tile_grid.Width; j += 2)
                 {
-                    int arg2;
-                    int arg3;
-                    tile_grid.IsValidIndex(j, i, out arg2);
-                    tile_grid.IsValidIndex(x, y, out arg3);
+                    int column_cell_index;
+                    int cell_index;
+                    tile_grid.IsValidIndex(j, i, out column_cell_index);
+                    tile_grid.IsValidIndex(x, y, out cell_index);
                     // Matching compares flat indices, so this is true only when (j, i) is the cell
                     // (x, y).
-                    if (arg2 == arg3)
+                    if (column_cell_index == cell_index)
                     {
                         TileType[,] tileNeighborhood = tile_grid.GetTileNeighborhood(x, y, 1);
                         prefab = this.mud;

@@ -308,10 +308,10 @@ namespace Utility.Audio
         /// </summary>
         private IEnumerator LoadAssetsAsync(string asset_list_path, List<Object> loaded_asset_table)
         {
-            ResourceRequest resource_reqeust = Resources.LoadAsync<TextAsset>(asset_list_path);
-            while (resource_reqeust.isDone == false) yield return null;
+            ResourceRequest resource_request = Resources.LoadAsync<TextAsset>(asset_list_path);
+            while (resource_request.isDone == false) yield return null;
 
-            TextAsset list_asset = resource_reqeust.asset as TextAsset;
+            TextAsset list_asset = resource_request.asset as TextAsset;
             if (list_asset != null)
             {
                 // A trailing separator, as in "a;b;", yields an empty last entry, which is
@@ -320,11 +320,11 @@ namespace Utility.Audio
                 {
                     if (asset_path == null || asset_path == string.Empty)
                         continue;
-                    resource_reqeust = Resources.LoadAsync(asset_path);
-                    while (resource_reqeust.isDone == false) yield return null;
-                    if (resource_reqeust.asset != null)
+                    resource_request = Resources.LoadAsync(asset_path);
+                    while (resource_request.isDone == false) yield return null;
+                    if (resource_request.asset != null)
                     {
-                        loaded_asset_table.Add(resource_reqeust.asset);
+                        loaded_asset_table.Add(resource_request.asset);
                     }
                 }
             }

@@ -13,7 +13,7 @@ namespace Utility.Audio
     {
         public override AudioChannelID ID { get { return AudioChannelID.SFX; } }
 
-        private HashSet<AudioSource> avaiable_table = null;
+        private HashSet<AudioSource> available_table = null;
         private HashSet<AudioSource> playing_table = null;
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace Utility.Audio
         /// </summary>
         private void OnEnable()
         {
-            avaiable_table = new HashSet<AudioSource>();
+            available_table = new HashSet<AudioSource>();
             playing_table = new HashSet<AudioSource>();
         }
 
@@ -44,7 +44,7 @@ namespace Utility.Audio
             {
                 audio_source.Stop();
                 audio_source.clip = null;
-                avaiable_table.Add(audio_source);
+                available_table.Add(audio_source);
             }
             playing_table.Clear();
         }
@@ -59,7 +59,7 @@ namespace Utility.Audio
             else
             {
                 audio_source.clip = null;
-                avaiable_table.Add(audio_source);
+                available_table.Add(audio_source);
             }
         }
 
@@ -67,10 +67,10 @@ namespace Utility.Audio
         {
             // Takes whichever source the set yields first. It returns right after Remove, so
             // enumeration never continues over the changed set.
-            foreach (AudioSource audio_source in avaiable_table)
+            foreach (AudioSource audio_source in available_table)
             {
                 audio_source.outputAudioMixerGroup = audio_mixer_group;
-                avaiable_table.Remove(audio_source);
+                available_table.Remove(audio_source);
                 return audio_source;
             }
             // When the pool is empty a new source is created. The pool grows to the peak number of
@@ -91,7 +91,7 @@ namespace Utility.Audio
             }
             audio_source.clip = null;
             playing_table.Remove(audio_source);
-            avaiable_table.Add(audio_source);
+            available_table.Add(audio_source);
         }
     }
 }
