@@ -49,7 +49,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
     }
 
     /// <summary>
-    /// Live, undetonated explosives, used by TryDetonatedExplosive to find the explosive on a tile.
+    /// Live, undetonated explosives, used by TryDetonateExplosive to find the explosive on a tile.
     /// Start adds to it; detonation and OnDestroy remove from it.
     /// </summary>
     private static List<Explosive> explosiveTable = null;
@@ -303,7 +303,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
                 owner_player.Data.IncreaseValue(PropertyType.BOMB_AVAILABLE, 1);
             }
 
-            // Removed now so TryDetonatedExplosive no longer finds it while flames spread.
+            // Removed now so TryDetonateExplosive no longer finds it while flames spread.
             Explosive.ExplosiveTable.Remove(this);
         }
     }
@@ -651,7 +651,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
     /// </summary>
     Flame SpawnFlame(int x, int y, ExplosiveType explosive_type, ref int power)
     {
-        bool explosive_blocks_plant_damage = ((explosive_type & ExplosiveType.MOLOTOV) != 0);
+        bool it_is_molotov = ((explosive_type & ExplosiveType.MOLOTOV) != 0);
         bool explosive_destroy_object = ((explosive_type & ExplosiveType.NITRO) != 0);
 
         switch (TileGrid.GetTileType(x, y))
@@ -660,7 +660,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
             // flames go on past it.
             case TileType.DESTRUCTIBLE:
             case TileType.CHEST_SPECIAL:
-                if (!this.TryDetonatedExplosive(x, y))
+                if (!this.TryDetonateExplosive(x, y))
                 {
                     TileGrid.SetTileType(x, y, TileType.FLOOR);
                 }
@@ -677,7 +677,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
                     break;
                 }
                 // Another bomb is set off and ends this arm.
-                this.TryDetonatedExplosive(x, y);
+                this.TryDetonateExplosive(x, y);
                 power = 0;
                 return null;
             case TileType.BLOCKED:
@@ -708,7 +708,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
                 return null;
         }
 
-        if (!(explosive_blocks_plant_damage || (this.propagationType == PropagationType.SnakeSeeker)))
+        if (!(it_is_molotov || (this.propagationType == PropagationType.SnakeSeeker)))
         {
             power--;
         }
@@ -718,7 +718,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
     /// <summary>
     /// Credits the detonation to DetonatedBy when set.
     /// </summary>
-    bool TryDetonatedExplosive(int x, int y)
+    bool TryDetonateExplosive(int x, int y)
     {
         foreach (Explosive explosive in Explosive.explosiveTable)
         {

@@ -15,7 +15,7 @@ public class ExplosiveBarrel : Explosive
         camShake = GameObject.FindObjectOfType<CameraShake>();
 
         // Marking the tile DESTRUCTIBLE lets flames reach it and set it off through
-        // TryDetonatedExplosive.
+        // TryDetonateExplosive.
         if (GetTileType() == TileType.FLOOR)
         {
             SetTileType(TileType.DESTRUCTIBLE);
