@@ -18,8 +18,8 @@ public class ItemSpawnEffect : MonoBehaviour
     /// </summary>
     void Update()
     {
-        float directionalSpeedProccess = directionalSpeed * Time.deltaTime;
-        float directionalDragProccess = directionalDrag * Time.deltaTime;
+        float directionalSpeedStep = directionalSpeed * Time.deltaTime;
+        float directionalDragStep = directionalDrag * Time.deltaTime;
 
         if (directionalSpeed <= 0.0f)
         {
@@ -33,10 +33,10 @@ public class ItemSpawnEffect : MonoBehaviour
             speedY = 0.0f;
         }
 
-        Vector3 directionalVector = (direction * directionalSpeedProccess);
+        Vector3 directionalVector = (direction * directionalSpeedStep);
         transform.position = new Vector3(transform.position.x + directionalVector.x, Mathf.Max(0.0f, transform.position.y + (speedY * Time.deltaTime)), transform.position.z + directionalVector.z);
 
         speedY -= gravity * Time.deltaTime;
-        directionalSpeed -= directionalDragProccess;
+        directionalSpeed -= directionalDragStep;
     }
 }
