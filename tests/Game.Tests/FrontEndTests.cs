@@ -121,7 +121,14 @@ public class FrontEndTests : IDisposable
 		Down();
 		Assert.Equal("BOMB", Selected);
 		Submit();
-		Hold(KeyCode.X);
+		// Two keys at once: the first fills the one slot and the capture ends there.
+		StandIn.Press(KeyCode.X);
+		StandIn.Press(KeyCode.Z);
+		StandIn.Step();
+		StandIn.Release(KeyCode.X);
+		StandIn.Release(KeyCode.Z);
+		StandIn.Step();
+		Assert.Empty(BootTests.Errors);
 		Cancel(1f);
 		InControlSingleton.Instance.GetPlayerActions(Player.ID.P1, out InControlPlayerActions actions);
 		StandIn.Press(KeyCode.X);
