@@ -441,16 +441,7 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
             // never run, so the routine ends the explosion here.
             if (this.flameTable == null || flameTable.Count == 0)
             {
-                if (this.propagationType == PropagationType.SnakeControlled)
-                {
-                    Player owner_player = this.Owner as Player;
-                    if (owner_player != null && owner_player.enabled)
-                    {
-                        owner_player.ReactivateMovement(Player.InputFlags.All);
-                    }
-                }
-                this.IsExploding = false;
-                this.Dispose();
+                this.EndExplosion();
             }
         }
     }
@@ -758,15 +749,20 @@ public abstract class Explosive : TileGridBehaviour, IWeapon
         this.flameTable.Remove(flame.Tile);
         if (this.spawnFlameRoutineCount == 0)
         {
-            Player owner_player = this.Owner as Player;
-            if (this.propagationType == PropagationType.SnakeControlled &&
-                owner_player != null && owner_player.enabled)
-            {
-                owner_player.ReactivateMovement(Player.InputFlags.All);
-            }
-            this.IsExploding = false;
-            this.Dispose();
+            this.EndExplosion();
         }
+    }
+
+    void EndExplosion()
+    {
+        Player owner_player = this.Owner as Player;
+        if (this.propagationType == PropagationType.SnakeControlled &&
+            owner_player != null && owner_player.enabled)
+        {
+            owner_player.ReactivateMovement(Player.InputFlags.All);
+        }
+        this.IsExploding = false;
+        this.Dispose();
     }
 
     void AddExplosionMark(Point tile)
