@@ -24,8 +24,7 @@ public class GatlingBigGuyRoam : EnemyState<GatlingBigGuy>
         {
             // A spent tile count short-circuits, so RoamRandomly is not tried once tilesToWalk
             // reaches zero.
-            if (Context.tilesToWalk <= 0)ChangeState(new GatlingBigGuyIdle());
-            else if (!Context.RoamRandomly("Walk")) ChangeState(new GatlingBigGuyIdle());
+            if (Context.tilesToWalk <= 0 || !Context.RoamRandomly("Walk"))ChangeState(new GatlingBigGuyIdle());
         }
 		
     }
