@@ -59,11 +59,10 @@ public class HealthBar : MonoBehaviour
 
     public void Initialize(int slot_count, int filled_slot_count)
     {
-        this.filledSlotCount = filled_slot_count;
         // Only adds slots up to slot_count and never removes existing ones.
         for(int i = 0; i < slot_count; ++i)
         {
-            if (this.slotTable == null || this.slotTable.Count <= i)
+            if (this.slotTable.Count <= i)
             {
                 this.AddSlot();
             }
@@ -78,10 +77,6 @@ public class HealthBar : MonoBehaviour
         // With worldPositionStays set to false, the slot keeps the prefab's local layout under the
         // bar.
         slot.transform.SetParent(this.transform, false);
-        if(this.slotTable == null)
-        {
-            this.slotTable = new List<HealthBarSlot>();
-        }
         this.slotTable.Add(slot);
     }
 
@@ -96,21 +91,17 @@ public class HealthBar : MonoBehaviour
 
     void UpdateFilledSlots()
     {
-        // The table is created together with the bar.
-        if (this.slotTable != null)
+        int i = 0;
+        // Activate all filled icons
+        for (; i < this.filledSlotCount; ++i)
         {
-            int i = 0;
-            // Activate all filled icons
-            for (; i < this.filledSlotCount; ++i)
-            {
-                this.slotTable[i].SetFilled(true);
-            }
+            this.slotTable[i].SetFilled(true);
+        }
 
-            // Deactivate all unfilled icons
-            for (; i < this.slotTable.Count; ++i)
-            {
-                this.slotTable[i].SetFilled(false);
-            }
+        // Deactivate all unfilled icons
+        for (; i < this.slotTable.Count; ++i)
+        {
+            this.slotTable[i].SetFilled(false);
         }
     }
 }
