@@ -35,22 +35,15 @@ public class UIBattleScore : DialogPage
         player_score.gameObject.SetActive(true);
 
         playerScoreTable.Add(player_score);
-
-        if (preferredDialogSize.x < player_score.Size.x)
-          preferredDialogSize.x = player_score.Size.x;
-
-        preferredDialogSize.y += player_score.Size.y;
       }
     }
-    else
-    {
-      foreach (UIBattlePlayerScore player_score in playerScoreTable)
-      {
-        if (preferredDialogSize.x < player_score.Size.x)
-          preferredDialogSize.x = player_score.Size.x;
 
-        preferredDialogSize.y += player_score.Size.y;
-      }
+    foreach (UIBattlePlayerScore player_score in playerScoreTable)
+    {
+      if (preferredDialogSize.x < player_score.Size.x)
+        preferredDialogSize.x = player_score.Size.x;
+
+      preferredDialogSize.y += player_score.Size.y;
     }
 
     preferredDialogSize.x += 256;
