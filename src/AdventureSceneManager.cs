@@ -52,6 +52,7 @@ public class AdventureSceneManager : SceneManagerBase
 	protected override void Start()
 	{
 		base.Start();
+		PlayerTable = new List<Player>(FindObjectsOfType<Player>());
 		
 		levelAudioManager = GetComponent<LevelAudioManager>();
 		
